@@ -1,0 +1,331 @@
+using System;
+using System.ComponentModel;
+using WLAN.Meter.UnManagment;
+using WLAN.Meter.DeviceManager;
+using WLAN.Meter.Common;
+using System.Windows.Markup;
+using System.Xml.Serialization;
+using System.Threading;
+
+namespace WLAN.Meter.Controls
+{
+    /// <summary>
+    /// Keeps a ring buffer of the last AveragingTimes results and returns their mean. The buffer
+    /// restarts on a new frame type, and on a channel or run-state change while running.
+    /// </summary>
+    public class AveragingVSAResult : INotifyPropertyChanged
+    {
+        /// <summary>
+        /// This caps AveragingTimes and sets the buffer size. The setter ignores larger values, so
+        /// the buffer index stays in range.
+        /// </summary>
+        public const int MaxAveragingTimes = 1000;
+        private bool m_inited = false;
+        private bool m_avgEnable = false;
+        private int m_currentIndex = 0;
+        private bool m_oneLoopDone = false;
+        private PropertyChangedEventHandler m_propertyChanged;
+        private WT_DEMOD_ENUM m_frameType = WT_DEMOD_ENUM.WT_DEMOD_MODE_INVALID;
+        private int m_avgTimes = 1;
+        /// <summary>
+        /// Number of stored entries being averaged. It grows 1, 2, ... up to AveragingTimes during
+        /// the first pass, then stays there.
+        /// </summary>
+        private int m_avgedTimes = 1;
+        private readonly AveragebleInfo[] m_resultArray = new AveragebleInfo[MaxAveragingTimes];
+        
+        public bool AveragingEnable
+        {
+            get
+            {
+                return m_avgEnable;
+            }
+            set
+            {
+                if (m_avgEnable!=value)
+	            {
+                    m_currentIndex = 0;
+                    m_oneLoopDone = false;
+                    m_avgEnable = value;
+		        }
+            }
+        }
+
+        public int AveragingTimes
+        {
+            get { return m_avgTimes; }
+            set
+            {
+                // Unchanged values and values above MaxAveragingTimes are ignored and raise no
+                // notification. A change restarts the buffer. A value of 1 turns averaging off;
+                // any other value turns it on.
+                if (value != m_avgTimes && value <= MaxAveragingTimes)
+                {
+                    m_currentIndex = 0;
+                    m_oneLoopDone = false;
+                    m_avgTimes = value;
+                    if (value == 1)
+                    {
+                        m_avgEnable = false;
+                        m_avgedTimes = 1;
+                    }
+                    else
+                    {
+                        m_avgEnable = true;
+                    }
+
+                    if (m_propertyChanged != null)
+                        m_propertyChanged(this, new PropertyChangedEventArgs("AveragingTimes"));
+                }             
+            }
+        }
+
+        public int AveragedTimes
+        {
+            get { return m_avgedTimes; }
+        }
+
+        /// <summary>
+        /// Attached once, from the first AveragingProcess call.
+        /// </summary>
+        internal void InitAverageingEvent()
+        {
+            ((ItemWithChangegAbleText)SoftWareSetting.SoftWareRunSetting.RunSetting.VsaParameters).PropertyChanged +=new PropertyChangedEventHandler(VsaParametersPropertyChanged);
+        }
+
+        void VsaParametersPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            // A new run, or a channel change while running, starts a fresh average.
+            if (e.PropertyName == "IsRunning" || e.PropertyName == "Channel")
+  	        {     
+ 		        if (SoftWareSetting.SoftWareRunSetting.RunSetting.VsaParameters.IsRunning)
+	            {
+                    m_currentIndex = 0;
+                    m_oneLoopDone = false;               
+                }
+	        }
+        }
+
+        /// <summary>
+        /// Stores latestValue, then averages each block only over stored entries whose own valid
+        /// flag is set, and only if latestValue's flag is set. Otherwise that block of the result
+        /// keeps its default values. Example with AveragingTimes 3: calls 1 to 3 average 1, 2 and 3
+        /// entries; call 4 overwrites slot 0 and averages all 3.
+        /// </summary>
+        public AveragebleInfo AveragingProcess(AveragebleInfo latestValue, WT_DEMOD_ENUM frameType)
+        {
+            if (!m_inited)
+            {
+                InitAverageingEvent();
+                m_inited = true;
+            }
+            // Results of different demodulation modes are never averaged together.
+            if (m_frameType != frameType)
+            {
+                m_currentIndex = 0;
+                m_oneLoopDone = false; 
+                m_frameType = frameType;
+            }
+           
+            // The index is incremented before the store, so it is 1-based here. Once it reaches
+            // AveragingTimes it wraps to 0.
+            m_currentIndex++;
+            m_resultArray[m_currentIndex - 1] = latestValue;
+
+            if (m_oneLoopDone)
+            {
+                if (m_currentIndex >= m_avgTimes)
+                {
+                    m_currentIndex = 0;
+                }
+            }
+            else
+            {
+                m_avgedTimes = m_currentIndex;
+                if (m_currentIndex >= m_avgTimes)
+                {
+                    m_oneLoopDone = true;
+                    m_currentIndex = 0;     
+                }
+            }
+
+            AveragebleInfo tmp = new AveragebleInfo();
+            int evmvalid = 0;
+            int pilotvalid = 0;
+                                    
+            #region EVM
+            
+            if (latestValue.EVM.EvmValid)
+            {
+                for (int i = 0; i < m_avgedTimes; i++)
+                {
+                    if (m_resultArray[i].EVM.EvmValid)
+                    {
+                        evmvalid++;
+                        tmp.EVM.EvmValid = true;
+
+                        tmp.EVM.EVM_All_Peak_percent += m_resultArray[i].EVM.EVM_All_Peak_percent;
+                        tmp.EVM.EVM_All_RMS_percent += m_resultArray[i].EVM.EVM_All_RMS_percent;
+                        tmp.EVM.EVM_Data_Peak_percent += m_resultArray[i].EVM.EVM_Data_Peak_percent;
+                        tmp.EVM.EVM_Data_RMS_percent += m_resultArray[i].EVM.EVM_Data_RMS_percent;
+                        // Pilots are counted separately, so their mean can cover fewer entries
+                        // than the data EVM mean.
+                        if (latestValue.EVM.PilotsValid && m_resultArray[i].EVM.PilotsValid)
+                        {
+                            tmp.EVM.PilotsValid = true;  
+                            
+                            tmp.EVM.EVM_Pilots_Peak_percent += m_resultArray[i].EVM.EVM_Pilots_Peak_percent;
+                            tmp.EVM.EVM_Pilots_RMS_percent += m_resultArray[i].EVM.EVM_Pilots_RMS_percent;
+                         
+                            pilotvalid++;
+                        }
+                        
+                        // Gain imbalance is averaged as a linear amplitude ratio, not in dB. For 0
+                        // dB and 6 dB this gives 1.0 and 1.995, mean 1.498, which converts back to
+                        // 3.51 dB rather than 3 dB.
+                        tmp.EVM.Gain_Imbalance += Math.Pow(10, (m_resultArray[i].EVM.Gain_Imbalance / (double)20));
+                        tmp.EVM.Quad_Error += m_resultArray[i].EVM.Quad_Error;
+                    }
+                    
+                }
+                if (tmp.EVM.EvmValid)
+                {
+                    tmp.EVM.EVM_All_Peak_percent /= evmvalid;
+                    tmp.EVM.EVM_All_RMS_percent /= evmvalid;
+                    tmp.EVM.EVM_Data_Peak_percent /= evmvalid;
+                    tmp.EVM.EVM_Data_RMS_percent /= evmvalid;
+                  
+                    if (tmp.EVM.PilotsValid)
+                    {
+                        tmp.EVM.EVM_Pilots_Peak_percent /= pilotvalid;
+                        tmp.EVM.EVM_Pilots_RMS_percent /= pilotvalid;
+
+                        // Percent to dB is 20*log10(pct/100), so 1% gives -40 dB. A mean of zero
+                        // or below is shown as 0 instead of taking its logarithm.
+                        tmp.EVM.EVM_Pilots_Peak_dB = tmp.EVM.EVM_Pilots_Peak_percent > 0 ? (20 * Math.Log10(tmp.EVM.EVM_Pilots_Peak_percent / 100)) : 0; ;
+                        tmp.EVM.EVM_Pilots_RMS_dB = tmp.EVM.EVM_Pilots_RMS_percent > 0 ? (20 * Math.Log10(tmp.EVM.EVM_Pilots_RMS_percent / 100)) : 0; ;
+                    }
+                    
+                    tmp.EVM.Gain_Imbalance = 20 * Math.Log10(tmp.EVM.Gain_Imbalance / (double)evmvalid);
+                    tmp.EVM.Quad_Error /= evmvalid;
+
+                    tmp.EVM.EVM_All_Peak_dB = tmp.EVM.EVM_All_Peak_percent > 0 ? (20 * Math.Log10(tmp.EVM.EVM_All_Peak_percent / 100)) : 0;
+                    tmp.EVM.EVM_All_RMS_dB = tmp.EVM.EVM_All_RMS_percent > 0 ? (20 * Math.Log10(tmp.EVM.EVM_All_RMS_percent / 100)) : 0;
+                    tmp.EVM.EVM_Data_Peak_dB = tmp.EVM.EVM_Data_Peak_percent > 0 ? (20 * Math.Log10(tmp.EVM.EVM_Data_Peak_percent / 100)) : 0; ;
+                    tmp.EVM.EVM_Data_RMS_dB = tmp.EVM.EVM_Data_RMS_percent > 0 ? (20 * Math.Log10(tmp.EVM.EVM_Data_RMS_percent / 100)) : 0;
+                }
+            }
+
+            #endregion
+
+            #region PowerInfo
+            // The counter is shared by all blocks and must be reset before each one.
+            evmvalid = 0;
+            if (latestValue.Power.FramePowerValid)
+            {
+                for (int i = 0; i < m_avgedTimes; i++)
+                {
+                    if (m_resultArray[i].Power.FramePowerValid)
+                    {
+                        evmvalid++;
+                        tmp.Power.FramePowerValid = true;
+                        tmp.Power.Power_Frame_Peak_mw += m_resultArray[i].Power.Power_Frame_Peak_mw;
+                        tmp.Power.Power_Frame_RMS_mw += m_resultArray[i].Power.Power_Frame_RMS_mw;
+                    }
+                   
+                }
+                if (tmp.Power.FramePowerValid)
+                {
+                    // Power is averaged in milliwatts and then converted. 1 mW and 100 mW average
+                    // to 50.5 mW, which is 17.03 dBm, not the 10 dBm mean of the dBm values.
+                    tmp.Power.Power_Frame_Peak_mw /= evmvalid;
+                    tmp.Power.Power_Frame_RMS_mw /= evmvalid;
+
+                    tmp.Power.Power_Frame_Peak_dBm = tmp.Power.Power_Frame_Peak_mw > 0 ? 10 * Math.Log10(tmp.Power.Power_Frame_Peak_mw) : 0; ;
+                    tmp.Power.Power_Frame_RMS_dBm = tmp.Power.Power_Frame_RMS_mw > 0 ? 10 * Math.Log10(tmp.Power.Power_Frame_RMS_mw) : 0;
+                }
+            }
+            #endregion
+
+            #region FrequencyError
+
+            evmvalid = 0;
+            if (latestValue.FreqError.FeqValid)
+            {
+                for (int i = 0; i < m_avgedTimes; i++)
+                {
+                    if (m_resultArray[i].FreqError.FeqValid)
+                    {
+                        evmvalid++;
+                        tmp.FreqError.FeqValid = true;
+                        tmp.FreqError.CarrierFrqOffsetPpm += m_resultArray[i].FreqError.CarrierFrqOffsetPpm;
+                        tmp.FreqError.CarrierFrqOffsetHz += m_resultArray[i].FreqError.CarrierFrqOffsetHz;
+                        tmp.FreqError.DACFrqOffset += m_resultArray[i].FreqError.DACFrqOffset;
+                    }
+                   
+                }
+                if (tmp.FreqError.FeqValid)
+                {
+                    tmp.FreqError.CarrierFrqOffsetPpm /= evmvalid;
+                    tmp.FreqError.CarrierFrqOffsetHz /= evmvalid;
+                    tmp.FreqError.DACFrqOffset /= evmvalid;
+                }
+            }
+           
+            #endregion
+
+            #region PowerInfo
+            // Total power has no valid flag and is averaged over every stored entry. m_avgedTimes
+            // is at least 1 here, so the division is safe from zero.
+            for (int i = 0; i < m_avgedTimes; i++)
+            {
+                tmp.Power.Power_All_Peak_mw += m_resultArray[i].Power.Power_All_Peak_mw;
+                tmp.Power.Power_All_RMS_mw += m_resultArray[i].Power.Power_All_RMS_mw;
+            }
+            tmp.Power.Power_All_Peak_mw /= m_avgedTimes;
+            tmp.Power.Power_All_RMS_mw /= m_avgedTimes;
+
+            tmp.Power.Power_All_Peak_dBm = tmp.Power.Power_All_Peak_mw > 0 ? 10 * Math.Log10(tmp.Power.Power_All_Peak_mw) : 0; ;
+            tmp.Power.Power_All_RMS_dBm = tmp.Power.Power_All_RMS_mw > 0 ? 10 * Math.Log10(tmp.Power.Power_All_RMS_mw) : 0;
+
+            #endregion
+
+            return tmp;
+        }
+
+        #region INotifyPropertyChanged 成员
+
+        public event PropertyChangedEventHandler PropertyChanged
+        {
+            // Lock-free add: retries until no other thread replaced the delegate between the read
+            // and the swap.
+            add
+            {
+                PropertyChangedEventHandler cp2;
+                PropertyChangedEventHandler cp = this.m_propertyChanged;
+                do
+                {
+                    cp2 = cp;
+                    PropertyChangedEventHandler value2 = (PropertyChangedEventHandler)Delegate.Combine(cp2, value);
+                    cp = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.m_propertyChanged, value2, cp2);
+                }
+                while (cp != cp2);
+            }
+            // Lock-free remove, with the same retry as add.
+            remove
+            {
+                PropertyChangedEventHandler cp2;
+                PropertyChangedEventHandler cp = this.m_propertyChanged;
+                do
+                {
+                    cp2 = cp;
+                    PropertyChangedEventHandler value2 = (PropertyChangedEventHandler)Delegate.Remove(cp2, value);
+                    cp = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.m_propertyChanged, value2, cp2);
+                }
+                while (cp != cp2);
+            }
+        }
+
+        #endregion
+    }
+}
