@@ -458,7 +458,7 @@ namespace WLAN.Meter.Common
                 if (m_fixedTest != value)
                 {
                     m_fixedTest = value;
-                    RaisePropertyChangedEvent("IsAutoRange");
+                    RaisePropertyChangedEvent("IsFixedTest");
                 }
             }
         }
