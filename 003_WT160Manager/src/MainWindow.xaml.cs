@@ -66,6 +66,65 @@ namespace WT160Manager
         public static extern int QueryUpgradeStataus(ref stCnn pstCnn, ref WT_UPGRADE_STATE pUpgradeState);
     }
 
+    // stCnn, stDeviceInfo and WT_UPGRADE_STATE: the admin library's header is not in the tree, so
+    // their layout follows the callers here, not the native side; set it from the header once it
+    // is at hand.
+
+    /// <summary>
+    /// The connection to one tester: Connect fills it and every later call gets it back by ref. No
+    /// caller reads a field, so it is an opaque block with room to spare; all zero (a new stCnn,
+    /// never connected) is what Disconnect gets before the first Connect.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential)]
+    public struct stCnn
+    {
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 256)]
+        public byte[] data;
+    }
+
+    /// <summary>
+    /// ASCII text, NUL padded, in the order QueryingDeviceInfo reads it. GateAddr, SubMask and IP
+    /// are 16 bytes (a dotted IPv4 address and its terminator), the rest 40, the length the callers
+    /// clear and fill for Name.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential)]
+    public struct stDeviceInfo
+    {
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 16)]
+        public byte[] GateAddr;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 16)]
+        public byte[] SubMask;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 16)]
+        public byte[] IP;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 40)]
+        public byte[] Name;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 40)]
+        public byte[] SN;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 40)]
+        public byte[] MacAddr;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 40)]
+        public byte[] FW_Version;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 40)]
+        public byte[] RF_Version;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 40)]
+        public byte[] HW_Version;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 40)]
+        public byte[] cal_date;
+    }
+
+    /// <summary>
+    /// The upgrade and restore workers poll while RUNNING; SUCCESS is the only good end, any other
+    /// value a failure. Numbered as WT_RX_TX_STATE in WLAN.Meter.Common (done 0, running next).
+    /// </summary>
+    public enum WT_UPGRADE_STATE
+    {
+        UPGRADE_STATE_SUCCESS = 0,
+        UPGRADE_STATE_RUNNING
+    }
+
+    // Built once, in WLAN.Meter.UnManagment (StructuresDefinition.IQV_IP_ADDR_TYPE, which
+    // DeviceManager uses); nothing here uses this copy, so it stays out of the build.
+#if IQV_IP_ADDR_TYPE_IN_WT160MANAGER
     /// <summary>
     /// Must match the native layout byte for byte: a 16-byte inline array, then a 32-bit port. addr
     /// must hold exactly 16 bytes when marshalled.
@@ -77,6 +136,7 @@ namespace WT160Manager
         public byte[] addr;
         public UInt32 port;
     }
+#endif
 
     /// <summary>
     /// License and Both take 2 and 3 implicitly, so Both equals Component | License numerically (1

@@ -38,10 +38,12 @@ namespace WT160Manager
                 if (m_startIPAddress != value)
                 {
                     string[] ip = value.Split('.');
+                    int startIndex;
                     if (ip.Length >= 4)
                     {
-                        if (int.TryParse(ip[3], out m_startIndex))
+                        if (int.TryParse(ip[3], out startIndex))
                         {
+                            m_startIndex = startIndex;
                             m_startIPAddress = value;
                             RaisePropertyChangedEvent("StartIP");
                         }
