@@ -260,6 +260,21 @@ namespace WLAN.Meter.Meter
             MainWindow.MenuManager.ShowItem("NETCONFIG");
         }
 
+        private void ClockReferenceSetting(object sender, RoutedEventArgs e)
+        {
+            MainWindow.MenuManager.ShowItem("CLOCKREFERENCE");
+        }
+
+        private void AutomaticSetting(object sender, RoutedEventArgs e)
+        {
+            MainWindow.MenuManager.ShowItem("AUTOMATICSETTING");
+        }
+
+        private void DataRateSetting(object sender, RoutedEventArgs e)
+        {
+            MainWindow.MenuManager.ShowItem("VSGDATARATESETTING");
+        }
+
         #endregion
 
         #region Export Signal Event

@@ -46,6 +46,12 @@ namespace WLAN.Meter.Controls
 
             m_menuDictionary.Add("AVERAGINGSETTING", new AcceptControl(new AvgSetting()) { Device = StaticVariables.DefaultTester });
 
+            m_menuDictionary.Add("CLOCKREFERENCE", new AcceptControl(new ClockReference()) { Device = StaticVariables.DefaultTester });
+
+            m_menuDictionary.Add("AUTOMATICSETTING", new AcceptControl(new AutomaticSetting()) { Device = StaticVariables.DefaultTester });
+
+            m_menuDictionary.Add("VSGDATARATESETTING", new AcceptControl(new VSGDataRateSetting()) { Device = StaticVariables.DefaultTester });
+
             // The tips window gets no device here but still receives one on every tester switch.
             m_menuDictionary.Add("HOWTO", new OperationTips());
 
