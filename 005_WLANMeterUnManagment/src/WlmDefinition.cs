@@ -68,7 +68,7 @@ namespace WLAN.Meter.UnManagment
         
     /// <summary>
     /// Values are implicit, so inserting a code shifts every code after it. WT_ERR_OK is 0 and
-    /// WT_ERR_N_ERRORS, 16, equals the number of codes above it.
+    /// WT_ERR_N_ERRORS, 17, equals the number of codes above it.
     /// </summary>
     public enum WT_ERR_ENUM {
 
@@ -89,6 +89,11 @@ namespace WLAN.Meter.UnManagment
         WT_ERR_TxInaccuracy,
         WT_ERR_FreqError,
         WT_BackgroundWorkerBusy,
+        /// <summary>
+        /// WT_GetFileDetailInfo found the file's amplitude out of bounds; DecodePnFile tries once
+        /// more.
+        /// </summary>
+        AMPLITUDE_OUTOF_BOUND_ERROR,
                 
         WT_ERR_N_ERRORS
     };
@@ -130,5 +135,14 @@ namespace WLAN.Meter.UnManagment
         WT_DC_REMOVAL_OFF =  0,
         WT_DC_REMOVAL_ON =  1,
     } ;
+
+    /// <summary>
+    /// The analysis mode the tester reports in RxOutData.MIMOAnalysisMode. PerStream is 1, the
+    /// value that MimoMode.NxN asks for; 0 is the single (combined) analysis.
+    /// </summary>
+    public enum WT_RxOut_AnalysisMode_Enum
+    {
+        WT_RxOut_AnalysisMode_PerStream = 1,
+    }
     #endregion
 }

@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 using WLAN.Meter.UnManagment;
-using WLAN.Meter.UnManagment.StructuresDefinition;
+using static WLAN.Meter.UnManagment.StructuresDefinition;
 
 namespace WLAN.Meter.DeviceManager
 {

@@ -190,13 +190,13 @@ namespace WLAN.Meter.DeviceManager
             m_ownerDevice.DynamicSetTxStatus();
             m_ownerDevice.DynamicVsgOperation(worker);
             int Result = 0;
-            VSGEventArgs VsgArg = new VSGEventArgs(TesterPNOperatorType.PNActionTx);
+            VSGEventArgs VsgArg = new VSGEventArgs(TesterPNOperatorType.ActionTx);
             // Valid stays false unless ActionTx returns 0, and only then is Complete set to true.
             // A failed trigger is still reported once, and then the method ends.
             VsgArg.Valid = false;
            
             // TX manual trigger
-            LogProcess.WriteLogging(LoggingType.Verbose, Resource1.ActionTXText);
+            LogProcess.WriteLogging(LoggingType.Record, Resource1.ActionTXText);
 
             Result = ActionTx(hndl);
             if (Result == 0)

@@ -1,6 +1,6 @@
 using WLAN.Meter.DLLWrapper;
 using WLAN.Meter.UnManagment;
-using WLAN.Meter.UnManagment.StructuresDefinition;
+using static WLAN.Meter.UnManagment.StructuresDefinition;
 using WLAN.Meter.LocalResource;
 using WLAN.Meter.Logging;
 using WLAN.Meter.Common;

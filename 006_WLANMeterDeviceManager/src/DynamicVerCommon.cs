@@ -68,7 +68,7 @@ namespace WLAN.Meter.DeviceManager
                         // A cancel at this point is recorded as an analysis failure, not a capture
                         // failure.
                         m_errorTips = "Capture failed, User canceled!";
-                        arg.FaildReason = RxFailedType.Analyzefailed;
+                        arg.FaildReason = RxFailedType.AnalyseFailed;
                     }
                     else
                     {
@@ -86,14 +86,14 @@ namespace WLAN.Meter.DeviceManager
                         else
                         {
                             m_errorTips = "Analyse failed, Error Code is " + result.ToString();
-                            arg.FaildReason = RxFailedType.Analyzefailed;
+                            arg.FaildReason = RxFailedType.AnalyseFailed;
                         }
                     }
                 }
                 else
                 {
                     m_errorTips = "Captured data not valid";
-                    arg.FaildReason = RxFailedType.InValidFailed;
+                    arg.FaildReason = RxFailedType.InvalidCapturedData;
 
                 }
             }
@@ -140,7 +140,7 @@ namespace WLAN.Meter.DeviceManager
             }
             // Cleared on each normal capture; only the continuous loop sets it back to true.
             m_ownerDevice.NeedRestartVSA = false;
-            LogProcess.WriteLogging(LoggingType.Verbose, string.Format(Resource1.StartCaptureFormatText, m_ownerDevice.TesterIPAddress));
+            LogProcess.WriteLogging(LoggingType.Record, string.Format(Resource1.StartCaptureFormatText, m_ownerDevice.TesterIPAddress));
             int result = 0;
             m_ownerDevice.DataProcess = DataHandleProcess.Capturing;
 
@@ -171,7 +171,7 @@ namespace WLAN.Meter.DeviceManager
                     if (worker.CancellationPending)
                     {
                         m_errorTips = "Capture failed, User canceled!";
-                        arg.FaildReason = RxFailedType.Analyzefailed;
+                        arg.FaildReason = RxFailedType.AnalyseFailed;
                     }
                     else
                     {
@@ -190,14 +190,14 @@ namespace WLAN.Meter.DeviceManager
                         else
                         {
                             m_errorTips = "Analyse failed, Error Code is " + result.ToString();
-                            arg.FaildReason = RxFailedType.Analyzefailed;
+                            arg.FaildReason = RxFailedType.AnalyseFailed;
                         }
                     }
                 }
                 else
                 {
                     m_errorTips = "Captured data not valid";
-                    arg.FaildReason = RxFailedType.InValidFailed;
+                    arg.FaildReason = RxFailedType.InvalidCapturedData;
 
                 }
             }
@@ -277,7 +277,7 @@ namespace WLAN.Meter.DeviceManager
         /// <param name="e">The <see cref="System.ComponentModel.DoWorkEventArgs"/> instance containing the event data.</param>
         public override void ContinousCapture(IntPtr hndl, uint scenario, BackgroundWorker worker, DoWorkEventArgs e)
         {
-            LogProcess.WriteLogging(LoggingType.Verbose, string.Format(Resource1.StartContinousCaptureFormatText, m_ownerDevice.TesterIPAddress));
+            LogProcess.WriteLogging(LoggingType.Record, string.Format(Resource1.StartContinousCaptureFormatText, m_ownerDevice.TesterIPAddress));
             m_ownerDevice.DataProcess = DataHandleProcess.Done;
             m_ownerDevice.NeedRestartVSA = false;
             // Passes are counted from 1. The count is incremented before the connection check, so
@@ -391,7 +391,7 @@ namespace WLAN.Meter.DeviceManager
                         {
                             m_ownerDevice.AutoRangeRequired = false;
                             m_errorTips = "Analyse failed, Error Code is " + subResult.ToString();
-                            m_ownerDevice.TestResult.FaildReason = RxFailedType.Analyzefailed;
+                            m_ownerDevice.TestResult.FaildReason = RxFailedType.AnalyseFailed;
                             // The failure is reported once and ends continuous capture; it has to
                             // be started again.
                             worker.ReportProgress(currentCaptureCount, m_ownerDevice.TestResult);
@@ -404,7 +404,7 @@ namespace WLAN.Meter.DeviceManager
                     {
                         m_ownerDevice.AutoRangeRequired = false;
                         m_errorTips = "Captured data not valid";
-                        m_ownerDevice.TestResult.FaildReason = RxFailedType.InValidFailed;
+                        m_ownerDevice.TestResult.FaildReason = RxFailedType.InvalidCapturedData;
                         worker.ReportProgress(currentCaptureCount, m_ownerDevice.TestResult);
                         break;
 
@@ -481,7 +481,7 @@ namespace WLAN.Meter.DeviceManager
 
             // Reached after every break, leaving DataProcess at Done.
             m_ownerDevice.DataProcess = DataHandleProcess.Done;
-            LogProcess.WriteLogging(LoggingType.Verbose, string.Format(Resource1.StopContinousCaptureFormatText, m_ownerDevice.TesterIPAddress));
+            LogProcess.WriteLogging(LoggingType.Record, string.Format(Resource1.StopContinousCaptureFormatText, m_ownerDevice.TesterIPAddress));
         }
 
         /// <summary>
@@ -531,7 +531,7 @@ namespace WLAN.Meter.DeviceManager
                 return false;
             }
 
-            LogProcess.WriteLogging(LoggingType.Verbose, "TX Done");
+            LogProcess.WriteLogging(LoggingType.Record, "TX Done");
             return true;
         }
 

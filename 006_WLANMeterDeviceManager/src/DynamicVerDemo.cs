@@ -37,7 +37,7 @@ namespace WLAN.Meter.DeviceManager
 		public override int DataCapture (BackgroundWorker worker, IntPtr hndl, uint scenario, TestCompleteEventArgs arg)
 		{
             int result = 0;
-            LogProcess.WriteLogging(LoggingType.Start, LocalResource.Resource1.StartDemoCaptureText);
+            LogProcess.WriteLogging(LoggingType.Record, LocalResource.Resource1.StartDemoCaptureText);
             // Each capture moves the state through Capturing, Captured, Analying and Done, in that
             // order.
             this.m_ownerDevice.DataProcess = DataHandleProcess.Capturing;
@@ -45,11 +45,11 @@ namespace WLAN.Meter.DeviceManager
             this.m_ownerDevice.DataProcess = DataHandleProcess.Captured;
             if (result == 0)
             {
-                // A cancel that arrives during the load is reported as a network failure, and
+                // A cancel that arrives during the load is reported as an analysis failure, and
                 // analysis is skipped.
                 if (worker.CancellationPending)
                 {
-                    arg.FaildReason = RxFailedType.Network;
+                    arg.FaildReason = RxFailedType.AnalyseFailed;
                 }
                 else
                 {
@@ -66,13 +66,13 @@ namespace WLAN.Meter.DeviceManager
                     }
                     else
                     {
-                        arg.FaildReason = RxFailedType.Network;
+                        arg.FaildReason = RxFailedType.AnalyseFailed;
                     }
                 }
             }
             else
             {
-                arg.FaildReason = RxFailedType.Capture;
+                arg.FaildReason = RxFailedType.CaptureFailed;
             }
             this.m_ownerDevice.DataProcess = DataHandleProcess.Done;
             if (!arg.Valid)
@@ -94,7 +94,7 @@ namespace WLAN.Meter.DeviceManager
         public override void ContinousCapture(IntPtr hndl, uint scenario, BackgroundWorker worker, DoWorkEventArgs e)
         {
            
-            LogProcess.WriteLogging(LoggingType.Start, LocalResource.Resource1.StartDemoContinousCaptureText);
+            LogProcess.WriteLogging(LoggingType.Record, LocalResource.Resource1.StartDemoContinousCaptureText);
             int times = 0;
             int result = 0;
             string currentFile = string.Empty;
@@ -153,7 +153,7 @@ namespace WLAN.Meter.DeviceManager
                 {                  
                     // A failed read is still reported to the progress handler before the loop
                     // ends.
-                    this.m_ownerDevice.TestResult.FaildReason = RxFailedType.Network;
+                    this.m_ownerDevice.TestResult.FaildReason = RxFailedType.AnalyseFailed;
                     worker.ReportProgress(times, this.m_ownerDevice.TestResult);
                    break;
                 }
@@ -176,7 +176,7 @@ namespace WLAN.Meter.DeviceManager
             }
 
             this.m_ownerDevice.DataProcess = DataHandleProcess.Done;
-            LogProcess.WriteLogging(LoggingType.Start, LocalResource.Resource1.StopDemoContinousCaptureText);
+            LogProcess.WriteLogging(LoggingType.Record, LocalResource.Resource1.StopDemoContinousCaptureText);
            
         }
 
@@ -199,7 +199,7 @@ namespace WLAN.Meter.DeviceManager
             }
             else
             {
-                arg.FaildReason = RxFailedType.Network;
+                arg.FaildReason = RxFailedType.AnalyseFailed;
             }
             this.m_ownerDevice.DataProcess = DataHandleProcess.Done;
             if (!arg.Valid)
@@ -388,9 +388,9 @@ namespace WLAN.Meter.DeviceManager
             }
             int result = 0;
             this.m_ownerDevice.DynamicVsgOperation(worker);
-            VSGEventArgs vsgResult = new VSGEventArgs(TesterPNOperatorType.StartTX);
+            VSGEventArgs vsgResult = new VSGEventArgs(TesterPNOperatorType.ActionTx);
             vsgResult.Valid = false;
-            LogProcess.WriteLogging(LoggingType.Start, LocalResource.Resource1.ActionTXText);
+            LogProcess.WriteLogging(LoggingType.Record, LocalResource.Resource1.ActionTXText);
             result = ActionTx(hndl);
             if (result == 0)
             {

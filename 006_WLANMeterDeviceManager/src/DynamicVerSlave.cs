@@ -7,7 +7,7 @@ using WLAN.Meter.DLLWrapper;
 using WLAN.Meter.LocalResource;
 using WLAN.Meter.Logging;
 using WLAN.Meter.UnManagment;
-using WLAN.Meter.UnManagment.StructuresDefinition;
+using static WLAN.Meter.UnManagment.StructuresDefinition;
 
 namespace WLAN.Meter.DeviceManager
 {
@@ -61,7 +61,7 @@ namespace WLAN.Meter.DeviceManager
 
         public override void ContinousCapture(IntPtr hndl, uint scenario, BackgroundWorker worker, DoWorkEventArgs e)
         {
-            LogProcess.WriteLogging(Logging.LoggingType.DeviceManager,
+            LogProcess.WriteLogging(Logging.LoggingType.Record,
                 string.Format(Resource1.StartSlaveContinousCaptureFormatText, m_ownerDevice.TesterIPAddress));
             m_ownerDevice.DataProcess = DataHandleProcess.Done;
             // Counts passes starting at 1. It is used both as the progress value and as the result
@@ -118,13 +118,13 @@ namespace WLAN.Meter.DeviceManager
                     }
                     else
                     {
-                        m_ownerDevice.TestResult.FaildReason = RxFailedType.Analyzing;
+                        m_ownerDevice.TestResult.FaildReason = RxFailedType.AnalyseFailed;
                     }
 
                 }
                 else
                 {
-                    m_ownerDevice.TestResult.FaildReason = RxFailedType.Capturing;
+                    m_ownerDevice.TestResult.FaildReason = RxFailedType.CaptureFailed;
                 }
                 m_ownerDevice.DataProcess = DataHandleProcess.Done;
                 m_ownerDevice.DisplayProcess(processTimes);
@@ -152,7 +152,7 @@ namespace WLAN.Meter.DeviceManager
                     m_ownerDevice.DisplayComplete();
                 }
             }
-            LogProcess.WriteLogging(Logging.LoggingType.DeviceManager,
+            LogProcess.WriteLogging(Logging.LoggingType.Record,
                 string.Format(Resource1.StopSlaveContinousCaptureFormatText, m_ownerDevice.TesterIPAddress));
             // Also reached after a break, so the state always ends as Done.
             m_ownerDevice.DataProcess = DataHandleProcess.Done;

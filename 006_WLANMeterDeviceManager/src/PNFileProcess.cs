@@ -172,7 +172,7 @@ namespace WLAN.Meter.DeviceManager
         }
 
         /// <summary>
-        /// Returns NoErrors only after the entry is counted against MaxPNSize and placed in the
+        /// Returns PNFileLoadSucceed only after the entry is counted against MaxPNSize and placed in the
         /// list.
         /// </summary>
         public static ErrorCodeForLoadingPNFile LoadSignalToList(System.Collections.ObjectModel.ObservableCollection<PNFileInformation> pnFileInfoList, int indexToInsert, string fileName,int frq)
@@ -182,7 +182,7 @@ namespace WLAN.Meter.DeviceManager
             {
                 if (pn.FileFullName == fileName)
                 {
-                    return ErrorCodeForLoadingPNFile.DuplicateFileExist;
+                    return ErrorCodeForLoadingPNFile.PNFileExists;
                 }
             }
            
@@ -194,7 +194,7 @@ namespace WLAN.Meter.DeviceManager
                 int currentSize = PNFileInformation.CurrentSize + pnInfo.DataBuffer.Length;
                 if (currentSize > PNFileInformation.MaxPNSize)
                 {
-                    return ErrorCodeForLoadingPNFile.ExceedLimitedSize;
+                    return ErrorCodeForLoadingPNFile.PNFileOutOfSize;
                 }
                 else
                 {
@@ -213,17 +213,17 @@ namespace WLAN.Meter.DeviceManager
                     pnFileInfoList.Add(pnInfo);
                 }
                 pnInfo.FileLoaded = true;
-                return ErrorCodeForLoadingPNFile.NoErrors;
+                return ErrorCodeForLoadingPNFile.PNFileLoadSucceed;
             }
             else if (m_errorCode == 6)
             {
-                // Native code 6 is reported as a frame size mismatch; every other failure is
-                // reported as a generic load failure.
-                return ErrorCodeForLoadingPNFile.FrameSizeNotMatched;
+                // Native code 6, a frame size mismatch, is reported as a file error; every other
+                // failure as a file that could not be opened.
+                return ErrorCodeForLoadingPNFile.PNFileError;
             }
             else
             {
-                return ErrorCodeForLoadingPNFile.LoadFileFailed;
+                return ErrorCodeForLoadingPNFile.PNFileNotOpened;
             }
         }
     }

@@ -10,7 +10,7 @@ using WLAN.Meter.DLLWrapper;
 using WLAN.Meter.Common;
 using WLAN.Meter.LocalResource;
 using WLAN.Meter.UnManagment;
-using WLAN.Meter.UnManagment.StructuresDefinition;
+using static WLAN.Meter.UnManagment.StructuresDefinition;
 
 namespace WLAN.Meter.DeviceManager
 {
@@ -102,7 +102,7 @@ namespace WLAN.Meter.DeviceManager
                     // never disconnects.
                     if (index == m_retryCount)
                     {
-                        LogProcess.WriteLogging(Logging.LoggingType.Connection, Resource1.ConnectionTickFailedText);
+                        LogProcess.WriteLogging(Logging.LoggingType.Error, Resource1.ConnectionTickFailedText);
                         StopByAccident = true;
                         m_device.DisconnectTester();
                     }
@@ -110,7 +110,7 @@ namespace WLAN.Meter.DeviceManager
                     //First Check: mode is not slave
                     else if ( m_device.RunMode == 0 &&  localInfo != m_localInfo)
                     {
-                        LogProcess.WriteLogging(Logging.LoggingType.Connection, string.Format(Resource1.ForceDisconnectFormatText, m_device.TesterIPAddress, localInfo));
+                        LogProcess.WriteLogging(Logging.LoggingType.Error, string.Format(Resource1.ForceDisconnectFormatText, m_device.TesterIPAddress, localInfo));
                         StopByAccident = true;
                         m_device.DisconnectTester();
                     }

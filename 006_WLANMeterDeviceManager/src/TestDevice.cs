@@ -251,12 +251,10 @@ namespace WLAN.Meter.DeviceManager
             }
             TesterIPAddress = ipAddr;
             TesterPort = connectionArgs.port;
-            // No dynamic process is created in this constructor. m_dynamicProcess stays null until
-            // a run mode is set, which is why DeviceConnected, GetCurrentSpecification,
-            // GetDefaultSpecification and SetWt208NetInfo check for null.
             InitHandlData();
             InitBackWorker();
             m_statusQuerier = new StatusQuerier(this);
+            m_dynamicProcess = new DynamicVerCommon(this);
             // The DoworkTasks flags are static, so clearing them here also affects every other
             // TestDevice.
             DoworkTasks.ClearAllTask();
@@ -336,7 +334,7 @@ namespace WLAN.Meter.DeviceManager
                     Thread.CurrentThread.CurrentCulture = ThreadCultureInfo;
                     Thread.CurrentThread.CurrentUICulture = ThreadCultureInfo;
                 }
-                this.m_vsgProgressEvent(this, new VSGEventArgs(TesterPNOperatorType.TxDone) { Valid = true, });
+                this.m_vsgProgressEvent(this, new VSGEventArgs(TesterPNOperatorType.StopTx) { Valid = true, });
             }
             // Both PN busy flags are also cleared here, even when the worker stopped part way or
             // threw. Otherwise TryToUploadPnFiles, UploadPNFiles, TryToSetPnConfig and
@@ -381,7 +379,7 @@ namespace WLAN.Meter.DeviceManager
             // StopTx requests.
             m_dynamicProcess.StartTx(m_testerHandl, sender as BackgroundWorker);
             // VsgRunWorkerCompleted builds its own TxDone arguments and does not read this result.
-            e.Result = new VSGEventArgs(TesterPNOperatorType.TxDone)
+            e.Result = new VSGEventArgs(TesterPNOperatorType.StopTx)
             {
                 Valid = true,
             };
@@ -1152,17 +1150,6 @@ namespace WLAN.Meter.DeviceManager
                         m_dynamicProcess = new DynamicVerCommon(this);
                     }
                     break;
-                case RunMode.Slave:
-                    // Retries every 10 ms with no limit until the continuous capture starts. Each
-                    // failed attempt cancels the worker that is still busy. The connect call does
-                    // not return until the capture runs.
-                    while (!this.StartContionusDataCapture())
-                    {
-                        this.m_vsaBackWorker.CancelAsync();
-                        LogProcess.WriteLogging(LoggingType.Error, "开启侦听模式失败，延时10ms再次尝试!");
-                        Thread.Sleep(10);
-                    }
-                    break;
             }
             //查询当前设备
             m_dynamicProcess.QueryTesterVersion(newHandle);
@@ -1225,7 +1212,7 @@ namespace WLAN.Meter.DeviceManager
             // replaced.
             this.DisconnectTester();
             m_dynamicProcess.Dispose();
-            LogProcess.WriteLogging(LoggingType.Information, string.Format(Resource1.SwitchRunModeFormatText, newMode));
+            LogProcess.WriteLogging(LoggingType.Record, string.Format(Resource1.SwitchRunModeFormatText, newMode));
             switch (newMode)
             {
                 case RunMode.Normal:
@@ -1296,52 +1283,52 @@ namespace WLAN.Meter.DeviceManager
             // Reset here so that only the Bluetooth branch carries a frequency offset.
             this.m_testerStruct.frequencyOffsetHz = 0;
             // StandIndex mapping, also used by GetPoweRange and, into VSGExternalParameter, by
-            // ModifyVSGParameters. 0 gives 11a, 1 gives 11b, and 2 gives 11g, or 11n_40 when
-            // Bandwidth is 40. 3 gives 11ac chosen by bandwidth, 4 gives Bluetooth, and anything
+            // ModifyVSGParameters. 0 gives 11a/g, 1 gives 11b, and 2 gives 11n at 20 MHz, or at 40
+            // MHz when Bandwidth is 40. 3 gives 11ac chosen by bandwidth, 4 gives Bluetooth, and anything
             // else gives unknown. For index 3 a bandwidth other than 20, 40, 80 or 160 leaves
             // Standard as it was. Standard lives in TesterManager, so it is shared by every
             // TestDevice.
             switch (newParameters.StandIndex)
             {
                 case 0:
-                    TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.DEMOD_11a;
+                    TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_11AG;
                     break;
                 case 1:
-                    TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.DEMOD_11b;
+                    TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_11B;
                     break;
                 case 2:
                     if (newParameters.Bandwidth == 40)
                     {
-                        TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.DEMOD_11n_40;
+                        TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_11N_40M;
                     }
                     else
                     {
-                        TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.DEMOD_11g;
+                        TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_11N_20M;
                     }
                     break;
                 case 3:
                     switch (newParameters.Bandwidth)
                     {
-                        case (int)RFBandWidth.Bandwidth20:
-                            TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.DEMOD_11ac;
+                        case (int)RFBandWidth.Signal20M:
+                            TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_11AC_20M;
                             break;
-                        case (int)RFBandWidth.Bandwidth40:
-                            TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.DEMOD_11ac_40;
+                        case (int)RFBandWidth.Signal40M:
+                            TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_11AC_40M;
                             break;
-                        case (int)RFBandWidth.Bandwidth80:
-                            TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.DEMOD_11ac_80;
+                        case (int)RFBandWidth.Signal80M:
+                            TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_11AC_80M;
                             break;
-                        case (int)RFBandWidth.Bandwidth160:
-                            TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.DEMOD_11ac_160;
+                        case (int)RFBandWidth.Signal160M:
+                            TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_11AC_160M;
                             break;
                     }
                     break;
                 case 4:
-                    TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.DEMOD_BT;
+                    TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_Bluetooth;
                     this.m_testerStruct.frequencyOffsetHz = newParameters.FreqOffsetHz;
                     break;
                 default:
-                    TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.DEMOD_UNKNOWN;
+                    TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_UNKNOW;
                     break;
             }
             m_testerStruct.adc.sampling_trig_type = newParameters.TriggerSource;
@@ -1362,7 +1349,7 @@ namespace WLAN.Meter.DeviceManager
                 }
                 else if (m_testerStruct.adc.sampling_freq == 0)
                 {
-                    LogProcess.WriteLogging(LoggingType.Debug, "adc.sampling_freq = 0,change with default value");
+                    LogProcess.WriteLogging(LoggingType.Record, "adc.sampling_freq = 0,change with default value");
                     m_testerStruct.adc.sampling_freq = newParameters.BaseBandSampleRate * 1e6;
                 }
                 m_testerStruct.adc.sampling_time = newParameters.BaseBandBufferSize * 1e-6;
@@ -1465,47 +1452,47 @@ namespace WLAN.Meter.DeviceManager
             // Bandwidth untouched.
             switch ((WT_DEMOD_ENUM)TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard)
             {
-                case WT_DEMOD_ENUM.DEMOD_11a:
+                case WT_DEMOD_ENUM.WT_DEMOD_11AG:
                     vsaParam.StandIndex = 0;
                     vsaParam.Bandwidth = 20;
                     break;
-                case WT_DEMOD_ENUM.DEMOD_11b:
+                case WT_DEMOD_ENUM.WT_DEMOD_11B:
                     vsaParam.StandIndex = 1;
                     vsaParam.Bandwidth = 20;
                     break;
-                case WT_DEMOD_ENUM.DEMOD_11g:
+                case WT_DEMOD_ENUM.WT_DEMOD_11N_20M:
                     vsaParam.StandIndex = 2;
                     vsaParam.Bandwidth = 20;
                     break;
-                case WT_DEMOD_ENUM.DEMOD_11n_40:
+                case WT_DEMOD_ENUM.WT_DEMOD_11N_40M:
                     vsaParam.StandIndex = 2;
                     vsaParam.Bandwidth = 40;
                     break;
-                case WT_DEMOD_ENUM.DEMOD_11ac:
+                case WT_DEMOD_ENUM.WT_DEMOD_11AC_20M:
                     vsaParam.StandIndex = 3;
                     vsaParam.Bandwidth = 20;
                     break;
-                case WT_DEMOD_ENUM.DEMOD_11ac_40:
+                case WT_DEMOD_ENUM.WT_DEMOD_11AC_40M:
                     vsaParam.StandIndex = 3;
                     vsaParam.Bandwidth = 40;
                     break;
-                case WT_DEMOD_ENUM.DEMOD_11ac_80:
+                case WT_DEMOD_ENUM.WT_DEMOD_11AC_80M:
                     vsaParam.StandIndex = 3;
                     vsaParam.Bandwidth = 80;
                     break;
-                case WT_DEMOD_ENUM.DEMOD_11ac_160:
+                case WT_DEMOD_ENUM.WT_DEMOD_11AC_160M:
                     vsaParam.StandIndex = 3;
                     vsaParam.Bandwidth = 160;
                     break;
-                case WT_DEMOD_ENUM.DEMOD_11ac_80_80:
+                case WT_DEMOD_ENUM.WT_DEMOD_11AC_80_80M:
                     vsaParam.StandIndex = 3;
                     vsaParam.Bandwidth = 160;
                     break;
-                case WT_DEMOD_ENUM.DEMOD_BT:
+                case WT_DEMOD_ENUM.WT_DEMOD_Bluetooth:
                     vsaParam.StandIndex = 4;
                     vsaParam.Bandwidth = 20;
                     break;
-                case WT_DEMOD_ENUM.DEMOD_UNKNOWN:
+                case WT_DEMOD_ENUM.WT_DEMOD_UNKNOW:
                     vsaParam.StandIndex = 5;
                     break;
             }
@@ -1531,7 +1518,7 @@ namespace WLAN.Meter.DeviceManager
                 }
                 else
                 {
-                    LogProcess.WriteLogging(LoggingType.Debug, "adc.sampling_freq = 0");
+                    LogProcess.WriteLogging(LoggingType.Record, "adc.sampling_freq = 0");
                 }
                 if (m_testerStruct.dac.sampling_freq != 0)
                 {
@@ -1539,7 +1526,7 @@ namespace WLAN.Meter.DeviceManager
                 }
                 else
                 {
-                    LogProcess.WriteLogging(LoggingType.Debug, "dac.sampling_freq = 0");
+                    LogProcess.WriteLogging(LoggingType.Record, "dac.sampling_freq = 0");
                 }
             }
             vsgParam.Channel = (int)Math.Round(m_testerStruct.tx.freq / 1e6);
@@ -1554,9 +1541,9 @@ namespace WLAN.Meter.DeviceManager
         /// 根据vsgParam修改仪器发送参数
         /// </summary>
         /// <param name="newParameters"></param>
-        /// <param name="tryNow"></param>
+        /// <param name="tryNow">Apply at once when possible; callers that only pass the parameters send them.</param>
         /// <returns></returns>
-        public bool ModifyVSGParameters(VSGParameters newParameters, bool tryNow)
+        public bool ModifyVSGParameters(VSGParameters newParameters, bool tryNow = true)
         {
             this.m_testerStruct.tx.freq = newParameters.Channel * 1e6;
             this.m_testerStruct.tx.rf_enabled = 1;
@@ -1568,7 +1555,7 @@ namespace WLAN.Meter.DeviceManager
             }
             else if (m_testerStruct.dac.sampling_freq == 0)
             {
-                LogProcess.WriteLogging(LoggingType.Debug, "dac.sampling_freq = 0,change with default value");
+                LogProcess.WriteLogging(LoggingType.Record, "dac.sampling_freq = 0,change with default value");
                 m_testerStruct.dac.sampling_freq = newParameters.DataRate * 1e6;
             }
             ModifyAnalyzeParameters();
@@ -1576,43 +1563,43 @@ namespace WLAN.Meter.DeviceManager
                 switch (newParameters.StandIndex)
                 {
                     case 0:
-                        TesterManager.VSGExternalParameter.Standard = (byte)WT_DEMOD_ENUM.DEMOD_11a;
+                        TesterManager.VSGExternalParameter.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_11AG;
                         break;
                     case 1:
-                        TesterManager.VSGExternalParameter.Standard = (byte)WT_DEMOD_ENUM.DEMOD_11b;
+                        TesterManager.VSGExternalParameter.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_11B;
                         break;
                     case 2:
                         if (newParameters.Bandwidth == 40)
                         {
-                            TesterManager.VSGExternalParameter.Standard = (byte)WT_DEMOD_ENUM.DEMOD_11n_40;
+                            TesterManager.VSGExternalParameter.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_11N_40M;
                         }
                         else
                         {
-                            TesterManager.VSGExternalParameter.Standard = (byte)WT_DEMOD_ENUM.DEMOD_11g;
+                            TesterManager.VSGExternalParameter.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_11N_20M;
                         }
                         break;
                     case 3:
                         switch (newParameters.Bandwidth)
                         {
-                            case (int)RFBandWidth.Bandwidth20:
-                                TesterManager.VSGExternalParameter.Standard = (byte)WT_DEMOD_ENUM.DEMOD_11ac;
+                            case (int)RFBandWidth.Signal20M:
+                                TesterManager.VSGExternalParameter.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_11AC_20M;
                                 break;
-                            case (int)RFBandWidth.Bandwidth40:
-                                TesterManager.VSGExternalParameter.Standard = (byte)WT_DEMOD_ENUM.DEMOD_11ac_40;
+                            case (int)RFBandWidth.Signal40M:
+                                TesterManager.VSGExternalParameter.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_11AC_40M;
                                 break;
-                            case (int)RFBandWidth.Bandwidth80:
-                                TesterManager.VSGExternalParameter.Standard = (byte)WT_DEMOD_ENUM.DEMOD_11ac_80;
+                            case (int)RFBandWidth.Signal80M:
+                                TesterManager.VSGExternalParameter.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_11AC_80M;
                                 break;
-                            case (int)RFBandWidth.Bandwidth160:
-                                TesterManager.VSGExternalParameter.Standard = (byte)WT_DEMOD_ENUM.DEMOD_11ac_160;
+                            case (int)RFBandWidth.Signal160M:
+                                TesterManager.VSGExternalParameter.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_11AC_160M;
                                 break;
                         }
                         break;
                     case 4:
-                        TesterManager.VSGExternalParameter.Standard = (byte)WT_DEMOD_ENUM.DEMOD_BT;
+                        TesterManager.VSGExternalParameter.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_Bluetooth;
                         break;
                     default:
-                        TesterManager.VSGExternalParameter.Standard = (byte)WT_DEMOD_ENUM.DEMOD_UNKNOWN;
+                        TesterManager.VSGExternalParameter.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_UNKNOW;
                         break;
                 }
             }
@@ -1641,47 +1628,47 @@ namespace WLAN.Meter.DeviceManager
             {
                 switch ((WT_DEMOD_ENUM)TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard)
                 {
-                    case WT_DEMOD_ENUM.DEMOD_11a:
+                    case WT_DEMOD_ENUM.WT_DEMOD_11AG:
                         vsaParam.StandIndex = 0;
                         vsaParam.Bandwidth = 20;
                         break;
-                    case WT_DEMOD_ENUM.DEMOD_11b:
+                    case WT_DEMOD_ENUM.WT_DEMOD_11B:
                         vsaParam.StandIndex = 1;
                         vsaParam.Bandwidth = 20;
                         break;
-                    case WT_DEMOD_ENUM.DEMOD_11g:
+                    case WT_DEMOD_ENUM.WT_DEMOD_11N_20M:
                         vsaParam.StandIndex = 2;
                         vsaParam.Bandwidth = 20;
                         break;
-                    case WT_DEMOD_ENUM.DEMOD_11n_40:
+                    case WT_DEMOD_ENUM.WT_DEMOD_11N_40M:
                         vsaParam.StandIndex = 2;
                         vsaParam.Bandwidth = 40;
                         break;
-                    case WT_DEMOD_ENUM.DEMOD_11ac:
+                    case WT_DEMOD_ENUM.WT_DEMOD_11AC_20M:
                         vsaParam.StandIndex = 3;
                         vsaParam.Bandwidth = 20;
                         break;
-                    case WT_DEMOD_ENUM.DEMOD_11ac_40:
+                    case WT_DEMOD_ENUM.WT_DEMOD_11AC_40M:
                         vsaParam.StandIndex = 3;
                         vsaParam.Bandwidth = 40;
                         break;
-                    case WT_DEMOD_ENUM.DEMOD_11ac_80:
+                    case WT_DEMOD_ENUM.WT_DEMOD_11AC_80M:
                         vsaParam.StandIndex = 3;
                         vsaParam.Bandwidth = 80;
                         break;
-                    case WT_DEMOD_ENUM.DEMOD_11ac_160:
+                    case WT_DEMOD_ENUM.WT_DEMOD_11AC_160M:
                         vsaParam.StandIndex = 3;
                         vsaParam.Bandwidth = 160;
                         break;
-                    case WT_DEMOD_ENUM.DEMOD_11ac_80_80:
+                    case WT_DEMOD_ENUM.WT_DEMOD_11AC_80_80M:
                         vsaParam.StandIndex = 3;
                         vsaParam.Bandwidth = 160;
                         break;
-                    case WT_DEMOD_ENUM.DEMOD_BT:
+                    case WT_DEMOD_ENUM.WT_DEMOD_Bluetooth:
                         vsaParam.StandIndex = 4;
                         vsaParam.Bandwidth = 20;
                         break;
-                    case WT_DEMOD_ENUM.DEMOD_UNKNOWN:
+                    case WT_DEMOD_ENUM.WT_DEMOD_UNKNOW:
                         vsaParam.StandIndex = 5;
                         break;
                 }
@@ -1747,7 +1734,7 @@ namespace WLAN.Meter.DeviceManager
             int result = 
                 LoadWaveFileAsCapture(this.m_currentScenario, fileName);
 
-            if (result == (int)WT_ERR_ENUM.ERROR_OK)
+            if (result == (int)WT_ERR_ENUM.WT_ERR_OK)
             {
                 this.m_currentWaveFile = fileName;
                 this.m_waveFileList.Add(new WaveFileInfo() { Text = fileName });
@@ -1795,7 +1782,7 @@ namespace WLAN.Meter.DeviceManager
                 }
                 if (m_vsaBackWorker.IsBusy)
                 {
-                    LogProcess.WriteLogging(LoggingType.Fatal, "m_vsaBackWorker is busy，start Auto Range failed");
+                    LogProcess.WriteLogging(LoggingType.Error, "m_vsaBackWorker is busy，start Auto Range failed");
                     return false;
                 }
             }
@@ -1811,44 +1798,44 @@ namespace WLAN.Meter.DeviceManager
             switch (newParameters.StandIndex)
             {
                 case 0:
-                    TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.DEMOD_11a;
+                    TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_11AG;
                     break;
                 case 1:
-                    TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.DEMOD_11b;
+                    TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_11B;
                     break;
                 case 2:
                     if (newParameters.Bandwidth == 40)
                     {
-                        TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.DEMOD_11n_40;
+                        TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_11N_40M;
                     }
                     else
                     {
-                        TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.DEMOD_11g;
+                        TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_11N_20M;
                     }
                     break;
                 case 3:
                     switch (newParameters.Bandwidth)
                     {
-                        case (int)RFBandWidth.Bandwidth20:
-                            TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.DEMOD_11ac;
+                        case (int)RFBandWidth.Signal20M:
+                            TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_11AC_20M;
                             break;
-                        case (int)RFBandWidth.Bandwidth40:
-                            TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.DEMOD_11ac_40;
+                        case (int)RFBandWidth.Signal40M:
+                            TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_11AC_40M;
                             break;
-                        case (int)RFBandWidth.Bandwidth80:
-                            TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.DEMOD_11ac_80;
+                        case (int)RFBandWidth.Signal80M:
+                            TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_11AC_80M;
                             break;
-                        case (int)RFBandWidth.Bandwidth160:
-                            TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.DEMOD_11ac_160;
+                        case (int)RFBandWidth.Signal160M:
+                            TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_11AC_160M;
                             break;
                     }
                     break;
                 case 4:
-                    TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.DEMOD_BT;
+                    TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_Bluetooth;
                     this.m_testerStruct.frequencyOffsetHz = newParameters.FreqOffsetHz;
                     break;
                 default:
-                    TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.DEMOD_UNKNOWN;
+                    TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_UNKNOW;
                     break;
             }
             if (freeRun)
@@ -1872,7 +1859,7 @@ namespace WLAN.Meter.DeviceManager
                 }
                 else if (m_testerStruct.adc.sampling_freq == 0)
                 {
-                    LogProcess.WriteLogging(LoggingType.Debug, "adc.sampling_freq = 0, change with default value");
+                    LogProcess.WriteLogging(LoggingType.Record, "adc.sampling_freq = 0, change with default value");
                     m_testerStruct.adc.sampling_freq = newParameters.BaseBandSampleRate * 1e6;
                 }
                 m_testerStruct.adc.sampling_time = 0.002;//这个分析时间必须足够长，以便等待有效的稳定的数据。
@@ -1941,7 +1928,7 @@ namespace WLAN.Meter.DeviceManager
                 ref TesterManager.VSGExternalParameter,
                 fileName, ref fileInfo,
                 ref rxOutData, SizeOfRxOut);
-            if (result != (int)WT_ERR_ENUM.ERROR_OK)
+            if (result != (int)WT_ERR_ENUM.WT_ERR_OK)
             {
                 // An amplitude out-of-bound error is retried once with the same arguments. Any
                 // other failure returns null.
@@ -1952,7 +1939,7 @@ namespace WLAN.Meter.DeviceManager
                         ref TesterManager.VSGExternalParameter,
                         fileName, ref fileInfo,
                         ref rxOutData, SizeOfRxOut);
-                    if (result != (int)WT_ERR_ENUM.ERROR_OK)
+                    if (result != (int)WT_ERR_ENUM.WT_ERR_OK)
                     {
                         return null;
                     }
@@ -2125,11 +2112,11 @@ namespace WLAN.Meter.DeviceManager
             Encoding.ASCII.GetBytes(netSetting.VirIP4).CopyTo(wt208_type.VirAddr4, 0);
 
             // When TFTP is enabled, the server address always goes to the DUT field. The other
-            // three are filled only in SeversIntelligence mode; otherwise they stay zero.
+            // three are filled only in PcAsServer mode; otherwise they stay zero.
             if (netSetting.TftpEnable)
             {
                 Encoding.ASCII.GetBytes(netSetting.TftpServerIP).CopyTo(wt208_type.DutTftpServerAddr, 0);
-                if (netSetting.TftpMode == TftpType.SeversIntelligence)
+                if (netSetting.TftpMode == TftpType.PcAsServer)
                 {
                     Encoding.ASCII.GetBytes(netSetting.TftpServerIP).CopyTo(wt208_type.TftpServerAddr, 0);
                     Encoding.ASCII.GetBytes(netSetting.TftpDutIP).CopyTo(wt208_type.DutTftpAddr, 0);
@@ -2148,7 +2135,7 @@ namespace WLAN.Meter.DeviceManager
             // Raised on the caller's thread, with no culture set.
             if (this.m_vsgProgressEvent != null)
             {
-                this.m_vsgProgressEvent(this, new VSGEventArgs(TesterPNOperatorType.TxDone) { Valid = true, });
+                this.m_vsgProgressEvent(this, new VSGEventArgs(TesterPNOperatorType.StopTx) { Valid = true, });
             }
         }
 
@@ -2225,8 +2212,8 @@ namespace WLAN.Meter.DeviceManager
             {
                 needDone = true;
                 DoworkTasks.IsLoadingPnFile = true;
-                this.m_vsgResult = new VSGEventArgs(TesterPNOperatorType.LoadingPN) { Valid = false };
-                WLAN.Meter.Logging.LogProcess.WriteLogging(WLAN.Meter.Logging.LoggingType.Information, Resource1.ConfigurePNRespText);
+                this.m_vsgResult = new VSGEventArgs(TesterPNOperatorType.UploadPNFiles) { Valid = false };
+                WLAN.Meter.Logging.LogProcess.WriteLogging(WLAN.Meter.Logging.LoggingType.Record, Resource1.ConfigurePNRespText);
 
                 i = m_dynamicProcess.UpLoadPNFiles(m_testerHandl,
                     this.m_currentScenario,
@@ -2266,8 +2253,8 @@ namespace WLAN.Meter.DeviceManager
             {
                 needDone = true;
                 DoworkTasks.IsConfiguringPn = true;
-                this.m_vsgResult = new VSGEventArgs(TesterPNOperatorType.InConfiguring) { Valid = false };
-                WLAN.Meter.Logging.LogProcess.WriteLogging(WLAN.Meter.Logging.LoggingType.Information, Resource1.ConfigurePNSendingText);
+                this.m_vsgResult = new VSGEventArgs(TesterPNOperatorType.PNConfig) { Valid = false };
+                WLAN.Meter.Logging.LogProcess.WriteLogging(WLAN.Meter.Logging.LoggingType.Record, Resource1.ConfigurePNSendingText);
                 i = m_dynamicProcess.WriteTxConfig(
                     m_testerHandl,
                     ref this.m_pnItemArgs.GlobalSetting,
@@ -2345,7 +2332,7 @@ namespace WLAN.Meter.DeviceManager
             // on the handle.
             if (m_perBackWorker.IsBusy)
             {
-                return (int)WT_ERR_ENUM.INVALID_CALLING_SEQUENCE_ERROR;
+                return (int)WT_ERR_ENUM.WT_BackgroundWorkerBusy;
             }
             return m_dynamicProcess.GetTesterErrorInfo(m_testerHandl,
                         ref wholeInfo,
@@ -2438,8 +2425,8 @@ namespace WLAN.Meter.DeviceManager
         /// <returns></returns>
         public ConnectionableResult SlaveConnectTester()
         {
-            // Monitoring connect. ConnectedInitialize in Slave mode starts continuous capture and
-            // does not return until that capture runs.
+            // Monitoring connect. Continuous capture starts once the handle is set and the state is
+            // NetConnected, which its loop runs on.
             TesterConnectState = ConnectState.NetConnecting;
             string version = string.Empty;
             bool connectAble = true;
@@ -2454,6 +2441,15 @@ namespace WLAN.Meter.DeviceManager
                     this.ConnectedInitialize(RunMode.Slave, newHandl, version);
 
                     TesterConnectState = ConnectState.NetConnected;
+                    // Retries every 10 ms with no limit until the continuous capture starts. Each
+                    // failed attempt cancels the worker that is still busy. The connect call does
+                    // not return until the capture runs.
+                    while (!this.StartContionusDataCapture())
+                    {
+                        this.m_vsaBackWorker.CancelAsync();
+                        LogProcess.WriteLogging(LoggingType.Error, "开启侦听模式失败，延时10ms再次尝试!");
+                        Thread.Sleep(10);
+                    }
                     ret = ConnectionableResult.Valid;
                 }
                 else
@@ -2532,14 +2528,16 @@ namespace WLAN.Meter.DeviceManager
             m_changingTesterHandl = 1;
             this.StructToIntPtr();
 
-                LogProcess.WriteLogging(LoggingType.Information, Resource1.ConfigureRxText);
+                LogProcess.WriteLogging(LoggingType.Record, Resource1.ConfigureRxText);
             int result = m_dynamicProcess.SetRxStatus(m_testerHandl, scenario);
             if (result == 0)
             {
                 // The struct is read back from the handle after SetRxStatus. Its rx.ampl replaces
                 // the requested level, both in the working copy and in the caller's last
-                // VSAParameters.
-                StructuresDefinition.IQV_HNDL_TYPE strt = (StructuresDefinition.IQV_HNDL_TYPE)Marshal.PtrToStructure(m_testerHandl, m_testerStruct.GetType());
+                // VSAParameters. The offline (zero) handle of demo mode holds nothing to read, so
+                // there the snapshot just sent stands for it.
+                StructuresDefinition.IQV_HNDL_TYPE strt = m_testerHandl == IntPtr.Zero ? m_fixedTesterStruct.Value :
+                    (StructuresDefinition.IQV_HNDL_TYPE)Marshal.PtrToStructure(m_testerHandl, m_testerStruct.GetType());
                 // The flag is released before the fields below are updated. They are managed state
                 // only.
                 m_changingTesterHandl = 0;
@@ -2591,19 +2589,19 @@ namespace WLAN.Meter.DeviceManager
             }
             m_changingTesterHandl = 1;
             this.StructToIntPtr();
-            LogProcess.WriteLogging(LoggingType.Information, Resource1.ConfigureTxText);
+            LogProcess.WriteLogging(LoggingType.Record, Resource1.ConfigureTxText);
             int result = 
                 m_dynamicProcess.SetTxStatus(m_testerHandl, scenario);
             m_changingTesterHandl = 0;
 
-            // RF_PORT_MAP_ERROR counts as processed, so the same settings are not applied again
-            // and again, even though Tx is reported as inaccurate below.
-            if (result == (int)WT_ERR_ENUM.ERROR_OK ||
-                result == (int)WT_ERR_ENUM.RF_PORT_MAP_ERROR)
+            // WT_ERR_TxInaccuracy (an RF port map error) counts as processed, so the same settings
+            // are not applied again and again, even though Tx is reported as inaccurate below.
+            if (result == (int)WT_ERR_ENUM.WT_ERR_OK ||
+                result == (int)WT_ERR_ENUM.WT_ERR_TxInaccuracy)
             {
                 DoworkTasks.LastProcessedTxIndex = oldvalue;
             }
-            if (result == (int)WT_ERR_ENUM.ERROR_OK)
+            if (result == (int)WT_ERR_ENUM.WT_ERR_OK)
             {
                 if (string.CompareOrdinal(this.TesterVersion, "3.0.1.0") < 0)
                 {
@@ -2628,7 +2626,7 @@ namespace WLAN.Meter.DeviceManager
             }
             // After an RF port map error the status is set to inaccurate and the exception event
             // is raised, yet 0 is returned like a success. Any other error returns 1.
-            if (result == (int)WT_ERR_ENUM.RF_PORT_MAP_ERROR) return 0;
+            if (result == (int)WT_ERR_ENUM.WT_ERR_TxInaccuracy) return 0;
             return 1;
         }
         /// <summary>
@@ -2871,13 +2869,13 @@ namespace WLAN.Meter.DeviceManager
             StructToDemoIntPtr();
             int result = APIWrapper.WT_set_status(TesterManager.VirtualTesterHandl, scenario);
             // The first failing result code is returned as it is.
-            if (result != (int)WT_ERR_ENUM.ERROR_OK) return result;
+            if (result != (int)WT_ERR_ENUM.WT_ERR_OK) return result;
             result = APIWrapper.WT_load_wave(TesterManager.VirtualTesterHandl, scenario, fileName);
-            bool ret = result == (int)WT_ERR_ENUM.ERROR_OK;
+            bool ret = result == (int)WT_ERR_ENUM.WT_ERR_OK;
             if (ret && TesterManager.VirtualTesterHandl != IntPtr.Zero)
             {
                 result = APIWrapper.WT_get_status(TesterManager.VirtualTesterHandl, scenario);
-                if (result != (int)WT_ERR_ENUM.ERROR_OK) return result;
+                if (result != (int)WT_ERR_ENUM.WT_ERR_OK) return result;
                 TesterManager.VirtualTesterStruct = (StructuresDefinition.IQV_HNDL_TYPE)Marshal.PtrToStructure(TesterManager.VirtualTesterHandl, TesterManager.VirtualTesterStruct.GetType());
                 // Only Demo copies the loaded settings into the working struct. Other modes keep
                 // their own settings.
@@ -3233,10 +3231,10 @@ namespace WLAN.Meter.DeviceManager
         public bool StopTx()
         {
             m_vsgBackWorker.CancelAsync();
-            LogProcess.WriteLogging(LoggingType.Information, WLAN.Meter.LocalResource.Resource1.StopTXText);
+            LogProcess.WriteLogging(LoggingType.Record, WLAN.Meter.LocalResource.Resource1.StopTXText);
             int result =
                 m_dynamicProcess.StopTx(m_testerHandl);
-            return result == (int)WT_ERR_ENUM.ERROR_OK;
+            return result == (int)WT_ERR_ENUM.WT_ERR_OK;
         }
         /// <summary>
         /// 判断一个IP地址的可用性，返回以忙规定

@@ -5,7 +5,7 @@ using System.Text;
 using System.Globalization;
 
 using WLAN.Meter.UnManagment;
-using WLAN.Meter.UnManagment.StructuresDefinition;
+using static WLAN.Meter.UnManagment.StructuresDefinition;
 using WLAN.Meter.DLLWrapper;
 using WLAN.Meter.Common;
 using WLAN.Meter.Logging;
@@ -170,6 +170,9 @@ namespace WLAN.Meter.DeviceManager
         #region Construct
         public TesterManager()
         {
+            // The scan, the version query and the tick decode GB2312, which .NET knows only through
+            // this provider.
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
             // WT_init runs before any device is created. Dispose calls WT_term last.
             APIWrapper.WT_init();
             m_defaultTester = TestDevice.GetInstance();
