@@ -241,6 +241,7 @@ namespace WLAN.Meter.Tests
                 Assert.Equal(ErrorCodeForLoadingPNFile.PNFileLoadSucceed, PNFileProcess.LoadSignalToList(pnFiles, 0, pnFile, 80));
                 Assert.Equal(samples, pnFiles[0].DataBuffer);
                 Assert.Equal("four samples", pnFiles[0].Descreption);
+                Assert.Equal(samples, device.DecodePnFile(pnFile).DataBuffer);
 
                 ConcurrentDictionary<TesterPNOperatorType, bool> steps = new ConcurrentDictionary<TesterPNOperatorType, bool>();
                 device.VSGProgressEvent += (sender, e) => steps[e.OperatorType] = e.Valid;

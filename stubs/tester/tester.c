@@ -269,12 +269,6 @@ int WT_data_store(void *hndl, unsigned int scenario, const char *fileName)
     return 0;
 }
 
-int WT_GetFileDetailInfo(void *hndl, void *vsgParameters, const char *fileName, pn_file_info_t *fileInfo,
-    void *outData, int outDataSize)
-{
-    return read_pn_file(fileName, fileInfo);
-}
-
 int ClearPNInfor(pn_file_info_t *fileInfo)
 {
     free(fileInfo->descreption);
@@ -282,6 +276,19 @@ int ClearPNInfor(pn_file_info_t *fileInfo)
     fileInfo->descreption = NULL;
     fileInfo->data = NULL;
     return 0;
+}
+
+/* No caller frees what this hands out, so the library keeps it until the next call. */
+static pn_file_info_t g_detail;
+
+int WT_GetFileDetailInfo(void *hndl, void *vsgParameters, const char *fileName, pn_file_info_t *fileInfo,
+    void *outData, int outDataSize)
+{
+    int result;
+    ClearPNInfor(&g_detail);
+    result = read_pn_file(fileName, fileInfo);
+    g_detail = *fileInfo;
+    return result;
 }
 
 int UpLoadPNFiles(void *hndl, unsigned int scenario, unsigned char *dataBuffer, int itemCount, int frameStart,
