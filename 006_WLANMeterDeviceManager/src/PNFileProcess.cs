@@ -172,8 +172,8 @@ namespace WLAN.Meter.DeviceManager
         }
 
         /// <summary>
-        /// Returns PNFileLoadSucceed only after the entry is counted against MaxPNSize and placed in the
-        /// list.
+        /// Returns PNFileLoadSucceed only after the entry is counted against MaxPNSize and placed in
+        /// the list.
         /// </summary>
         public static ErrorCodeForLoadingPNFile LoadSignalToList(System.Collections.ObjectModel.ObservableCollection<PNFileInformation> pnFileInfoList, int indexToInsert, string fileName,int frq)
         {

@@ -1284,8 +1284,8 @@ namespace WLAN.Meter.DeviceManager
             this.m_testerStruct.frequencyOffsetHz = 0;
             // StandIndex mapping, also used by GetPoweRange and, into VSGExternalParameter, by
             // ModifyVSGParameters. 0 gives 11a/g, 1 gives 11b, and 2 gives 11n at 20 MHz, or at 40
-            // MHz when Bandwidth is 40. 3 gives 11ac chosen by bandwidth, 4 gives Bluetooth, and anything
-            // else gives unknown. For index 3 a bandwidth other than 20, 40, 80 or 160 leaves
+            // MHz when Bandwidth is 40. 3 gives 11ac chosen by bandwidth, 4 gives Bluetooth, and
+            // anything else gives unknown. For index 3 a bandwidth other than 20, 40, 80 or 160 leaves
             // Standard as it was. Standard lives in TesterManager, so it is shared by every
             // TestDevice.
             switch (newParameters.StandIndex)
@@ -1541,7 +1541,8 @@ namespace WLAN.Meter.DeviceManager
         /// 根据vsgParam修改仪器发送参数
         /// </summary>
         /// <param name="newParameters"></param>
-        /// <param name="tryNow">Apply at once when possible; callers that only pass the parameters send them.</param>
+        /// <param name="tryNow">Apply at once when possible; callers that pass only the parameters
+        /// send them.</param>
         /// <returns></returns>
         public bool ModifyVSGParameters(VSGParameters newParameters, bool tryNow = true)
         {
