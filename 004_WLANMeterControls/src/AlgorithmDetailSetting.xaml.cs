@@ -111,7 +111,7 @@ namespace WLAN.Meter.Controls
         private void ActAnalyseParameters()
         {
             // 分析参数
-            LogProcess.WriteLogging(LoggingType.Action, Resource1.ModifyAnalyseSettingText);
+            LogProcess.WriteLogging(LoggingType.Record, Resource1.ModifyAnalyseSettingText);
             TesterManager.ModifyAnalyzeParamters(m_parameters);
             m_desDevice.ModifyVSAParameters(SoftWareSetting.SoftWareRunSetting.RunSetting.VsaParameters, false);
             m_desDevice.ReAnalyze();

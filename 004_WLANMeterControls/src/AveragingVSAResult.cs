@@ -25,7 +25,7 @@ namespace WLAN.Meter.Controls
         private int m_currentIndex = 0;
         private bool m_oneLoopDone = false;
         private PropertyChangedEventHandler m_propertyChanged;
-        private WT_DEMOD_ENUM m_frameType = WT_DEMOD_ENUM.WT_DEMOD_MODE_INVALID;
+        private WT_DEMOD_ENUM m_frameType = WT_DEMOD_ENUM.WT_DEMOD_UNKNOW;
         private int m_avgTimes = 1;
         /// <summary>
         /// Number of stored entries being averaged. It grows 1, 2, ... up to AveragingTimes during

@@ -127,7 +127,7 @@ namespace WLAN.Meter.Controls {
                 }
             } catch { }
             if (_flag == -1) {
-                LogProcess.WriteLogging(LoggingType.Info, string.Format(Resource1.LoadPlotErrorFormatText, "Bluetooth SymbolConst", fileName));
+                LogProcess.WriteLogging(LoggingType.Error, string.Format(Resource1.LoadPlotErrorFormatText, "Bluetooth SymbolConst", fileName));
                 this.m_mainDataSource.Clear();
             }
             this.UpdateCharts();

@@ -48,7 +48,7 @@ namespace WLAN.Meter.Controls
                 {
                     // At 1M the EDR rows are marked invalid, and each group of basic-rate rows
                     // depends on its own valid flag.
-                    case BluetoothDtaRate.BLUETOOTH_DATARATE1M:
+                    case BluetoothDtaRate.enBT_DATARATE_1M:
                         this.m_desItemList[2].Value = m_invalidText;
                         this.m_desItemList[3].Value = m_invalidText;
                         this.m_desItemList[4].Value =m_invalidText;
@@ -87,7 +87,7 @@ namespace WLAN.Meter.Controls
                     // The 2M and 3M cases differ only in the header of row 10, which reads 30%
                     // here and 20% at 3M. The header is set on every pass because it persists
                     // between results.
-                    case BluetoothDtaRate.BLUETOOTH_DATARATE2M:
+                    case BluetoothDtaRate.enBT_DATARATE_2M:
                         this.m_desItemList[12].Value = m_invalidText;
                         this.m_desItemList[13].Value = m_invalidText;
                         this.m_desItemList[14].Value = m_invalidText;
@@ -107,7 +107,7 @@ namespace WLAN.Meter.Controls
                         this.m_desItemList[10].Header = "EDR DEVM < 30% : ";
                         this.m_desItemList[10].Value = this.m_mainBorad.TestVsaResult.BtInfo.BTPacketInfo.DetailForEDR.EDR_DEVM.ToString("f2") + "%";
                         break;
-                    case BluetoothDtaRate.BLUETOOTH_DATARATE3M:
+                    case BluetoothDtaRate.enBT_DATARATE_3M:
                         this.m_desItemList[12].Value = m_invalidText;
                         this.m_desItemList[13].Value = m_invalidText;
                         this.m_desItemList[14].Value = m_invalidText;

@@ -115,7 +115,7 @@ namespace WLAN.Meter.Controls
             }
             catch (Exception e)
             {
-                LogProcess.WriteErrorLogging(LoggingType.UILogging, e);
+                LogProcess.WriteErrorLogging(LoggingType.Exception, e);
             }
         }
 

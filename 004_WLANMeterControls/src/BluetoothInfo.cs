@@ -205,7 +205,7 @@ namespace WLAN.Meter.Controls {
             // Only the detail block matching the rate is refreshed; the other keeps values from an
             // earlier packet. A rate other than BR, EDR2 or EDR3 refreshes neither.
             switch (this.m_packetInfo.DataRate) {
-            case BluetoothDtaRate.BR:
+            case BluetoothDtaRate.enBT_DATARATE_1M:
                 this.m_packetInfo.DetailForBR.Delta_F1_Av = btSourceStruct.Delta_F1_Av;
                 this.m_packetInfo.DetailForBR.Delta_F1_validflag = btSourceStruct.Delta_F1_validflag;
                 this.m_packetInfo.DetailForBR.Delta_F2_Avg = btSourceStruct.Delta_F2_Avg;
@@ -213,8 +213,8 @@ namespace WLAN.Meter.Controls {
                 this.m_packetInfo.DetailForBR.Delta_F2_validflag = btSourceStruct.Delta_F2_validflag;
                 this.m_packetInfo.DetailForBR.Freq_Drift = btSourceStruct.Freq_Drift;
                 break;
-            case BluetoothDtaRate.EDR2:
-            case BluetoothDtaRate.EDR3:
+            case BluetoothDtaRate.enBT_DATARATE_2M:
+            case BluetoothDtaRate.enBT_DATARATE_3M:
                 //EDR
                 this.m_packetInfo.DetailForEDR.EDR_DEVM = btSourceStruct.EDR_DEVM_99PCT;
                 this.m_packetInfo.DetailForEDR.EDR_DEVM_Avg = btSourceStruct.EDR_DEVM_Avg;

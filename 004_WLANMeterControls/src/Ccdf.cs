@@ -105,8 +105,8 @@ namespace WLAN.Meter.Controls
                     0, vsaResult.VaildCCDFDataLength, vsaResult.CCDFScale, vsaResult.CCDFStart, 0.0, Math.Pow(10.0, MinY), this.m_mainDataSource);
                 // Bluetooth and ZigBee frames get no mask curve. The special series then stays
                 // empty, and FitToView narrows the width on that basis.
-                if (vsaResult.FrameType != WT_DEMOD_ENUM.BLUETOOTH_DATARATE 
-                    && vsaResult.FrameType != WT_DEMOD_ENUM.ZIGBEE)
+                if (vsaResult.FrameType != WT_DEMOD_ENUM.WT_DEMOD_Bluetooth 
+                    && vsaResult.FrameType != WT_DEMOD_ENUM.WT_DEMOD_UNKNOW)
                 {
                     MakePointsFromDataBuffer.GetDBPointsFromBuffer(vsaResult.CCDFMaskData, 0,
                         vsaResult.VaildCCDFMaskDataLength, vsaResult.CCDFScale, vsaResult.CCDFStart, 0.0, Math.Pow(10.0, MinY), this.m_specialDataSource);
@@ -192,7 +192,7 @@ namespace WLAN.Meter.Controls
 
             if (loadFlag == -1)
             {
-                LogProcess.WriteLogging(LoggingType.ErrorLog, string.Format(Resource1.LoadPlotErrorFormatText, "CCDF", fileName));
+                LogProcess.WriteLogging(LoggingType.Error, string.Format(Resource1.LoadPlotErrorFormatText, "CCDF", fileName));
                 this.m_mainDataSource.Clear();
                 this.m_specialDataSource.Clear();
             }

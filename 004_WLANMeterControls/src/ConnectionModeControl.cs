@@ -13,7 +13,7 @@ namespace WLAN.Meter.Controls
     public class ConnectionModeControl : Control,IDeviceControl
     {
         #region Dependency objects
-        public static readonly DependencyProperty ConnectionMethodProperty = DependencyProperty.Register("ConnectionMethod", typeof(Common.ConnectionMode), typeof(ConnectionModeControl), new UIPropertyMetadata(Common.ConnectionMode.GPIB, new PropertyChangedCallback(OnConnectionModeChanged)));
+        public static readonly DependencyProperty ConnectionMethodProperty = DependencyProperty.Register("ConnectionMethod", typeof(Common.ConnectionMode), typeof(ConnectionModeControl), new UIPropertyMetadata(Common.ConnectionMode.Unknown, new PropertyChangedCallback(OnConnectionModeChanged)));
 
         public Common.ConnectionMode ConnectionMethod
         {
@@ -32,15 +32,15 @@ namespace WLAN.Meter.Controls
             Common.ConnectionMode connectionMode = (Common.ConnectionMode)e.NewValue;
             switch (connectionMode)
             {
-                case Common.ConnectionMode.Ethernet:
+                case Common.ConnectionMode.NetConnection:
                     thisCtrl.Template = WLANTesterTheme.GetControlTemplate("NetConnectionTemplate");
                     break;
-                case Common.ConnectionMode.USB:
+                case Common.ConnectionMode.UsbConnection:
                     thisCtrl.Template = WLANTesterTheme.GetControlTemplate("UsbConnectionTemplate");
                     break;
-                case Common.ConnectionMode.GPIB:
+                case Common.ConnectionMode.Unknown:
                     break;
-                case Common.ConnectionMode.PCI:
+                case Common.ConnectionMode.PCIConnection:
                     thisCtrl.Template = WLANTesterTheme.GetControlTemplate("PCIConnectionTemplate");
                     break;
                 default:
@@ -100,7 +100,7 @@ namespace WLAN.Meter.Controls
             {
                 switch (newStataus)
                 {
-                    case Instr.ConnectState.Connected:
+                    case Instr.ConnectState.NetConnected:
                         if (m_txtIP != null)
                         {
                             this.Dispatcher.Invoke(new Action(() =>
@@ -109,7 +109,7 @@ namespace WLAN.Meter.Controls
                             }));
                         }
                         break;
-                    case Instr.ConnectState.Disconnected:
+                    case Instr.ConnectState.DisConnected:
                         if (m_txtIP != null)
                         {
                             this.Dispatcher.Invoke(new Action(() =>

@@ -233,7 +233,7 @@ namespace WLAN.Meter.Controls
 			// partial plot is left.
 			if (backValue == -1)
 			{
-				LogProcess.WriteLogging(LoggingType.Fail, string.Format(Resource1.LoadPlotErrorFormatText, "11b SymbolConst", fileName));
+				LogProcess.WriteLogging(LoggingType.Error, string.Format(Resource1.LoadPlotErrorFormatText, "11b SymbolConst", fileName));
 				m_mainDataSource.Clear();
 				m_specialDataSource.Clear();
 				m_pilotsDataSource.Clear();

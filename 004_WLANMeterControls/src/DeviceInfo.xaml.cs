@@ -99,7 +99,7 @@ namespace WLAN.Meter.Controls
                    {
                        // Only a new connection refreshes the fields; a disconnect leaves the last
                        // values shown.
-                       if (newStataus == ConnectState.Connected)
+                       if (newStataus == ConnectState.NetConnected)
                        {
                            DisplayNewDeviceInfo(sender);
                        }

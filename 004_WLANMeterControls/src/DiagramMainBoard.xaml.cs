@@ -16,13 +16,13 @@ namespace WLAN.Meter.Controls
     using Common;
     using DeviceManager;
     using LocalResource;
-    using SoftWareSetting;
+    using static SoftWareSetting;
 
 
     /// <summary>
     /// Mainboard控件，切换和管理子控件。
     /// </summary>
-    public partial class DiagramMainBoard : DeviceControl.DeviceUserControlBase
+    public partial class DiagramMainBoard : DeviceUserControlBase
     {
         #region Fields(10)
 
@@ -94,7 +94,7 @@ namespace WLAN.Meter.Controls
         /// <summary>
         /// 显示模式依赖属性
         /// </summary>
-        public static readonly DependencyProperty DisPlayModeProperty = DependencyProperty.Register("DisPlayMode", typeof(DisplayMode), typeof(DiagramMainBoard), new UIPropertyMetadata(DisplayMode.VSADisplay, OnDisplayModeChanged));
+        public static readonly DependencyProperty DisPlayModeProperty = DependencyProperty.Register("DisPlayMode", typeof(DisplayMode), typeof(DiagramMainBoard), new UIPropertyMetadata(DisplayMode.VSA, OnDisplayModeChanged));
         #endregion Fields
 
         #region Constructors(1)
@@ -171,7 +171,7 @@ namespace WLAN.Meter.Controls
                 {
                     // Going to a single figure stores the selected container's chart type in slot
                     // 1, so the single chart keeps what was selected.
-                    if (value == MainBoardControlLayout.SingleFigureDisplay && null != VsaControlContainer.CurrentContainer)
+                    if (value == MainBoardControlLayout.SingleControl && null != VsaControlContainer.CurrentContainer)
                     {
                         m_layoutSetting.NeedReLayout = true;
                         m_layoutSetting.VSAControl1 = VsaControlContainer.CurrentContainer.VsaType;
@@ -195,9 +195,9 @@ namespace WLAN.Meter.Controls
             get
             {
                 // Null until Loaded has built the dictionary.
-                if (m_allNormalItemDictionary.ContainsKey(DisplayMode.VSADisplay))
+                if (m_allNormalItemDictionary.ContainsKey(DisplayMode.VSA))
                 {
-                    return m_allNormalItemDictionary[DisplayMode.VSADisplay];
+                    return m_allNormalItemDictionary[DisplayMode.VSA];
                 }
                 return null;
             }
@@ -287,7 +287,7 @@ namespace WLAN.Meter.Controls
                 }
                 // Start needs Loaded to have run; before that this key is absent and the indexer
                 // throws.
-                ObservableCollection<IMainBoardControl> controls = m_allNormalItemDictionary[DisplayMode.VSADisplay];
+                ObservableCollection<IMainBoardControl> controls = m_allNormalItemDictionary[DisplayMode.VSA];
                         foreach (var item in controls.OfType<IControlAbleControl>())
                         {
                             item.Start();
@@ -302,7 +302,7 @@ namespace WLAN.Meter.Controls
         public void ShowTips(object obj)
         {
             VsaOperating(true); 
-            var items = m_allNormalItemDictionary[DisplayMode.VSADisplay];
+            var items = m_allNormalItemDictionary[DisplayMode.VSA];
             foreach (var item in items)
             {
                 item.ShowTips(obj);
@@ -393,7 +393,7 @@ namespace WLAN.Meter.Controls
                 SoftWareSetting.SoftWareRunSetting.RunSetting.VsaParameters.IsRunning ||
                 SoftWareSetting.SoftWareRunSetting.RunSetting.VsgParameters.IsRunning)
             {
-                LocalResource.ReportHelper.ReportMessages(LocalResource.Resource1.StopOperationText);
+                ReportHelper.ReportMessages(LocalResource.Resource1.StopOperationText);
                 return;
             }
             SWRunSettings  setting = SoftWareSetting.SoftWareRunSetting.GetSetting(fileName);
@@ -451,9 +451,9 @@ namespace WLAN.Meter.Controls
             // Items for any other display mode are ignored.
             switch (mode)
             {
-                case DisplayMode.VSADisplay:
-                case DisplayMode.VSGDisplay:
-                case DisplayMode.ExtendDisplay:
+                case DisplayMode.VSA:
+                case DisplayMode.VSG:
+                case DisplayMode.Setting:
                     this.SetItem(displayMode, item);
                     return;
             }
@@ -539,8 +539,8 @@ namespace WLAN.Meter.Controls
             {
                 switch (newMode)
                 {
-                    case DisplayMode.VSADisplay:
-                    case DisplayMode.VSGDisplay:
+                    case DisplayMode.VSA:
+                    case DisplayMode.VSG:
                         board.SwitchDiplayMode(newMode);
                         break;
                 }
@@ -577,7 +577,7 @@ namespace WLAN.Meter.Controls
         private void ThreadChangeVsaControls(object obj)
         {
             VsaLayoutTemplateChangedEventArgs arg = obj as VsaLayoutTemplateChangedEventArgs;
-            ObservableCollection<IMainBoardControl> vsaItems = m_allNormalItemDictionary[DisplayMode.VSADisplay];
+            ObservableCollection<IMainBoardControl> vsaItems = m_allNormalItemDictionary[DisplayMode.VSA];
             foreach (var item in vsaItems)
             {
                 item.OnDetachingFromBoard(this);
@@ -708,7 +708,7 @@ namespace WLAN.Meter.Controls
                     // measurement counts as valid only when ranging finished successfully and
                     // capture is still running.
                     bool validMeausrment = AutoRangeProcess(e) && m_vsaParamters.IsRunning;
-                    if (this.DisPlayMode == DisplayMode.VSADisplay)
+                    if (this.DisPlayMode == DisplayMode.VSA)
                     {
                         // Parameters are refreshed from the device before Start redraws the
                         // charts. In VSG mode the charts are not redrawn.
@@ -717,7 +717,7 @@ namespace WLAN.Meter.Controls
                     }
                     if (validMeausrment)
                     {
-                        foreach (var item in m_allNormalItemDictionary[DisplayMode.VSADisplay].OfType<IVSAControl>())
+                        foreach (var item in m_allNormalItemDictionary[DisplayMode.VSA].OfType<IVSAControl>())
                         {
                             item.FitToViewOnce();
                         }
@@ -816,7 +816,7 @@ namespace WLAN.Meter.Controls
                         m_autoParameters.BeyondRange = OutOfRangeType.UpLimit;
                         ++m_autoParameters.OutOfRangeTimes;
                         m_autoParameters.TriggerFailed = false;
-                        if (m_vsaParamters.TriggerSource != (int)TriggerSource.RF)
+                        if (m_vsaParamters.TriggerSource != (int)TriggerSource.Signal)
                         {
                             m_autoParameters.Complete = true;
                             needAdjust = false;
@@ -832,7 +832,7 @@ namespace WLAN.Meter.Controls
                         m_autoParameters.BeyondRange = OutOfRangeType.LowLimit;
                         ++m_autoParameters.OutOfRangeTimes;
                         m_autoParameters.TriggerFailed = false;
-                        if (m_vsaParamters.TriggerSource != (int)TriggerSource.RF)
+                        if (m_vsaParamters.TriggerSource != (int)TriggerSource.Signal)
                         {
                             m_autoParameters.Complete = true;
                             needAdjust = false;
@@ -950,7 +950,7 @@ namespace WLAN.Meter.Controls
                     }
                 }
             }
-            else if (vsaArg.FaildReason == RxFailedType.NoSynchronization && m_vsaParamters.TriggerSource == (int)TriggerSource.RF && m_autoParameters.CurrentTimes == 0)
+            else if (vsaArg.FaildReason == RxFailedType.CaptureFailed && m_vsaParamters.TriggerSource == (int)TriggerSource.Signal && m_autoParameters.CurrentTimes == 0)
             {
                 // With an RF trigger, a capture without synchronization right after the first pass
                 // is retried once with the trigger-failed flag. CurrentTimes then moves past 0, so
@@ -965,7 +965,7 @@ namespace WLAN.Meter.Controls
                 m_autoParameters.TriggerFailed = true;
                 ++m_autoParameters.CurrentTimes;
             }
-            else if (vsaArg.FaildReason == RxFailedType.NoSynchronization && m_vsaParamters.TriggerSource == (int)TriggerSource.RF
+            else if (vsaArg.FaildReason == RxFailedType.CaptureFailed && m_vsaParamters.TriggerSource == (int)TriggerSource.Signal
                 && m_autoParameters.BeyondRange != OutOfRangeType.Normal && m_autoParameters.OutOfRangeTimes < 5)
             {
                 // After an out-of-range pass, a capture without synchronization moves the trigger
@@ -1040,12 +1040,12 @@ namespace WLAN.Meter.Controls
             DisplayMode mode = newMode;
             switch (mode)
             {
-                case DisplayMode.VSADisplay:
+                case DisplayMode.VSA:
                     this.vsgGrid.Visibility = Visibility.Collapsed;
                     this.vsaGrid.Visibility = Visibility.Visible;
                     break;
 
-                case DisplayMode.VSGDisplay:
+                case DisplayMode.VSG:
                     this.vsgGrid.Visibility = Visibility.Visible;
                     this.vsaGrid.Visibility = Visibility.Collapsed;
                     break;
@@ -1055,9 +1055,9 @@ namespace WLAN.Meter.Controls
         private void InitializeBoardList()
         {
             ObservableCollection<IMainBoardControl> controls = new ObservableCollection<IMainBoardControl>();
-            m_allNormalItemDictionary.Add(DisplayMode.VSADisplay, controls);
+            m_allNormalItemDictionary.Add(DisplayMode.VSA, controls);
             ObservableCollection<IMainBoardControl> vsgControls = new ObservableCollection<IMainBoardControl>();
-            m_allNormalItemDictionary.Add(DisplayMode.VSGDisplay, vsgControls);
+            m_allNormalItemDictionary.Add(DisplayMode.VSG, vsgControls);
             // The brush loop below reaches only panels that these attach calls placed in
             // vsgControls.
             pwrDiagram.OnAttachedToBoard(this);
@@ -1069,7 +1069,7 @@ namespace WLAN.Meter.Controls
                 item.BackGroudBrush = WLANTesterTheme.GetMainControlBackgroudBrush();
             }
             ObservableCollection<IMainBoardControl> extendControls = new ObservableCollection<IMainBoardControl>();
-            m_allNormalItemDictionary.Add(DisplayMode.ExtendDisplay, extendControls);
+            m_allNormalItemDictionary.Add(DisplayMode.Setting, extendControls);
         }
 
         /// <summary>
@@ -1109,7 +1109,7 @@ namespace WLAN.Meter.Controls
                         {
                             return;
                         }
-                        foreach (var item in m_allNormalItemDictionary[DisplayMode.VSADisplay].OfType<IVSAControl>())
+                        foreach (var item in m_allNormalItemDictionary[DisplayMode.VSA].OfType<IVSAControl>())
                         {
                             item.FitToViewOnce();
                         }
@@ -1129,8 +1129,8 @@ namespace WLAN.Meter.Controls
                     // capture, no auto-range, Vsa data processing, and no reconfigure already in
                     // progress. The flag also stops the null completion event from clearing
                     // IsRunning.
-                    if (m_vsaParamters.TriggerSource == (int)TriggerSource.RF && m_vsaParamters.IsRunning
-                        && !m_vsaParamters.IsAutoRange && m_device.DataProcess == DataHandleProcess.Vsa && !m_reStartingVsa)
+                    if (m_vsaParamters.TriggerSource == (int)TriggerSource.Signal && m_vsaParamters.IsRunning
+                        && !m_vsaParamters.IsAutoRange && m_device.DataProcess == DataHandleProcess.Capturing && !m_reStartingVsa)
                     {
                         m_reStartingVsa = true;
                         m_device.ReConfigVsaDuringTrigger();
@@ -1146,9 +1146,9 @@ namespace WLAN.Meter.Controls
                 // auto-range are skipped through IsAutoRange and IgnoreEvent.
                 this.Dispatcher.BeginInvoke(DispatcherPriority.Input, new Action(() =>
                 {
-                    if (m_vsaParamters.TriggerSource == (int)TriggerSource.RF 
+                    if (m_vsaParamters.TriggerSource == (int)TriggerSource.Signal 
                         && !m_vsaParamters.IgnoreEvent &&  !m_vsaParamters.IsAutoRange
-                        && m_device.DataProcess == DataHandleProcess.Vsa && m_vsaParamters.IsRunning && !m_reStartingVsa)
+                        && m_device.DataProcess == DataHandleProcess.Capturing && m_vsaParamters.IsRunning && !m_reStartingVsa)
                     {
                         m_reStartingVsa = true;
                         m_device.ReConfigVsaDuringTrigger();
@@ -1163,7 +1163,7 @@ namespace WLAN.Meter.Controls
                         // A ranging restart applies only while the trigger tip is shown and a
                         // trigger source is set.
                         if (m_vsaParamters.AutoRangeRegidit 
-                            && m_vsaParamters.TriggerSource != (int)TriggerSource.None
+                            && m_vsaParamters.TriggerSource != (int)TriggerSource.FreeRun
                             && txtTip.Visibility == System.Windows.Visibility.Visible)
                         {
                             m_reStartingVsa = true;
@@ -1194,88 +1194,88 @@ namespace WLAN.Meter.Controls
                 this.Dispatcher.Invoke(new Action(() =>
                    {   switch ((Standard)m_vsaParamters.StandIndex)
                         {
-                            case Standard.Ieee80211ABG:
-                                foreach (var item in m_allNormalItemDictionary[DisplayMode.VSADisplay].OfType<VsaControlContainer>())
+                            case Standard.IEEE802_11_a_g_OFDM:
+                                foreach (var item in m_allNormalItemDictionary[DisplayMode.VSA].OfType<VsaControlContainer>())
                                 {
-                                    if (item.VsaType == AllVSAControlType.GenericEvm || item.VsaType == AllVSAControlType.IQConstellation_ABG)
+                                    if (item.VsaType == AllVSAControlType.Const || item.VsaType == AllVSAControlType.BTSymbolConst)
                                     {
-                                        item.VsaType = AllVSAControlType.SymbolConstellation;
+                                        item.VsaType = AllVSAControlType.SymbolConst;
                                     }
-                                    else if (item.VsaType == AllVSAControlType.SymbolEvm || item.VsaType == AllVSAControlType.EvmVsSymbol_ABG)
+                                    else if (item.VsaType == AllVSAControlType.EVMvsTime || item.VsaType == AllVSAControlType.BTEvmVsTime)
                                     {
-                                        item.VsaType = AllVSAControlType.ToleranceEvm;
+                                        item.VsaType = AllVSAControlType.EVMvsSymbol;
                                     }
-                                    else if (item.VsaType == AllVSAControlType.RFSpectrumMask || item.VsaType == AllVSAControlType.CCDF || item.VsaType == AllVSAControlType.AbnormalSpectrum)
+                                    else if (item.VsaType == AllVSAControlType.SpectrumMask || item.VsaType == AllVSAControlType.CCDF || item.VsaType == AllVSAControlType.BT20dBBandwidth)
                                     {
-                                        item.VsaType = AllVSAControlType.SpectralFlatness;
+                                        item.VsaType = AllVSAControlType.ChannelResponse;
                                     }
                                 }
                                 break;
 
-                            case Standard.Ieee80211N:
-                                foreach (var item in m_allNormalItemDictionary[DisplayMode.VSADisplay].OfType<VsaControlContainer>())
+                            case Standard.IEEE802_11_b_g_DSSS:
+                                foreach (var item in m_allNormalItemDictionary[DisplayMode.VSA].OfType<VsaControlContainer>())
                                 {
-                                    if (item.VsaType == AllVSAControlType.SymbolConstellation || item.VsaType == AllVSAControlType.IQConstellation_ABG)
+                                    if (item.VsaType == AllVSAControlType.SymbolConst || item.VsaType == AllVSAControlType.BTSymbolConst)
                                     {
-                                        item.VsaType = AllVSAControlType.GenericEvm;
+                                        item.VsaType = AllVSAControlType.Const;
                                     }
-                                    else if (item.VsaType == AllVSAControlType.ToleranceEvm || item.VsaType == AllVSAControlType.EvmVsSymbol_ABG)
+                                    else if (item.VsaType == AllVSAControlType.EVMvsSymbol || item.VsaType == AllVSAControlType.BTEvmVsTime)
                                     {
-                                        item.VsaType = AllVSAControlType.SymbolEvm;
+                                        item.VsaType = AllVSAControlType.EVMvsTime;
                                     }
-                                    else if (item.VsaType == AllVSAControlType.CCDF || item.VsaType == AllVSAControlType.RFSpectrumMask || item.VsaType == AllVSAControlType.AbnormalSpectrum)
+                                    else if (item.VsaType == AllVSAControlType.CCDF || item.VsaType == AllVSAControlType.SpectrumMask || item.VsaType == AllVSAControlType.BT20dBBandwidth)
                                     {
-                                        item.VsaType = AllVSAControlType.SpectralFlatness;
+                                        item.VsaType = AllVSAControlType.ChannelResponse;
                                     }
                                 }
                                 break;
 
-                            case Standard.Ieee80211AC:
-                                foreach (var item in m_allNormalItemDictionary[DisplayMode.VSADisplay].OfType<VsaControlContainer>())
+                            case Standard.IEEE802_11_ac:
+                                foreach (var item in m_allNormalItemDictionary[DisplayMode.VSA].OfType<VsaControlContainer>())
                                 {
-                                    if (item.VsaType == AllVSAControlType.GenericEvm || item.VsaType == AllVSAControlType.IQConstellation_ABG)
+                                    if (item.VsaType == AllVSAControlType.Const || item.VsaType == AllVSAControlType.BTSymbolConst)
                                     {
-                                        item.VsaType = AllVSAControlType.SymbolConstellation;
+                                        item.VsaType = AllVSAControlType.SymbolConst;
                                     }
-                                    else if (item.VsaType == AllVSAControlType.SymbolEvm || item.VsaType == AllVSAControlType.EvmVsSymbol_ABG)
+                                    else if (item.VsaType == AllVSAControlType.EVMvsTime || item.VsaType == AllVSAControlType.BTEvmVsTime)
                                     {
-                                        item.VsaType = AllVSAControlType.ToleranceEvm;
+                                        item.VsaType = AllVSAControlType.EVMvsSymbol;
                                     }
-                                    else if (item.VsaType == AllVSAControlType.CCDF || item.VsaType == AllVSAControlType.SpectralFlatness || item.VsaType == AllVSAControlType.AbnormalSpectrum)
+                                    else if (item.VsaType == AllVSAControlType.CCDF || item.VsaType == AllVSAControlType.ChannelResponse || item.VsaType == AllVSAControlType.BT20dBBandwidth)
                                     {
-                                        item.VsaType = AllVSAControlType.RFSpectrumMask;
+                                        item.VsaType = AllVSAControlType.SpectrumMask;
                                     }
                                 }
                                 break;
-                            case Standard.Ieee11nAC:
-                                foreach (var item in m_allNormalItemDictionary[DisplayMode.VSADisplay].OfType<VsaControlContainer>())
+                            case Standard.Bluetooth:
+                                foreach (var item in m_allNormalItemDictionary[DisplayMode.VSA].OfType<VsaControlContainer>())
                                 {
-                                    if (item.VsaType == AllVSAControlType.GenericEvm || item.VsaType == AllVSAControlType.SymbolConstellation)
+                                    if (item.VsaType == AllVSAControlType.Const || item.VsaType == AllVSAControlType.SymbolConst)
                                     {
-                                        item.VsaType = AllVSAControlType.IQConstellation_ABG;
+                                        item.VsaType = AllVSAControlType.BTSymbolConst;
                                     }
-                                    else if (item.VsaType == AllVSAControlType.SymbolEvm || item.VsaType == AllVSAControlType.ToleranceEvm)
+                                    else if (item.VsaType == AllVSAControlType.EVMvsTime || item.VsaType == AllVSAControlType.EVMvsSymbol)
                                     {
-                                        item.VsaType = AllVSAControlType.EvmVsSymbol_ABG;
+                                        item.VsaType = AllVSAControlType.BTEvmVsTime;
                                     }
-                                    else if (item.VsaType == AllVSAControlType.CCDF || item.VsaType == AllVSAControlType.SpectralFlatness || item.VsaType == AllVSAControlType.RFSpectrumMask)
+                                    else if (item.VsaType == AllVSAControlType.CCDF || item.VsaType == AllVSAControlType.ChannelResponse || item.VsaType == AllVSAControlType.SpectrumMask)
                                     {
-                                        item.VsaType = AllVSAControlType.AbnormalSpectrum;
+                                        item.VsaType = AllVSAControlType.BT20dBBandwidth;
                                     }
                                 }
                                 break;
                             default:
-                                foreach (var item in m_allNormalItemDictionary[DisplayMode.VSADisplay].OfType<VsaControlContainer>())
+                                foreach (var item in m_allNormalItemDictionary[DisplayMode.VSA].OfType<VsaControlContainer>())
                                 {
-                                    if (item.VsaType == AllVSAControlType.GenericEvm || item.VsaType == AllVSAControlType.IQConstellation_ABG)
+                                    if (item.VsaType == AllVSAControlType.Const || item.VsaType == AllVSAControlType.BTSymbolConst)
                                     {
-                                        item.VsaType = AllVSAControlType.SymbolConstellation;
+                                        item.VsaType = AllVSAControlType.SymbolConst;
                                     }
-                                    else if (item.VsaType == AllVSAControlType.SymbolEvm || item.VsaType == AllVSAControlType.EvmVsSymbol_ABG)
+                                    else if (item.VsaType == AllVSAControlType.EVMvsTime || item.VsaType == AllVSAControlType.BTEvmVsTime)
                                     {
-                                        item.VsaType = AllVSAControlType.ToleranceEvm;
+                                        item.VsaType = AllVSAControlType.EVMvsSymbol;
                                     }
-                                    else if (item.VsaType == AllVSAControlType.RFSpectrumMask || item.VsaType == AllVSAControlType.SpectralFlatness || item.VsaType == AllVSAControlType.AbnormalSpectrum)
+                                    else if (item.VsaType == AllVSAControlType.SpectrumMask || item.VsaType == AllVSAControlType.ChannelResponse || item.VsaType == AllVSAControlType.BT20dBBandwidth)
                                     {
                                         item.VsaType = AllVSAControlType.CCDF;
                                     }
@@ -1288,7 +1288,7 @@ namespace WLAN.Meter.Controls
                         List<AllVSAControlType> matchedList = WLANTesterTheme.GetMatchedVsaTypeIndex((Standard)m_vsaParamters.StandIndex);
                         List<AllVSAControlType> allList = WLANTesterTheme.GetMatchedVsaTypeIndex((Standard)m_vsaParamters.StandIndex);
                         List<VsaControlContainer> container = new List<VsaControlContainer>();
-                        foreach (var item in m_allNormalItemDictionary[DisplayMode.VSADisplay].OfType<VsaControlContainer>())
+                        foreach (var item in m_allNormalItemDictionary[DisplayMode.VSA].OfType<VsaControlContainer>())
                         {
                             matchedList.Remove(item.VsaType);
                             if (!allList.Contains(item.VsaType))
@@ -1315,7 +1315,7 @@ namespace WLAN.Meter.Controls
         {
             if (e.PropertyName == "IsRunning")
             {
-                ObservableCollection<IMainBoardControl> temp = m_allNormalItemDictionary[DisplayMode.VSGDisplay];
+                ObservableCollection<IMainBoardControl> temp = m_allNormalItemDictionary[DisplayMode.VSG];
                 foreach (var child in temp.OfType<IVSGControl>())
                 {
                     // Generator panels accept input only while the generator is stopped.
@@ -1326,7 +1326,7 @@ namespace WLAN.Meter.Controls
             {
                 this.Dispatcher.Invoke(new Action(() =>
                 {
-                    ObservableCollection<IMainBoardControl> temp = m_allNormalItemDictionary[DisplayMode.VSGDisplay];
+                    ObservableCollection<IMainBoardControl> temp = m_allNormalItemDictionary[DisplayMode.VSG];
                     foreach (var child in temp.OfType<IVSGControl>())
                     {
                         child.ShowVsgResult();

@@ -377,7 +377,7 @@ namespace WLAN.Meter.Controls
             }
             if (readRtn == -1)
             {
-                Logging.LogProcess.WriteLogging(Logging.LoggingType.LoggingTipMessage, string.Format(Resource1.LoadPlotErrorFormatText, "EVM vs Symbol", fileName));
+                Logging.LogProcess.WriteLogging(Logging.LoggingType.Error, string.Format(Resource1.LoadPlotErrorFormatText, "EVM vs Symbol", fileName));
                 RemoveOldData();
             }
             UpdateCharts();

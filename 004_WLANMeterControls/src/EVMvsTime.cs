@@ -8,7 +8,7 @@ using WLAN.Meter.DynamicDataDisplay;
 using WLAN.Meter.DynamicDataDisplay.Charts.Axes;
 using WLAN.Meter.LocalResource;
 using WLAN.Meter.Logging;
-using SoftWareSetting;
+using static WLAN.Meter.Controls.SoftWareSetting;
 using System.Windows;
 
 namespace WLAN.Meter.Controls

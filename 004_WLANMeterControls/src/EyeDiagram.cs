@@ -101,7 +101,7 @@ namespace WLAN.Meter.Controls
             }
             catch (Exception ex)
             {
-                LogProcess.WriteErrorLogging(LoggingType.ApplicationLog, ex);
+                LogProcess.WriteErrorLogging(LoggingType.Exception, ex);
                 // With no lines, display, save and load all do nothing.
                 m_LineAdded = false;
             }
@@ -173,7 +173,7 @@ namespace WLAN.Meter.Controls
 
             if (flag == -1)
             {
-                LogProcess.WriteLogging(LoggingType.SystemLog,
+                LogProcess.WriteLogging(LoggingType.Error,
                     string.Format(Resource1.LoadPlotErrorFormatText, "EyeDiagram", fileName));
                 // Discards any points already loaded before the failure.
                 RemoveOldData();

@@ -175,7 +175,7 @@ namespace WLAN.Meter.Controls
             // -1. Partly loaded points are then discarded so no half-read plot is shown.
             if (loadFlag == -1)
             {
-                LogProcess.WriteLogging(LoggingType.ErrorLog, string.Format(Resource1.LoadPlotErrorFormatText, "IQ Signal(mv)", fileName));
+                LogProcess.WriteLogging(LoggingType.Error, string.Format(Resource1.LoadPlotErrorFormatText, "IQ Signal(mv)", fileName));
                 this.m_mainDataSource.Clear();
                 this.m_specialDataSource.Clear();
             }

@@ -40,7 +40,7 @@ namespace WLAN.Meter.Controls
                 }
                 catch(Exception exception)
                 {
-                    LogProcess.WriteErrorLogging(LoggingType.ALL, exception);
+                    LogProcess.WriteErrorLogging(LoggingType.Exception, exception);
                 }
             }
 

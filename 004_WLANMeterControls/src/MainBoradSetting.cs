@@ -10,7 +10,7 @@ namespace WLAN.Meter.Controls
     /// </summary>
     public class MainBoradSetting
     {
-        private MainBoardControlLayout m_vsaLayoutType = MainBoardControlLayout.SixVSA;
+        private MainBoardControlLayout m_vsaLayoutType = MainBoardControlLayout.SixControls;
         /// <summary>
         /// VSA布板类型
         /// </summary>
@@ -20,7 +20,7 @@ namespace WLAN.Meter.Controls
             set { m_vsaLayoutType = value; }
         }
 
-        private AllVSAControlType m_vsaType1 = AllVSAControlType.ConstallationDiagram;
+        private AllVSAControlType m_vsaType1 = AllVSAControlType.SymbolConst;
         /// <summary>
         /// allVsa1布板类型
         /// </summary>
@@ -30,7 +30,7 @@ namespace WLAN.Meter.Controls
             set { m_vsaType1 = value; }
         }
 
-        private AllVSAControlType m_vsaType2 = AllVSAControlType.EyeDiagramIQ;
+        private AllVSAControlType m_vsaType2 = AllVSAControlType.IQSignal;
         /// <summary>
         /// allVsa2布板类型
         /// </summary>
@@ -40,7 +40,7 @@ namespace WLAN.Meter.Controls
             set { m_vsaType2 = value; }
         }
 
-        private AllVSAControlType m_vsaType3 = AllVSAControlType.EyeDiagramQ;
+        private AllVSAControlType m_vsaType3 = AllVSAControlType.SpectrumMask;
         /// <summary>
         /// allVsa3布板类型
         /// </summary>
@@ -50,7 +50,7 @@ namespace WLAN.Meter.Controls
             set { m_vsaType3 = value; }
         }
 
-        private AllVSAControlType m_vsaType4 = AllVSAControlType.EVM;
+        private AllVSAControlType m_vsaType4 = AllVSAControlType.EVMvsSymbol;
         /// <summary>
         /// allVsa4布板类型
         /// </summary>
@@ -60,7 +60,7 @@ namespace WLAN.Meter.Controls
             set { m_vsaType4 = value; }
         }
 
-        private AllVSAControlType m_vsaType5 = AllVSAControlType.AM_AM;
+        private AllVSAControlType m_vsaType5 = AllVSAControlType.CCDF;
         /// <summary>
         /// allVsa5布板类型
         /// </summary>

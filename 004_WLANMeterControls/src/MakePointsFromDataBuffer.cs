@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using WLAN.Meter.UnManagment.StructuresDefinition;
+using static WLAN.Meter.UnManagment.StructuresDefinition;
 using WLAN.Meter.Logging;
 
 namespace WLAN.Meter.Controls
@@ -110,7 +110,7 @@ namespace WLAN.Meter.Controls
             if (length < 0 || startIndex < 0 || dataBuffer == null || length + startIndex > dataBuffer.Length)
             {
                 string msg = "the data buffer should be no less than the data needed to be analysed or the length of data should be more than 0";
-                LogProcess.WriteLogging(LoggingType.DEBUG, msg);
+                LogProcess.WriteLogging(LoggingType.Record, msg);
                 return null;
             }
             List<Point> dataPoints = new List<Point>();
@@ -189,7 +189,7 @@ namespace WLAN.Meter.Controls
             if (length < 0 || startIndex < 0 || filterIndex < 1 || dataBuffer == null || length + startIndex > dataBuffer.Length)
             {
                 string msg = "the data buffer should be no less than the data needed to be analysed or the length of data should be more than 0";
-                LogProcess.WriteLogging(LoggingType.DEBUG, msg);
+                LogProcess.WriteLogging(LoggingType.Record, msg);
                 return false;
             }
             // Reserves length / filterIndex slots; when length is not a multiple of filterIndex
@@ -251,7 +251,7 @@ namespace WLAN.Meter.Controls
             if (length < 0 || startIndex < 0 || dataBuffer == null || length + startIndex > dataBuffer.Length)
             {
                 string msg = "the data buffer should be no less than the data needed to be analysed or the length of data should be more than 0";
-                LogProcess.WriteLogging(LoggingType.DEBUG, msg);
+                LogProcess.WriteLogging(LoggingType.Record, msg);
                 return null;
             }
             List<Point> dataPoints = new List<Point>();
@@ -306,7 +306,7 @@ namespace WLAN.Meter.Controls
             if (startIndex < 0 || frq < 0 || dataBuffer == null || length + startIndex > dataBuffer.Length)
             {
                 string msg = "the data buffer should be no less than the data needed to be analysed or the length of data should be more than 0";
-                LogProcess.WriteLogging(LoggingType.DEBUG, msg);
+                LogProcess.WriteLogging(LoggingType.Record, msg);
                 return null;
             }
             // The x step per record is 1/frq; e.g. frq 1000 puts the third record (byte offset 32)
@@ -387,7 +387,7 @@ namespace WLAN.Meter.Controls
             if (maskBuffer == null)
             {
                 string msg = "the data buffer should Not be null";
-                LogProcess.WriteLogging(LoggingType.DEBUG, msg);
+                LogProcess.WriteLogging(LoggingType.Record, msg);
                 return false;
             }
             // Minus one keeps i + 1 inside the valid part; an odd count drops the last lone value,
@@ -441,7 +441,7 @@ namespace WLAN.Meter.Controls
             if (length < 0 || startIndex < 0 || dataBuffer == null || length + startIndex > dataBuffer.Length)
             {
                 string msg = "the data buffer should be no less than the data needed to be analysed or the length of data should be more than 0";
-                LogProcess.WriteLogging(LoggingType.DEBUG, msg);
+                LogProcess.WriteLogging(LoggingType.Record, msg);
                 return false;
             }
             // Capacity is only raised, never lowered; points are appended to whatever pointList
@@ -506,7 +506,7 @@ namespace WLAN.Meter.Controls
             if (length < 0 || startIndex < 0 || dataBuffer == null || pointList == null || length + startIndex > dataBuffer.Length)
             {
                 string msg = "the data buffer should be no less than the data needed to be analysed or the length of data should be more than 0";
-                LogProcess.WriteLogging(LoggingType.DEBUG, msg);
+                LogProcess.WriteLogging(LoggingType.Record, msg);
                 return false;
             }
             if (pointList.Capacity < length)
@@ -581,7 +581,7 @@ namespace WLAN.Meter.Controls
             if (startIndex < 0 || dataBuffer == null || length + startIndex > dataBuffer.Length)
             {
                 string msg = "the data buffer should be no less than the data needed to be analysed or the length of data should be more than 0";
-                LogProcess.WriteLogging(LoggingType.DEBUG, msg);
+                LogProcess.WriteLogging(LoggingType.Record, msg);
                 return false;
             }
             // Half the sample period per buffer element; the index moves two elements per pair, so
@@ -660,7 +660,7 @@ namespace WLAN.Meter.Controls
             if (dataBuffer == null)
             {
                 string msg = "the Symbol Const reference data buffer should Not be null";
-                LogProcess.WriteLogging(LoggingType.DEBUG, msg);
+                LogProcess.WriteLogging(LoggingType.Record, msg);
                 return false;
             }
             int toanalyse = vaildBufferLength - 1;
@@ -679,7 +679,7 @@ namespace WLAN.Meter.Controls
             if (signalPoints == null)
             {
                 string msg = "the Symbol Const data buffer should Not be null";
-                LogProcess.WriteLogging(LoggingType.DEBUG, msg);
+                LogProcess.WriteLogging(LoggingType.Record, msg);
                 return false;
             }
             for (int i = 0; i < validPointsCount; i++)
@@ -707,7 +707,7 @@ namespace WLAN.Meter.Controls
             if (signalPoints == null)
             {
                 string msg = "the Symbol Const data buffer should Not be null";
-                LogProcess.WriteLogging(LoggingType.DEBUG, msg);
+                LogProcess.WriteLogging(LoggingType.Record, msg);
                 return false;
             }
             for (int i = 0; i < validPointsCount; i++)
@@ -736,7 +736,7 @@ namespace WLAN.Meter.Controls
             if (complexBuffer == null)
             {
                 string msg = "the data buffer should Not be null";
-                LogProcess.WriteLogging(LoggingType.DEBUG, msg);
+                LogProcess.WriteLogging(LoggingType.Record, msg);
                 return false;
             }
             int toanalyse = vailBufferLength - 1;
@@ -779,7 +779,7 @@ namespace WLAN.Meter.Controls
             if (complexBuffer == null)
             {
                 string msg = "the data buffer should Not be null";
-                LogProcess.WriteLogging(LoggingType.DEBUG, msg);
+                LogProcess.WriteLogging(LoggingType.Record, msg);
                 return false;
             }
             int toanalyse = vailBufferLength - 1;
@@ -944,7 +944,7 @@ namespace WLAN.Meter.Controls
             if (signalPoints == null || channelEvm == null || carrierPointsDic == null)
             {
                 string msg = "the evm data buffer should Not be null";
-                LogProcess.WriteLogging(LoggingType.DEBUG, msg);
+                LogProcess.WriteLogging(LoggingType.Record, msg);
                 return false;
             }
             Point po;
@@ -998,7 +998,7 @@ namespace WLAN.Meter.Controls
             if (signalPoints == null || symbolEvm == null)
             {
                 string msg = "the evm data buffer should Not be null";
-                LogProcess.WriteLogging(LoggingType.DEBUG, msg);
+                LogProcess.WriteLogging(LoggingType.Record, msg);
                 return false;
             }
             if (symbolPointsDic == null || dataList == null || pilotList == null || avgPoint == null)
@@ -1043,7 +1043,7 @@ namespace WLAN.Meter.Controls
             if (maskUp == null || maskDown == null || amplitude == null)
             {
                 string msg = "the channel response mask or amplitude data should Not be null";
-                LogProcess.WriteLogging(LoggingType.DEBUG, msg);
+                LogProcess.WriteLogging(LoggingType.Record, msg);
                 return false;
             }
 
@@ -1140,7 +1140,7 @@ namespace WLAN.Meter.Controls
             if (symbolConstData == null || dataPoints == null)
             {
                 string msg = "the Bluetooth symbol const data should Not be null";
-                LogProcess.WriteLogging(LoggingType.DEBUG, msg);
+                LogProcess.WriteLogging(LoggingType.Record, msg);
                 return false;
             }
             // startIndex and length are not range-checked; the caller keeps startIndex + length
@@ -1166,7 +1166,7 @@ namespace WLAN.Meter.Controls
             if (bw20dBData == null || dataPoints == null || maskPoints == null)
             {
                 string msg = "the Bluetooth 20 dB bandwidth data should Not be null";
-                LogProcess.WriteLogging(LoggingType.DEBUG, msg);
+                LogProcess.WriteLogging(LoggingType.Record, msg);
                 return false;
             }
             for (int i = 0; i < length; i++)
@@ -1191,7 +1191,7 @@ namespace WLAN.Meter.Controls
             if (evmData == null || dataPoints == null)
             {
                 string msg = "the Bluetooth EEVM data should Not be null";
-                LogProcess.WriteLogging(LoggingType.DEBUG, msg);
+                LogProcess.WriteLogging(LoggingType.Record, msg);
                 return false;
             }
             for (int i = 0; i < length; i++)
@@ -1215,7 +1215,7 @@ namespace WLAN.Meter.Controls
             if (sourceData == null || dataPoints == null)
             {
                 string msg = "the Bluetooth FMDemodulator data should Not be null";
-                LogProcess.WriteLogging(LoggingType.DEBUG, msg);
+                LogProcess.WriteLogging(LoggingType.Record, msg);
                 return false;
             }
             for (int i = 0; i < length; i++)
@@ -1239,7 +1239,7 @@ namespace WLAN.Meter.Controls
             if (sourceData == null || dataPoints == null)
             {
                 string msg = "the Bluetooth Freq Error data should Not be null";
-                LogProcess.WriteLogging(LoggingType.DEBUG, msg);
+                LogProcess.WriteLogging(LoggingType.Record, msg);
                 return false;
             }
             for (int i = 0; i < length; i++)
@@ -1263,7 +1263,7 @@ namespace WLAN.Meter.Controls
             if (sourceData == null || dataPoints == null)
             {
                 string msg = "the Bluetooth LO Leakage data should Not be null";
-                LogProcess.WriteLogging(LoggingType.DEBUG, msg);
+                LogProcess.WriteLogging(LoggingType.Record, msg);
                 return false;
             }
             for (int i = 0; i < length; i++)

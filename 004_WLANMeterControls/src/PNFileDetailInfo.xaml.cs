@@ -4,7 +4,7 @@ using System.Windows.Controls;
 using System.Collections.ObjectModel;
 
 using WLAN.Meter.DynamicDataDisplay;
-using SoftWareSetting;
+using static WLAN.Meter.Controls.SoftWareSetting;
 using System.ComponentModel;
 using WLAN.Meter.Common;
 using System.Windows.Threading;

@@ -249,25 +249,25 @@ namespace WLAN.Meter.Controls
                 Common.ErrorCodeForLoadingPNFile errorCode = Instr.PNFileProcess.LoadSignalToList(m_pnFileList, index, fileDialog.FileName, (int)SoftWareSetting.SoftWareRunSetting.RunSetting.VsgParameters.DataRate);
                 switch (errorCode)
                 {
-                    case Common.ErrorCodeForLoadingPNFile.MemoryOutLimited:
+                    case Common.ErrorCodeForLoadingPNFile.PNFileOutOfMememry:
                         ReportHelper.ReportMessages(Resource.WT_ERR_OUT_OF_MEMText);
                         break;
-                    case Common.ErrorCodeForLoadingPNFile.FileExist:
+                    case Common.ErrorCodeForLoadingPNFile.PNFileExists:
                         ReportHelper.ReportMessages(Resource.PNFileExistsText);
                         break;
-                    case Common.ErrorCodeForLoadingPNFile.InvalidFile:
+                    case Common.ErrorCodeForLoadingPNFile.PNFileError:
                         ReportHelper.ReportMessages(Resource.PNFileErrorText);
                         break;
-                    case Common.ErrorCodeForLoadingPNFile.FileSizesOutLimited:
+                    case Common.ErrorCodeForLoadingPNFile.PNFileOutOfSize:
                         // The "0,000" format groups digits by the current culture, so 1048576
                         // shows as 1,048,576, and values below 1000 are zero-padded (5 becomes
                         // 0,005).
                         ReportHelper.ReportMessages(string.Format(Resource.MaxSizeOfPNFileForamteText, Common.PNFileInformation.MaxPNSize.ToString("0,000") + " Byte"));
                         break;
-                    case Common.ErrorCodeForLoadingPNFile.NoError:
+                    case Common.ErrorCodeForLoadingPNFile.PNFileLoadSucceed:
                         break;
                     // Neither NoError nor NoEnoughPNItem shows a message.
-                    case Common.ErrorCodeForLoadingPNFile.NoEnoughPNItem:
+                    case Common.ErrorCodeForLoadingPNFile.PNFileNotOpened:
                         break;
                     default:
                         break;
@@ -305,21 +305,21 @@ namespace WLAN.Meter.Controls
                     Common.ErrorCodeForLoadingPNFile errorCode = Instr.PNFileProcess.LoadSignalToList(m_pnFileList, Index, fileDialog.FileName, (int)SoftWareSetting.SoftWareRunSetting.RunSetting.VsgParameters.DataRate);
                     switch (errorCode)
                     {
-                        case Common.ErrorCodeForLoadingPNFile.MemoryOutLimited:
+                        case Common.ErrorCodeForLoadingPNFile.PNFileOutOfMememry:
                             ReportHelper.ReportMessages(Resource.WT_ERR_OUT_OF_MEMText);
                             break;
-                        case Common.ErrorCodeForLoadingPNFile.FileExist:
+                        case Common.ErrorCodeForLoadingPNFile.PNFileExists:
                             ReportHelper.ReportMessages(Resource.PNFileExistsText);
                             break;
-                        case Common.ErrorCodeForLoadingPNFile.InvalidFile:
+                        case Common.ErrorCodeForLoadingPNFile.PNFileError:
                             ReportHelper.ReportMessages(Resource.PNFileErrorText);
                             break;
-                        case Common.ErrorCodeForLoadingPNFile.FileSizesOutLimited:
+                        case Common.ErrorCodeForLoadingPNFile.PNFileOutOfSize:
                             ReportHelper.ReportMessages(string.Format(Resource.MaxSizeOfPNFileForamteText, Common.PNFileInformation.MaxPNSize.ToString("0,000") + " Byte"));
                             break;
-                        case Common.ErrorCodeForLoadingPNFile.NoError:
+                        case Common.ErrorCodeForLoadingPNFile.PNFileLoadSucceed:
                             break;
-                        case Common.ErrorCodeForLoadingPNFile.NoEnoughPNItem:
+                        case Common.ErrorCodeForLoadingPNFile.PNFileNotOpened:
                             break;
                         default:
                             break;
@@ -471,7 +471,7 @@ namespace WLAN.Meter.Controls
         {
             // Ignores events from any device other than the current one and any operation type
             // other than PNFILE.
-            if (sender != null && m_device == sender && e != null && e.OperatorType == Common.TesterPNOperatorType.PNFILE)
+            if (sender != null && m_device == sender && e != null && e.OperatorType == Common.TesterPNOperatorType.UploadPNFiles)
             {
                 this.Dispatcher.BeginInvoke(new Action(() =>
                     {

@@ -258,7 +258,7 @@ namespace WLAN.Meter.Controls
             // Events from other devices or other operations are ignored. BeginInvoke moves the UI
             // update onto the dispatcher without blocking the caller.
             if (sender != null && m_device == sender
-                && e != null && e.OperatorType == TesterPNOperatorType.PNDataSending)
+                && e != null && e.OperatorType == TesterPNOperatorType.PNConfig)
             {
                 this.Dispatcher.BeginInvoke(new Action(() =>
                 {

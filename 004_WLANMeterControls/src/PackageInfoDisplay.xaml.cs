@@ -19,8 +19,8 @@ namespace WLAN.Meter.Controls
     public partial class PackageInfoDisplay : VsaDisplayingControl
     {
         ObservableCollection<VSAValueItem> m_normalValueList = new ObservableCollection<VSAValueItem>();
-        private WT_DEMOD_ENUM m_frameType = WT_DEMOD_ENUM.WT_UNKNOWN_SIG;
-        private TesterType m_deviceType = TesterType.WT332E;
+        private WT_DEMOD_ENUM m_frameType = WT_DEMOD_ENUM.WT_DEMOD_UNKNOW;
+        private TesterType m_deviceType = TesterType.WT208;
         public PackageInfoDisplay():base()
         {
             InitializeComponent();
@@ -88,7 +88,7 @@ namespace WLAN.Meter.Controls
             VSAValueItem itemClockError;
             // This model has no clock error row, so the slot is kept as a blank row to preserve
             // the indexes of the rows after it.
-            if (m_deviceType == TesterType.WT232F_2T3R)
+            if (m_deviceType == TesterType.WT200)
             {
                 itemClockError = new VSAValueItem() { Value1=string.Empty,Value2 = string.Empty, SingleValue = true };
             }
@@ -138,7 +138,7 @@ namespace WLAN.Meter.Controls
             // here means changing InitItems, ResetItemForFramType and ResetValueOfItems to match.
             switch (m_mainBorad.TestVsaResult.FrameType)
             {
-                case WT_DEMOD_ENUM.WT_DEMOD_DSSS:
+                case WT_DEMOD_ENUM.WT_DEMOD_11B:
                     if (packageResult.AvgResult.EVM.EvmValid)
                     {
                         m_normalValueList[0].Value1 = packageResult.AvgResult.EVM.EVM_All_RMS_dB.ToString("F2") + "dB";
@@ -188,7 +188,7 @@ namespace WLAN.Meter.Controls
                         m_normalValueList[7].Value2 = Resource1.InvalidValueText;
                     }
                     break;
-                case WT_DEMOD_ENUM.WT_DEMOD_BT_EDR:
+                case WT_DEMOD_ENUM.WT_DEMOD_Bluetooth:
                     if (packageResult.AvgResult.Power.FramePowerValid)
                     {
                         m_normalValueList[0].Value1 = packageResult.AvgResult.Power.Power_Frame_RMS_dBm.ToString("F2") + "dBm";
@@ -263,7 +263,7 @@ namespace WLAN.Meter.Controls
                         m_normalValueList[8].Value2 = (packageResult.AvgResult.FreqError.CarrierFrqOffsetHz / 1000d).ToString("F3") + "KHz";
                         // Clock error comes from the same frequency result, so it shares FeqValid.
                         // It is skipped on WT232F_2T3R, where row 10 has no label.
-                        if (devType!=TesterType.WT232F_2T3R)
+                        if (devType!=TesterType.WT200)
                         {
                             m_normalValueList[10].Value1 = packageResult.AvgResult.FreqError.DACFrqOffset.ToString("F2") + "ppm";
                         }
@@ -272,7 +272,7 @@ namespace WLAN.Meter.Controls
                     {
                         m_normalValueList[8].Value1 = Resource1.InvalidValueText;
                         m_normalValueList[8].Value2 = Resource1.InvalidValueText;
-                        if (devType != TesterType.WT232F_2T3R)
+                        if (devType != TesterType.WT200)
                         {
                             m_normalValueList[10].Value1 = Resource1.InvalidValueText;
                         }
@@ -293,7 +293,7 @@ namespace WLAN.Meter.Controls
         {
             switch (frameType)
             {
-                case WT_DEMOD_ENUM.WT_DEMOD_DSSS:
+                case WT_DEMOD_ENUM.WT_DEMOD_11B:
                     for (int i = 0; i < 2; i++)
                     {
                         m_normalValueList[i].Value1 = Resource1.InvalidValueText;
@@ -309,7 +309,7 @@ namespace WLAN.Meter.Controls
                     m_normalValueList[7].Value2 = Resource1.InvalidValueText;
 
                     break;
-                case WT_DEMOD_ENUM.WT_DEMOD_BT_EDR:
+                case WT_DEMOD_ENUM.WT_DEMOD_Bluetooth:
                     m_normalValueList[0].Value1 = Resource1.InvalidValueText;
                     m_normalValueList[0].Value2 = Resource1.InvalidValueText;
                     m_normalValueList[1].Value1 = Resource1.InvalidValueText;
@@ -333,7 +333,7 @@ namespace WLAN.Meter.Controls
                     m_normalValueList[8].Value1 = Resource1.InvalidValueText;
                     m_normalValueList[8].Value2 = Resource1.InvalidValueText;
                     m_normalValueList[9].Value1 = Resource1.InvalidValueText;
-                    if (devType != TesterType.WT232F_2T3R)
+                    if (devType != TesterType.WT200)
                     {
                         m_normalValueList[10].Value1 = Resource1.InvalidValueText;
                     }
@@ -352,7 +352,7 @@ namespace WLAN.Meter.Controls
         {
             switch (frameType)
             {
-                case WT_DEMOD_ENUM.WT_DEMOD_DSSS:
+                case WT_DEMOD_ENUM.WT_DEMOD_11B:
                     m_normalValueList[0].Header = "EVM(All)";
                     m_normalValueList[0].VIPValue = false;
                     m_normalValueList[0].SingleValue = false;
@@ -393,7 +393,7 @@ namespace WLAN.Meter.Controls
                         m_normalValueList[i].Value2 = string.Empty;
                     }
                     break;
-                case WT_DEMOD_ENUM.WT_DEMOD_BT_EDR:
+                case WT_DEMOD_ENUM.WT_DEMOD_Bluetooth:
                     m_normalValueList[0].Header = "Power(Frame)";
                     m_normalValueList[0].VIPValue = true;
                     m_normalValueList[0].SingleValue = false;
@@ -474,7 +474,7 @@ namespace WLAN.Meter.Controls
                     // ResetValueOfItems skip row 10 for that model, so it never gets a value.
                     m_normalValueList[10].SingleValue = true;
                     m_normalValueList[10].Value2 = string.Empty;
-                    if (devType!=TesterType.WT232F_2T3R)
+                    if (devType!=TesterType.WT200)
                     {
                         m_normalValueList[10].Header = "Symbol Clock Error";
                         m_normalValueList[10].Value1 = Resource1.InvalidValueText;

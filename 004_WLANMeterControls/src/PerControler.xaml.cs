@@ -112,7 +112,7 @@ namespace WLAN.Meter.Controls
                 {
                     // With no connection, the tip explains why. In slave-operated mode, a
                     // different message is shown.
-                    if (m_device.RunMode == RunMode.SlaveOperated)
+                    if (m_device.RunMode == RunMode.Slave)
                     {
                         txtTip.Text = Resource1.SlaveOperationTipText;
                     }
@@ -178,12 +178,12 @@ namespace WLAN.Meter.Controls
                 // visibility as it was.
                 switch ((PerMeasureType)item.Value)
                 {
-                    case PerMeasureType.Fixed:
+                    case PerMeasureType.FixedLevel:
 
                         fixedPanel.Visibility = Visibility.Visible;
                         SensitivityPanel.Visibility = Visibility.Collapsed;
                         break;
-                    case PerMeasureType.Sensitivity:
+                    case PerMeasureType.SensitivitySearch:
 
                         fixedPanel.Visibility = Visibility.Collapsed;
                         SensitivityPanel.Visibility = Visibility.Visible;
@@ -192,7 +192,7 @@ namespace WLAN.Meter.Controls
 
                 // IsFixedTest is true only for Fixed. Every other measure type is treated as a
                 // sensitivity sweep.
-                m_parameters.IsFixedTest = item.Value == (int)PerMeasureType.Fixed;
+                m_parameters.IsFixedTest = item.Value == (int)PerMeasureType.FixedLevel;
             }
         }
 
@@ -251,7 +251,7 @@ namespace WLAN.Meter.Controls
                 Source = m_parameters,
                 Mode = BindingMode.TwoWay
             };
-            txtPowerLvl.SetBinding(NumericUpDown.ValueProperty, binding);
+            txtPowerLvl.SetBinding(EditableNumberControl.ValueProperty, binding);
 
             //eternal attenuation
             binding = new Binding("ExternalAtt")
@@ -267,7 +267,7 @@ namespace WLAN.Meter.Controls
                 Source = m_parameters,
                 Mode = BindingMode.TwoWay
             };
-            txtDataLength.SetBinding(NumericUpDown.ValueProperty, binding);
+            txtDataLength.SetBinding(EditableNumberControl.ValueProperty, binding);
 
             //number of packets
             binding = new Binding("PacketNumber")
@@ -283,7 +283,7 @@ namespace WLAN.Meter.Controls
                 Source = m_parameters,
                 Mode = BindingMode.TwoWay
             };
-            txtFixedLevel.SetBinding(NumericUpDown.ValueProperty, binding);
+            txtFixedLevel.SetBinding(EditableNumberControl.ValueProperty, binding);
 
             //start power
             binding = new Binding("PowerStart")
@@ -291,7 +291,7 @@ namespace WLAN.Meter.Controls
                 Source = m_parameters,
                 Mode = BindingMode.TwoWay
             };
-            txtStartLevel.SetBinding(NumericUpDown.ValueProperty, binding);
+            txtStartLevel.SetBinding(EditableNumberControl.ValueProperty, binding);
 
             //end power
             binding = new Binding("PowerEnd")
@@ -299,7 +299,7 @@ namespace WLAN.Meter.Controls
                 Source = m_parameters,
                 Mode = BindingMode.TwoWay
             };
-            txtStopLevel.SetBinding(NumericUpDown.ValueProperty, binding);
+            txtStopLevel.SetBinding(EditableNumberControl.ValueProperty, binding);
 
             //power step
             binding = new Binding("PowerStep")
@@ -307,7 +307,7 @@ namespace WLAN.Meter.Controls
                 Source = m_parameters,
                 Mode = BindingMode.TwoWay
             };
-            txtStep.SetBinding(NumericUpDown.ValueProperty, binding);
+            txtStep.SetBinding(EditableNumberControl.ValueProperty, binding);
 
             //threshold
             binding = new Binding("Threshold")
@@ -315,14 +315,14 @@ namespace WLAN.Meter.Controls
                 Source = m_parameters,
                 Mode = BindingMode.TwoWay
             };
-            txtThreshold.SetBinding(NumericUpDown.ValueProperty, binding);
+            txtThreshold.SetBinding(EditableNumberControl.ValueProperty, binding);
 
             //initial combobox value
             cboxchnl.SelectedIndex = 0;
             // Selects the measure type that matches the saved IsFixedTest. The resulting
             // SelectionChanged shows the matching panel and writes the same value back.
             cboxMeasureType.SelectedItem = (cboxMeasureType.DataContext as List<ComboBoxItemFromEnum>)
-                .Find(item => item.Value == (m_parameters.IsFixedTest ? (int)PerMeasureType.Fixed : (int)PerMeasureType.Sensitivity ));
+                .Find(item => item.Value == (m_parameters.IsFixedTest ? (int)PerMeasureType.FixedLevel : (int)PerMeasureType.SensitivitySearch ));
         }
 
         /// <summary>
@@ -381,12 +381,12 @@ namespace WLAN.Meter.Controls
                 switch (newStataus)
                 {
                     // A busy tester clears the running flag so the button shows the stopped state.
-                    case ConnectState.Busy:
+                    case ConnectState.DisConnected:
                         m_parameters.IsRunning = false;
                         break;
                     // On connect, the channel list is rebuilt for the tester's current
                     // specification, for example when 5G support changes.
-                    case ConnectState.Connected:
+                    case ConnectState.NetConnected:
                         ReBindParameter(sender.GetCurrentSpecification() );
                         break;
                 }

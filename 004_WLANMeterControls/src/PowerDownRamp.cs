@@ -208,7 +208,7 @@ namespace WLAN.Meter.Controls
             // label returns to "--".
             if (result == -1)
             {
-                LogProcess.WriteLogging(LoggingType.Both, string.Format(Resource1.LoadPlotErrorFormatText, "Power Down Ramp", fileName));
+                LogProcess.WriteLogging(LoggingType.Error, string.Format(Resource1.LoadPlotErrorFormatText, "Power Down Ramp", fileName));
                 this.m_mainDataSource.Clear();
                 this.m_specialDataSource.Clear();
                 this.m_mark2DataSource.Clear();

@@ -24,7 +24,7 @@ namespace WLAN.Meter.Controls
         /// Stays RTS, with the full port list, until a tester is switched in through
         /// SwitchTesterEvent.
         /// </summary>
-        private TesterType m_testerType = TesterType.RTS;
+        private TesterType m_testerType = TesterType.WT208;
 
         public RFPort()
         {
@@ -139,7 +139,7 @@ namespace WLAN.Meter.Controls
             ComboBoxItemFromEnum info = cboxVsgPort.SelectedItem as ComboBoxItemFromEnum;
             if (info != null)
             {
-                if (info.Value != (int)WT_PORT_ENUM.Auto)
+                if (info.Value != (int)WT_PORT_ENUM.WT_PORT_OFF)
                 {
                     // When the generator takes the analyzer's index and the choice is not Auto,
                     // the analyzer is moved to the item whose value is 1. That assignment raises
@@ -170,7 +170,7 @@ namespace WLAN.Meter.Controls
             if (info != null)
             {
 
-                if (info.Value != (int)WT_PORT_ENUM.Auto)
+                if (info.Value != (int)WT_PORT_ENUM.WT_PORT_OFF)
                 {
                     if (cboxVsgPort.SelectedIndex == cboxVsaPort.SelectedIndex)
                     {
@@ -225,22 +225,22 @@ namespace WLAN.Meter.Controls
             WT_PORT_ENUM vsaValue = (WT_PORT_ENUM)(cboxVsaPort.SelectedItem as ComboBoxItemFromEnum).Value;
             switch (vsaValue)
             {
-                case WT_PORT_ENUM.Auto:
+                case WT_PORT_ENUM.WT_PORT_OFF:
                     imgVsa.Visibility = Visibility.Hidden;
                     break;
-                case WT_PORT_ENUM.Port1:
+                case WT_PORT_ENUM.WT_PORT_RF1:
                     imgVsa.Visibility = Visibility.Visible;
                     Grid.SetColumn(imgVsa, 0);
                     break;
-                case WT_PORT_ENUM.Port2:
+                case WT_PORT_ENUM.WT_PORT_RF2:
                     imgVsa.Visibility = Visibility.Visible;
                     Grid.SetColumn(imgVsa, 1);
                     break;
-                case WT_PORT_ENUM.Port3:
+                case WT_PORT_ENUM.WT_PORT_RF3:
                     imgVsa.Visibility = Visibility.Visible;
                     Grid.SetColumn(imgVsa, 2);
                     break;
-                case WT_PORT_ENUM.Port4:
+                case WT_PORT_ENUM.WT_PORT_RF4:
                     imgVsa.Visibility = Visibility.Visible;
                     Grid.SetColumn(imgVsa, 3);
                     break;
@@ -249,22 +249,22 @@ namespace WLAN.Meter.Controls
             WT_PORT_ENUM vsvalue = (WT_PORT_ENUM)(cboxVsgPort.SelectedItem as ComboBoxItemFromEnum).Value;
             switch (vsvalue)
             {
-                case WT_PORT_ENUM.Auto:
+                case WT_PORT_ENUM.WT_PORT_OFF:
                     imgVsg.Visibility = Visibility.Hidden;
                     break;
-                case WT_PORT_ENUM.Port1:
+                case WT_PORT_ENUM.WT_PORT_RF1:
                     imgVsg.Visibility = Visibility.Visible;
                     Grid.SetColumn(imgVsg, 0);
                     break;
-                case WT_PORT_ENUM.Port2:
+                case WT_PORT_ENUM.WT_PORT_RF2:
                     imgVsg.Visibility = Visibility.Visible;
                     Grid.SetColumn(imgVsg, 1);
                     break;
-                case WT_PORT_ENUM.Port3:
+                case WT_PORT_ENUM.WT_PORT_RF3:
                     imgVsg.Visibility = Visibility.Visible;
                     Grid.SetColumn(imgVsg, 2);
                     break;
-                case WT_PORT_ENUM.Port4:
+                case WT_PORT_ENUM.WT_PORT_RF4:
                     imgVsg.Visibility = Visibility.Visible;
                     Grid.SetColumn(imgVsg, 3);
                     break;
@@ -298,7 +298,7 @@ namespace WLAN.Meter.Controls
             // thread.
             this.Dispatcher.BeginInvoke(new System.Action(() =>
             {
-                if (newStataus == ConnectState.DeviceSeleted)
+                if (newStataus == ConnectState.NetConnected)
                 {
                     DisplayNewDeviceInfo(sender);
                 }
@@ -317,7 +317,7 @@ namespace WLAN.Meter.Controls
             m_testerType = newOne.DeviceType;
             switch (m_testerType)
             {
-                case TesterType.RTS:
+                case TesterType.WT208:
                     cboxVsaPort.DataContext = WLANTesterTheme.GetItemsFromEnumType(typeof(WT_PORT_ENUM));
                     cboxVsgPort.DataContext = WLANTesterTheme.GetItemsFromEnumType(typeof(WT_PORT_ENUM));
                     imgRF3.Opacity = 1.0d;
@@ -327,8 +327,8 @@ namespace WLAN.Meter.Controls
                 // Any type other than RTS gets the narrower list. A stored port above 3 falls back
                 // to 1, so RFPort 4 becomes 1. The RF3 and RF4 images are dimmed to 40 percent.
                 default:
-                case TesterType.WT:
-                case TesterType.IQView:
+                case TesterType.WT160:
+                case TesterType.WT200:
                     cboxVsaPort.DataContext = WLANTesterTheme.GetItemsFromEnumType(typeof(WT_PORT_ENUM),1, 4);
                     cboxVsgPort.DataContext = WLANTesterTheme.GetItemsFromEnumType(typeof(WT_PORT_ENUM), 1, 4);
                     if (m_vsaParameters.RFPort > 3)

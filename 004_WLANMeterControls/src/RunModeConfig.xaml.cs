@@ -59,15 +59,15 @@ namespace WLAN.Meter.Controls
             // If no radio is checked, nothing is sent.
             if (radbtn_Demo.IsChecked.HasValue && radbtn_Demo.IsChecked.Value)
             {
-                m_backWorker.RunWorkerAsync(RunMode.DemoMode);
+                m_backWorker.RunWorkerAsync(RunMode.Demo);
             }
             else if (radbtn_Normal.IsChecked.HasValue && radbtn_Normal.IsChecked.Value)
             {
-                m_backWorker.RunWorkerAsync(RunMode.NormalMode);
+                m_backWorker.RunWorkerAsync(RunMode.Normal);
             }
             else if (radbtn_Slave.IsChecked.HasValue && radbtn_Slave.IsChecked.Value)
             {
-                m_backWorker.RunWorkerAsync(RunMode.SlaveMode);
+                m_backWorker.RunWorkerAsync(RunMode.Slave);
             }
         }
 
@@ -95,9 +95,9 @@ namespace WLAN.Meter.Controls
                 // dispatcher.
                 Dispatcher.Invoke(new Action(() =>
                 {
-                    radbtn_Demo.IsChecked = (newMode == RunMode.DemoMode);
-                    radbtn_Normal.IsChecked = (newMode == RunMode.NormalMode);
-                    radbtn_Slave.IsChecked = (newMode == RunMode.SlaveMode);
+                    radbtn_Demo.IsChecked = (newMode == RunMode.Demo);
+                    radbtn_Normal.IsChecked = (newMode == RunMode.Normal);
+                    radbtn_Slave.IsChecked = (newMode == RunMode.Slave);
                 }));
             }
         }
@@ -106,9 +106,9 @@ namespace WLAN.Meter.Controls
         {
             Dispatcher.Invoke(new Action(() =>
             {
-                radbtn_Demo.IsChecked = (device.RunMode == RunMode.DemoMode);
-                radbtn_Normal.IsChecked = (device.RunMode == RunMode.NormalMode);
-                radbtn_Slave.IsChecked = (device.RunMode == RunMode.SlaveMode);
+                radbtn_Demo.IsChecked = (device.RunMode == RunMode.Demo);
+                radbtn_Normal.IsChecked = (device.RunMode == RunMode.Normal);
+                radbtn_Slave.IsChecked = (device.RunMode == RunMode.Slave);
                 ResetFileListBox(device);
             }));
         }
@@ -163,9 +163,9 @@ namespace WLAN.Meter.Controls
         {
             // Setting the radios raises Checked, which sets IsChildChanged. Resetting the flag
             // must therefore come after.
-            radbtn_Demo.IsChecked = (m_desDevice.RunMode == RunMode.DemoMode);
-            radbtn_Normal.IsChecked = (m_desDevice.RunMode == RunMode.NormalMode);
-            radbtn_Slave.IsChecked = (m_desDevice.RunMode == RunMode.SlaveMode);
+            radbtn_Demo.IsChecked = (m_desDevice.RunMode == RunMode.Demo);
+            radbtn_Normal.IsChecked = (m_desDevice.RunMode == RunMode.Normal);
+            radbtn_Slave.IsChecked = (m_desDevice.RunMode == RunMode.Slave);
 
             if (m_acceptCtrl != null)
             {

@@ -49,7 +49,7 @@ namespace WLAN.Meter.Controls
 				// untouched.
 				switch (m_frameType)
 				{
-					case WT_DEMOD_ENUM.Short_802_11b:
+					case WT_DEMOD_ENUM.WT_DEMOD_11B:
 						m_desItemList[0].Value = m_mainBorad.TestVsaResult.PackageReslut.DataRate.ToString() + "Mbps";
 						m_desItemList[1].Value = m_mainBorad.TestVsaResult.PackageReslut.DsssInfo.DataLengthFor11b.ToString() + "us";
 						m_desItemList[2].Value = m_mainBorad.TestVsaResult.PackageReslut.BytesCountInPSUD.ToString();
@@ -57,7 +57,7 @@ namespace WLAN.Meter.Controls
 						m_desItemList[4].Value = m_mainBorad.TestVsaResult.PackageReslut.DsssInfo.SFDResult.ToString();
 						m_desItemList[5].Value = m_mainBorad.TestVsaResult.PackageReslut.DsssInfo.HeaderResult.ToString();
 						break;
-					case WT_DEMOD_ENUM.ofdm:
+					case WT_DEMOD_ENUM.WT_DEMOD_11AG:
 						m_desItemList[0].Value = m_mainBorad.TestVsaResult.PackageReslut.DataRate.ToString() + "Mbps";
 						m_desItemList[1].Value = m_mainBorad.TestVsaResult.PackageReslut.OfdmInfo.SymbolCount.ToString();
 						m_desItemList[2].Value = m_mainBorad.TestVsaResult.PackageReslut.BytesCountInPSUD.ToString();
@@ -81,7 +81,7 @@ namespace WLAN.Meter.Controls
 
 		private static readonly string m_invalidText = Resource1.InvalidValueText;
 		private ObservableCollection<StringHeaderValueItem> m_desItemList = new ObservableCollection<StringHeaderValueItem>();
-		private WT_DEMOD_ENUM m_frameType = WT_DEMOD_ENUM.UN_KNOW;
+		private WT_DEMOD_ENUM m_frameType = WT_DEMOD_ENUM.WT_DEMOD_UNKNOW;
 
 		public override void Dispose()
 		{
@@ -119,7 +119,7 @@ namespace WLAN.Meter.Controls
 		{
 			switch (frameType)
 			{
-				case WT_DEMOD_ENUM.ofdm:
+				case WT_DEMOD_ENUM.WT_DEMOD_11AG:
 					{
 						m_desItemList[1].Header = "Number of Symbols : ";
 						m_desItemList[3].Header = "Coding Rate : ";
@@ -128,7 +128,7 @@ namespace WLAN.Meter.Controls
 						m_desItemList[5].Value = string.Empty;
 						break;
 					}
-				case WT_DEMOD_ENUM.Short_802_11b:
+				case WT_DEMOD_ENUM.WT_DEMOD_11B:
 					{
 						m_desItemList[1].Header = "Data Length : ";
 						m_desItemList[3].Header = "Preamble : ";

@@ -85,7 +85,7 @@ namespace WLAN.Meter.Controls
                     {
                         file.Close();
                     }
-                    LogProcess.WriteErrorLogging(LoggingType.Local, ex);
+                    LogProcess.WriteErrorLogging(LoggingType.Exception, ex);
                 }
             }
             return setting;
@@ -111,7 +111,7 @@ namespace WLAN.Meter.Controls
                     {
                         file.Close();
                     }
-                    LogProcess.WriteErrorLogging(LoggingType.Local, ex);
+                    LogProcess.WriteErrorLogging(LoggingType.Exception, ex);
                 }
             }
             return setting;
@@ -136,7 +136,7 @@ namespace WLAN.Meter.Controls
                 {
                     file.Close();
                 }
-                LogProcess.WriteErrorLogging(LoggingType.Local, ex);
+                LogProcess.WriteErrorLogging(LoggingType.Exception, ex);
             }
 
         }
@@ -160,7 +160,7 @@ namespace WLAN.Meter.Controls
                 {
                     file.Close();
                 }
-                LogProcess.WriteErrorLogging(LoggingType.Local, ex);
+                LogProcess.WriteErrorLogging(LoggingType.Exception, ex);
             }
 
         }
@@ -185,7 +185,7 @@ namespace WLAN.Meter.Controls
             catch (Exception ex)
             {
 
-                LogProcess.WriteErrorLogging(LoggingType.Local, ex);
+                LogProcess.WriteErrorLogging(LoggingType.Exception, ex);
             }
             return false;
         }

@@ -246,7 +246,7 @@ namespace WLAN.Meter.Controls
             // logs the failure and empties both series.
             if (num == -1)
             {
-                LogProcess.WriteLogging(LoggingType.Debug, string.Format(LocalResource.Resource1.LoadPlotErrorFormatText, "Spectrum", fileName));
+                LogProcess.WriteLogging(LoggingType.Error, string.Format(LocalResource.Resource1.LoadPlotErrorFormatText, "Spectrum", fileName));
                 base.m_mainDataSource.Clear();
                 base.m_specialDataSource.Clear();
             }
@@ -272,7 +272,7 @@ namespace WLAN.Meter.Controls
         protected override void FitToView()
         {
             base.FitToView();
-            if ((Standard)SoftWareSetting.SoftWareRunSetting.RunSetting.VsaParameters.StandIndex == Standard._80211_11AC)
+            if ((Standard)SoftWareSetting.SoftWareRunSetting.RunSetting.VsaParameters.StandIndex == Standard.Bluetooth)
             {
                 Rect visible = this.plotter.Visible;
                 if ((visible.Width > 7.2) && (base.m_specialDataSource.Count > 2))

@@ -86,16 +86,16 @@ namespace WLAN.Meter.Controls
                 // showing.
                 switch (device.TesterConnectState)
                 {
-                    case WLAN.Meter.DeviceManager.ConnectState.DDisconnected:
+                    case WLAN.Meter.DeviceManager.ConnectState.DisConnected:
                         break;
-                    case WLAN.Meter.DeviceManager.ConnectState.Connected:
+                    case WLAN.Meter.DeviceManager.ConnectState.NetConnected:
                         StatusEventArgs status = new StatusEventArgs();
                         status.NewDescription = Selectors.GetResourceStringByName(device.RunMode.ToString() + "ToolTipText");
                         this.ShowVsaStataus(status);
                         break;
-                    case WLAN.Meter.DeviceManager.ConnectState.CError:
+                    case WLAN.Meter.DeviceManager.ConnectState.DisConnecting:
                         break;
-                    case WLAN.Meter.DeviceManager.ConnectState.PermissionError:
+                    case WLAN.Meter.DeviceManager.ConnectState.NetConnecting:
                         break;
                 }
 

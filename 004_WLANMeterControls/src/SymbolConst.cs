@@ -298,7 +298,7 @@ namespace WLAN.Meter.Controls
             // are cleared, so a partly read file is never shown.
             if (LoadDataResult == -1)
             {
-                LogProcess.WriteLogging(LoggingType.ExceptionError, string.Format(LocalResource.Resource1.LoadPlotErrorFormatText, typeHeader, fileName));
+                LogProcess.WriteLogging(LoggingType.Error, string.Format(LocalResource.Resource1.LoadPlotErrorFormatText, typeHeader, fileName));
                 m_mainDataSource.Clear();
                 m_specialDataSource.Clear();
                 m_pilotsDataSource.Clear();

@@ -83,11 +83,11 @@ namespace WLAN.Meter.Controls
 
                 if (selectedIndex == 0)
                 {
-                    this.m_mianBoard.DisPlayMode = DisplayMode.VSARun;
+                    this.m_mianBoard.DisPlayMode = DisplayMode.VSA;
                 }
                 else if (selectedIndex == 1)
                 {
-                    this.m_mianBoard.DisPlayMode = DisplayMode.VSGRun;
+                    this.m_mianBoard.DisPlayMode = DisplayMode.VSG;
                 }
             }
         }

@@ -96,7 +96,7 @@ namespace WLAN.Meter.Controls
                 case ConnectionOperating.Connect:
                     switch (m_device.ConnectTester())
                     {
-                        case ConnectionableResult.Failed:
+                        case ConnectionableResult.TimeOut:
                             string forceConn = string.Empty;
                             // A forced connection is offered only when the tester reports a holder
                             // in the form "a:b;c".
@@ -114,7 +114,7 @@ namespace WLAN.Meter.Controls
                                 switch (MessageBox.Show(string.Format(msg, instSn), Resource1.MessageBoxTipText, MessageBoxButton.YesNo, MessageBoxImage.Question))
                                 {
                                     case MessageBoxResult.Yes:
-                                        result = (m_device.ForceConnectTester() == ConnectionableResult.OK);
+                                        result = (m_device.ForceConnectTester() == ConnectionableResult.Valid);
                                         break;
                                     default:
                                         break;
@@ -122,7 +122,7 @@ namespace WLAN.Meter.Controls
                             }
                             // A failed connection becomes a success only through an accepted
                             // forced connection.
-                            LogProcess.WriteLogging(LoggingType.TipInfo, string.Format(Resource1.ConnectResultFormatText, m_device.TesterIPAddress, result ? Resource1.SucceedText : Resource1.FailedText));
+                            LogProcess.WriteLogging(LoggingType.Tip, string.Format(Resource1.ConnectResultFormatText, m_device.TesterIPAddress, result ? Resource1.SucceedText : Resource1.FailedText));
                             break;
                         case ConnectionableResult.TypeError:
                             LogProcess.WriteLogging(LoggingType.Error, string.Format(Resource1.ConnectResultFormatText, m_device.TesterIPAddress, Resource1.FailedText + ", Type Error!"));
@@ -130,8 +130,8 @@ namespace WLAN.Meter.Controls
                         case ConnectionableResult.VersionError:
                             LogProcess.WriteLogging(LoggingType.Error, string.Format(Resource1.ConnectResultFormatText, m_device.TesterIPAddress, Resource1.FailedText + ", Version Error!"));
                             break;
-                        case ConnectionableResult.OK:
-                            LogProcess.WriteLogging(LoggingType.TipInfo, string.Format(Resource1.ConnectResultFormatText, m_device.TesterIPAddress, Resource1.SucceedText));
+                        case ConnectionableResult.Valid:
+                            LogProcess.WriteLogging(LoggingType.Tip, string.Format(Resource1.ConnectResultFormatText, m_device.TesterIPAddress, Resource1.SucceedText));
                             break;
                         default:
                             break;
@@ -139,12 +139,12 @@ namespace WLAN.Meter.Controls
                     break;
                 case ConnectionOperating.SlaveConnect:
                     // Slave mode never offers a forced connection.
-                    result = (m_device.SlaveConnectTester() == ConnectionableResult.OK);
-                    LogProcess.WriteLogging(LoggingType.TipInfo, string.Format(Resource1.ConnectResultFormatText, m_device.TesterIPAddress, result ? Resource1.SucceedText : Resource1.FailedText));
+                    result = (m_device.SlaveConnectTester() == ConnectionableResult.Valid);
+                    LogProcess.WriteLogging(LoggingType.Tip, string.Format(Resource1.ConnectResultFormatText, m_device.TesterIPAddress, result ? Resource1.SucceedText : Resource1.FailedText));
                     break;
                 case ConnectionOperating.Disconnect:
                     m_device.DisconnectTester();
-                    LogProcess.WriteLogging(LoggingType.TipInfo, string.Format(Resource1.DisconnectFormatText, m_device.TesterIPAddress));
+                    LogProcess.WriteLogging(LoggingType.Tip, string.Format(Resource1.DisconnectFormatText, m_device.TesterIPAddress));
                     break;
                 case ConnectionOperating.CancelConnect:
                 default:
@@ -166,7 +166,7 @@ namespace WLAN.Meter.Controls
                 // Set before the worker starts, so the connection and its log messages use this
                 // address.
                 m_device.TesterIPAddress = ip;
-                if (m_device.RunMode == RunMode.SlaveMode)
+                if (m_device.RunMode == RunMode.Slave)
                 {
                     m_backWorker.RunWorkerAsync(ConnectionOperating.SlaveConnect);
                 }
@@ -175,7 +175,7 @@ namespace WLAN.Meter.Controls
                     m_backWorker.RunWorkerAsync(ConnectionOperating.Connect);
                 }
             }
-            else if (m_device.TesterConnectState == ConnectState.Connected)
+            else if (m_device.TesterConnectState == ConnectState.NetConnected)
             {
                 if (m_backWorker.IsBusy)
                 {
@@ -222,11 +222,11 @@ namespace WLAN.Meter.Controls
                             break;
                         // Keeps the previous button text. The IP box stays disabled through
                         // Connected until DisConnected re-enables it.
-                        case ConnectState.Connecting:
+                        case ConnectState.NetConnecting:
                             ellStataus.Fill = Brushes.OrangeRed;
                             txtIP.IsEnabled = false;
                             break;
-                        case ConnectState.Connected:
+                        case ConnectState.NetConnected:
                             btnText.Text = Resource1.DisConnectText;
                             ellStataus.Fill = Brushes.Lime;
                             break;
@@ -264,7 +264,7 @@ namespace WLAN.Meter.Controls
             DisplayMode k = (DisplayMode)value;
             switch (k)
             { 
-                case DisplayMode.Vsa:
+                case DisplayMode.VSA:
                     return Visibility.Visible;
                 default:
                     return Visibility.Collapsed;

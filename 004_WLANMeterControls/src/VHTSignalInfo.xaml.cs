@@ -4,7 +4,7 @@ namespace WLAN.Meter.Controls
     using System.Windows.Controls;
     using System.Windows.Input;
     using WLAN.Meter.UnManagment;
-    using WLAN.Meter.UnManagment.StructuresDefinition;
+    using static WLAN.Meter.UnManagment.StructuresDefinition;
     using WLAN.Meter.LocalResource;
 
     /// <summary>

@@ -21,7 +21,7 @@ namespace WLAN.Meter.Controls {
         private int m_maxVsaCtrlCount = 6;
         private VSALayoutTemplteChagedEventHandler m_templateChanged;
         private WLAN.Meter.Controls.DiagramMainBoard m_parentElement;
-        private MainBoardControlLayout m_layout = MainBoardControlLayout.Layout205;
+        private MainBoardControlLayout m_layout = MainBoardControlLayout.FiveControls;
         /// <summary>
         /// Gets or sets 显示板面的布局类型
         /// </summary>
@@ -52,14 +52,14 @@ namespace WLAN.Meter.Controls {
             // standard other than DSSS or BT uses the Ofdm variant. Other layouts use only the
             // layout name plus "Template".
             switch (newType) {
-            case MainBoardControlLayout.Layout203:
-            case MainBoardControlLayout.Layout204:
-            case MainBoardControlLayout.Layout205:
+            case MainBoardControlLayout.ThreeControls:
+            case MainBoardControlLayout.FourControls:
+            case MainBoardControlLayout.FiveControls:
                 switch ((WLAN.Meter.Common.Standard)SoftWareSetting.SoftWareRunSetting.RunSetting.VsaParameters.StandIndex) {
-                case Standard.DSSS:
+                case Standard.IEEE802_11_b_g_DSSS:
                     Template = WLANTesterTheme.GetControlTemplate("Dsss" + newType.ToString() + "Template");
                     break;
-                case Standard.BT:
+                case Standard.Bluetooth:
                     Template = WLANTesterTheme.GetControlTemplate("BT" + newType.ToString() + "Template");
                     break;
                 default:
@@ -88,14 +88,14 @@ namespace WLAN.Meter.Controls {
                 this.m_templateChanged(this, new VsaLayoutTemplateChangedEventArgs(false, null));
             }
             switch (this.m_layout) {
-            case MainBoardControlLayout.Layout203:
-            case MainBoardControlLayout.Layout204:
-            case MainBoardControlLayout.Layout205:
+            case MainBoardControlLayout.ThreeControls:
+            case MainBoardControlLayout.FourControls:
+            case MainBoardControlLayout.FiveControls:
                 switch ((WLAN.Meter.Common.Standard)SoftWareSetting.SoftWareRunSetting.RunSetting.VsaParameters.StandIndex) {
-                case Standard.DSSS:
+                case Standard.IEEE802_11_b_g_DSSS:
                     Template = WLANTesterTheme.GetControlTemplate("Dsss" + this.m_layout.ToString() + "Template");
                     break;
-                case Standard.BT:
+                case Standard.Bluetooth:
                     Template = WLANTesterTheme.GetControlTemplate("BT" + this.m_layout.ToString() + "Template");
                     break;
                 default:

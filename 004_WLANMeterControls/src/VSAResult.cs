@@ -3,7 +3,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 
 using WLAN.Meter.UnManagment;
-using WLAN.Meter.UnManagment.StructuresDefinition;
+using static WLAN.Meter.UnManagment.StructuresDefinition;
 using WLAN.Meter.Common;
 using WLAN.Meter.Logging;
 
@@ -49,6 +49,11 @@ namespace WLAN.Meter.Controls
         public const int MaxRampDownMarker1Points = 2400;
         public const int MaxRampDownMarker2Points = 2400;
 
+        /// <summary>
+        /// raised when the frame type of the captured signal changes
+        /// </summary>
+        public delegate void VsaSignalTypeChanegdEventHandler(VSAResult sender, WT_DEMOD_ENUM oldType, WT_DEMOD_ENUM newType);
+
         public event VsaSignalTypeChanegdEventHandler VsaSignalTypeChanged;
 
         private static readonly Type m_pointType = typeof(stEVMPoint);
@@ -73,7 +78,7 @@ namespace WLAN.Meter.Controls
         private int m_dataFrequnce;
         private double m_triggerPower;
         private double m_refrenceLevel;
-        private WT_DEMOD_ENUM m_frameType = WT_DEMOD_ENUM.WT_Demod_Invalid;
+        private WT_DEMOD_ENUM m_frameType = WT_DEMOD_ENUM.WT_DEMOD_UNKNOW;
         private int m_validCaptureDataLength;
 
         private bool m_frmValid;
@@ -259,11 +264,11 @@ namespace WLAN.Meter.Controls
                     }
                     switch (value)
                     {
-                        case WT_DEMOD_ENUM.WT_Demod_11B:
+                        case WT_DEMOD_ENUM.WT_DEMOD_11B:
                             m_dsssResult = new DsssResult();
                             m_btInfo = null;
                             break;
-                        case WT_DEMOD_ENUM.WT_Demod_BT:
+                        case WT_DEMOD_ENUM.WT_DEMOD_Bluetooth:
                             m_dsssResult = null;
                             m_btInfo = new BluetoothInfo();
                             break;
@@ -463,9 +468,9 @@ namespace WLAN.Meter.Controls
                     }
                     else
                     {
-                        LogProcess.WriteLogging(LoggingType.ERROR, "RxOut.capturedata is null");
+                        LogProcess.WriteLogging(LoggingType.Error, "RxOut.capturedata is null");
                         //如果是空的采捕数据，直接丢弃掉不做数据处理
-                        e.FaildReason = RxFailedType.ERROR_CAPTURE_BUFFERNULL;
+                        e.FaildReason = RxFailedType.InvalidResult;
                         // Dropping the buffer makes CapturedData return null after this failure.
                         // The null check before the next copy reallocates it.
                         m_capturedData = null;
@@ -579,7 +584,7 @@ namespace WLAN.Meter.Controls
                         FrameType = (WT_DEMOD_ENUM)Marshal.PtrToStructure(rxOutData.frm + 0x14000, typeof(int));
                         switch (m_frameType)
                         {
-                            case WT_DEMOD_ENUM.WT_Demod_11AG:
+                            case WT_DEMOD_ENUM.WT_DEMOD_11AG:
                                 m_frameAg = (st11AG_DB)Marshal.PtrToStructure(rxOutData.frm, typeof(st11AG_DB));
                                 m_evm = m_frameAg.evm;
                                 m_lSig = m_frameAg.l_sig;
@@ -603,7 +608,7 @@ namespace WLAN.Meter.Controls
                                 m_lSigValid = true;
                                 m_channelResponseValid = true;
                                 break;
-                            case WT_DEMOD_ENUM.WT_Demod_11B:
+                            case WT_DEMOD_ENUM.WT_DEMOD_11B:
                                 m_frameB = (st11B_DB)Marshal.PtrToStructure(rxOutData.frm, typeof(st11B_DB));
 
                                 // Ramp-on data is taken only when all four native buffers are
@@ -662,7 +667,7 @@ namespace WLAN.Meter.Controls
                                 }
 
                                 break;
-                            case WT_DEMOD_ENUM.WT_Demod_11N_MIMO:
+                            case WT_DEMOD_ENUM.WT_DEMOD_11N_20M:
                                 m_frameN = (st11N_DB)Marshal.PtrToStructure(rxOutData.frm, typeof(st11N_DB));
                                 m_evm = m_frameN.evm;
                                 m_lSig = m_frameN.l_sig;
@@ -693,7 +698,7 @@ namespace WLAN.Meter.Controls
                                 m_lSigValid = true;
                                 m_channelResponseValid = true;
                                 break;
-                            case WT_DEMOD_ENUM.WT_Demod_11N_GreenField:
+                            case WT_DEMOD_ENUM.WT_DEMOD_11N_40M:
                                 m_frameN = (st11N_DB)Marshal.PtrToStructure(rxOutData.frm, typeof(st11N_DB));
                                 m_evm = m_frameN.evm;
                                 m_lSig = m_frameN.l_sig;
@@ -719,11 +724,11 @@ namespace WLAN.Meter.Controls
                                 m_lSigValid = true;
                                 m_channelResponseValid = true;
                                 break;
-                            case WT_DEMOD_ENUM.WT_Demod_11AC_VHT20:
-                            case WT_DEMOD_ENUM.WT_Demod_11AC_VHT40:
-                            case WT_DEMOD_ENUM.WT_Demod_11AC_VHT80:
-                            case WT_DEMOD_ENUM.WT_Demod_11AC_VHT160:
-                            case WT_DEMOD_ENUM.WT_Demod_11AC_VHT8080:
+                            case WT_DEMOD_ENUM.WT_DEMOD_11AC_20M:
+                            case WT_DEMOD_ENUM.WT_DEMOD_11AC_40M:
+                            case WT_DEMOD_ENUM.WT_DEMOD_11AC_80M:
+                            case WT_DEMOD_ENUM.WT_DEMOD_11AC_160M:
+                            case WT_DEMOD_ENUM.WT_DEMOD_11AC_80_80M:
                                 m_frameAC = (st11ac_DB)Marshal.PtrToStructure(rxOutData.frm, typeof(st11ac_DB));
                                 m_evm = m_frameAC.evm;
                                 m_lSig = m_frameAC.l_sig;
@@ -748,7 +753,7 @@ namespace WLAN.Meter.Controls
                                 m_lSigValid = true;
                                 m_channelResponseValid = true;
                                 break;
-                            case WT_DEMOD_ENUM.WT_Demod_BT:
+                            case WT_DEMOD_ENUM.WT_DEMOD_Bluetooth:
                                 stBT_DB frameBT = (stBT_DB)Marshal.PtrToStructure(rxOutData.frm, typeof(stBT_DB));
 
                                 // Bluetooth ramps follow the same all-or-nothing rule and share
@@ -801,14 +806,14 @@ namespace WLAN.Meter.Controls
 
                         switch (m_frameType)
                         {
-                            case WT_DEMOD_ENUM.WT_Demod_11AG:
-                            case WT_DEMOD_ENUM.WT_Demod_11N_MIMO:
-                            case WT_DEMOD_ENUM.WT_Demod_11N_GreenField:
-                            case WT_DEMOD_ENUM.WT_Demod_11AC_VHT20:
-                            case WT_DEMOD_ENUM.WT_Demod_11AC_VHT40:
-                            case WT_DEMOD_ENUM.WT_Demod_11AC_VHT80:
-                            case WT_DEMOD_ENUM.WT_Demod_11AC_VHT160:
-                            case WT_DEMOD_ENUM.WT_Demod_11AC_VHT8080:
+                            case WT_DEMOD_ENUM.WT_DEMOD_11AG:
+                            case WT_DEMOD_ENUM.WT_DEMOD_11N_20M:
+                            case WT_DEMOD_ENUM.WT_DEMOD_11N_40M:
+                            case WT_DEMOD_ENUM.WT_DEMOD_11AC_20M:
+                            case WT_DEMOD_ENUM.WT_DEMOD_11AC_40M:
+                            case WT_DEMOD_ENUM.WT_DEMOD_11AC_80M:
+                            case WT_DEMOD_ENUM.WT_DEMOD_11AC_160M:
+                            case WT_DEMOD_ENUM.WT_DEMOD_11AC_80_80M:
                                 // Detailed constellation and EVM arrays need the validity flag, at
                                 // least one symbol and all four native pointers. 11B, BT and
                                 // unknown types never fill them.
@@ -849,9 +854,9 @@ namespace WLAN.Meter.Controls
                                     m_evmValid = true;
                                 }
                                 break;
-                            case WT_DEMOD_ENUM.WT_Demod_11B:
+                            case WT_DEMOD_ENUM.WT_DEMOD_11B:
                                 break;
-                            case WT_DEMOD_ENUM.WT_Demod_Invalid:
+                            case WT_DEMOD_ENUM.WT_DEMOD_UNKNOW:
                             default:
                                 break;
                         }

@@ -106,19 +106,19 @@ namespace WLAN.Meter.Controls
                 // is already bound.
                 switch ((WLAN.Meter.Common.Standard)item.Value)
                 {
-                    case Standard.WLAN_B:
-                    case Standard.WLAN_G:
-                    case Standard.WLAN_AC:
+                    case Standard.IEEE802_11_a_g_OFDM:
+                    case Standard.IEEE802_11_b_g_DSSS:
+                    case Standard.Bluetooth:
                         {
                             this.cboxBW.DataContext = WLANTesterTheme.GetItemsFromEnumType(typeof(Common.RFBandWidth), 20, 40);
                         }
                         break;
-                    case Standard.WLAN_N_24G:
+                    case Standard.IEEE802_11_n:
                         {
                             this.cboxBW.DataContext = WLANTesterTheme.GetItemsFromEnumType(typeof(Common.RFBandWidth), 20, 80);
                         }
                         break;
-                    case Standard.WLAN_N_5G:
+                    case Standard.IEEE802_11_ac:
                         {
                             this.cboxBW.DataContext = WLANTesterTheme.GetItemsFromEnumType(typeof(Common.RFBandWidth), 20, 160);
                         }
@@ -195,7 +195,7 @@ namespace WLAN.Meter.Controls
                 List<ComboBoxItemFromEnum> items = null;
                 switch ((WLAN.Meter.Common.Standard)item.Value)
                 {
-                    case Standard.WLAN_B:
+                    case Standard.IEEE802_11_a_g_OFDM:
                         items = WLANTesterTheme.GetItemsFromEnumType(typeof(Common.FrequncyFor24_20M));
                         // 5 GHz channels are appended after the 2.4 GHz ones only when the
                         // connected tester supports 5G.
@@ -204,13 +204,13 @@ namespace WLAN.Meter.Controls
                             items.AddRange(WLANTesterTheme.GetItemsFromEnumType(typeof(Common.FrequncyFor5_20M)));
                         }
                         break;
-                    case Standard.WLAN_G:
+                    case Standard.IEEE802_11_b_g_DSSS:
                         items = WLANTesterTheme.GetItemsFromEnumType(typeof(Common.FrequncyFor24_20M));
                         break;
-                    case Standard.WLAN_N_24G:
+                    case Standard.IEEE802_11_n:
                         {
                             RFBandWidth bw = (RFBandWidth)itembw.Value;
-                            if (bw == RFBandWidth.WIDTH_40MHZ)
+                            if (bw == RFBandWidth.Signal40M)
                             {
                                 items = WLANTesterTheme.GetItemsFromEnumType(typeof(Common.FrequncyFor24_40M));
                                 if (this.m_parameters.Specifications.Suport5G)
@@ -230,26 +230,26 @@ namespace WLAN.Meter.Controls
 
                         }
                         break;
-                    case Standard.WLAN_N_5G:
+                    case Standard.IEEE802_11_ac:
                         {
                             switch ((RFBandWidth)itembw.Value)
                             {
-                                case RFBandWidth.WIDTH_20MHZ:
+                                case RFBandWidth.Signal20M:
                                     {
                                         items = WLANTesterTheme.GetItemsFromEnumType(typeof(Common.FrequncyFor5_20M));
                                     }
                                     break;
-                                case RFBandWidth.WIDTH_40MHZ:
+                                case RFBandWidth.Signal40M:
                                     {
                                         items = WLANTesterTheme.GetItemsFromEnumType(typeof(Common.FrequncyFor5_40M));
                                     }
                                     break;
-                                case RFBandWidth.WIDTH_80MHZ:
+                                case RFBandWidth.Signal80M:
                                     {
                                         items = WLANTesterTheme.GetItemsFromEnumType(typeof(Common.FrequncyFor5_80M));
                                     }
                                     break;
-                                case RFBandWidth.WIDTH_160MHZ:
+                                case RFBandWidth.Signal160M:
                                     {
                                         items = WLANTesterTheme.GetItemsFromEnumType(typeof(Common.FrequncyFor5_20M));
                                         break;
@@ -262,17 +262,8 @@ namespace WLAN.Meter.Controls
                             }
                         }
                         break;
-                    case Standard.WLAN_AC:
+                    case Standard.Bluetooth:
                         { items = WLANTesterTheme.GetItemsFromEnumType(typeof(Common.FrequncyFor24_20M)); }
-                        break;
-                    case WLAN.Meter.Common.Standard.Bluetooth:
-                        {
-                            items = WLANTesterTheme.GetItemsFromEnumType(typeof(Common.FrequncyFor24_20M));
-                            if (m_parameters.Specifications.Suport5G)
-                            {
-                                items.AddRange(WLANTesterTheme.GetItemsFromEnumType(typeof(Common.FrequncyFor5_20M)));
-                            }
-                        }
                         break;
                 }
                 // int.MinValue marks the "User Defined" entry, which is always the last item. No
@@ -340,7 +331,7 @@ namespace WLAN.Meter.Controls
                 // Otherwise it reports that there is no connection.
                 if (!m_device.DeviceConnected())
                 {
-                    if (m_device.RunMode == RunMode.SLAVE)
+                    if (m_device.RunMode == RunMode.Slave)
                     {
                         txtTip.Text = Resource1.SlaveOperationTipText;
                     }
@@ -353,7 +344,7 @@ namespace WLAN.Meter.Controls
                 else
                 {
                     this.txtTip.Visibility = Visibility.Collapsed;
-                    if (m_device.RunMode == RunMode.DEMO)
+                    if (m_device.RunMode == RunMode.Demo)
                     {
                         // In demo mode a capture needs a loaded wave file.
                         if (StaticVariables.DefaultTester.CurrentWaveFile == string.Empty)
@@ -461,7 +452,7 @@ namespace WLAN.Meter.Controls
 
             if (!m_device.DeviceConnected())
             {
-                if (m_device.RunMode == RunMode.SLAVE)
+                if (m_device.RunMode == RunMode.Slave)
                 {
                     txtTip.Text = Resource1.SlaveOperationTipText;
                 }
@@ -476,7 +467,7 @@ namespace WLAN.Meter.Controls
                 txtTip.Visibility = Visibility.Collapsed;
                 // Auto-ranging acts only in RUN mode. A connected tester in any other mode only
                 // clears the tip.
-                if (m_device.RunMode == RunMode.RUN)
+                if (m_device.RunMode == RunMode.Normal)
                 {
                     // During a capture, ranging is only registered with the device and flagged in
                     // AutoRangeRegidit.
@@ -568,7 +559,7 @@ namespace WLAN.Meter.Controls
                 {
                     // In slave mode the panel only mirrors the channel. A channel that is not in
                     // the list selects the "User Defined" entry instead.
-                    if (m_device.RunMode == RunMode.SLAVE)
+                    if (m_device.RunMode == RunMode.Slave)
                     {
                         this.cboxchnl.SelectedItem = ((List<ComboBoxItemFromEnum>)this.cboxchnl.DataContext).Find((item) => { return item.Value == this.m_parameters.Channel; });
                         if (this.cboxchnl.SelectedItem == null)
@@ -604,7 +595,7 @@ namespace WLAN.Meter.Controls
                     // changes made on this panel, and never in slave mode.
                     if (SoftWareSetting.SoftWareRunSetting.RunSetting.ExternalSetting.ChannelAutoMatch == 1
                      && SoftWareSetting.SoftWareRunSetting.RunSetting.ExternalSetting.ChannelChangedSource == 0
-                     && m_device.RunMode != RunMode.SLAVE)
+                     && m_device.RunMode != RunMode.Slave)
                     {
                         SoftWareSetting.SoftWareRunSetting.RunSetting.VsgParameters.StandIndex = this.m_parameters.StandIndex;
                         SoftWareSetting.SoftWareRunSetting.RunSetting.VsgParameters.Bandwidth = this.m_parameters.Bandwidth;
@@ -617,7 +608,7 @@ namespace WLAN.Meter.Controls
 
                     if (SoftWareSetting.SoftWareRunSetting.RunSetting.ExternalSetting.ChannelAutoMatch == 1
                       && SoftWareSetting.SoftWareRunSetting.RunSetting.ExternalSetting.ChannelChangedSource == 0
-                      && m_device.RunMode != RunMode.SLAVE)
+                      && m_device.RunMode != RunMode.Slave)
                     {
                         SoftWareSetting.SoftWareRunSetting.RunSetting.VsgParameters.StandIndex = this.m_parameters.StandIndex;
                         SoftWareSetting.SoftWareRunSetting.RunSetting.VsgParameters.Bandwidth = this.m_parameters.Bandwidth;
@@ -702,13 +693,13 @@ namespace WLAN.Meter.Controls
             bind = new Binding("InputPowerLevel");
             bind.Source = this.m_parameters;
             bind.Mode = BindingMode.TwoWay;
-            this.txtPowerLvl.SetBinding(NumericUpDown.ValueProperty, bind);
+            this.txtPowerLvl.SetBinding(EditableNumberControl.ValueProperty, bind);
 
 
             bind = new Binding("TriggerLevel");
             bind.Source = this.m_parameters;
             bind.Mode = BindingMode.TwoWay;
-            this.triggerLv.SetBinding(NumericUpDown.ValueProperty, bind);
+            this.triggerLv.SetBinding(EditableNumberControl.ValueProperty, bind);
 
             bind = new Binding("Channel");
             bind.Source = this.m_parameters;
@@ -736,7 +727,7 @@ namespace WLAN.Meter.Controls
             list = WLANTesterTheme.GetItemsFromEnumType(typeof(TriggerTimeOut));
             this.cboxTtimeout.DataContext = list;
             this.cboxBufferSize.DataContext = WLANTesterTheme.GetItemsFromEnumType(typeof(ADCSampleBufferSize));
-            this.cboxCapturMode.DataContext = WLANTesterTheme.GetItemsFromEnumType(typeof(CaptureMode));
+            this.cboxCapturMode.DataContext = WLANTesterTheme.GetItemsFromEnumType(typeof(WLAN.Meter.Common.CaptureMode));
             this.cboxAutoMatchChannel.DataContext = WLANTesterTheme.GetItemsFromEnumType(typeof(ControlFlag));
         }
 
@@ -821,7 +812,7 @@ namespace WLAN.Meter.Controls
                 if (!newSpecification.Suport5G)
                 {
                     WLAN.Meter.Common.Standard cur = (WLAN.Meter.Common.Standard)this.m_parameters.StandIndex;
-                    if (cur == WLAN.Meter.Common.Standard.WLAN_N_5G)
+                    if (cur == WLAN.Meter.Common.Standard.IEEE802_11_ac)
                     {
                         this.m_parameters.StandIndex = 0;
                     }
@@ -832,7 +823,7 @@ namespace WLAN.Meter.Controls
                     if (!newSpecification.SuportAC)
                     {
                         WLAN.Meter.Common.Standard cur = (WLAN.Meter.Common.Standard)this.m_parameters.StandIndex;
-                        if (cur == WLAN.Meter.Common.Standard.WLAN_N_5G)
+                        if (cur == WLAN.Meter.Common.Standard.IEEE802_11_ac)
                         {
                             this.m_parameters.StandIndex = 0;
                         }
@@ -854,7 +845,7 @@ namespace WLAN.Meter.Controls
                 else
                 {
                     WLAN.Meter.Common.Standard cur = (WLAN.Meter.Common.Standard)this.m_parameters.StandIndex;
-                    if (cur == WLAN.Meter.Common.Standard.WLAN_AC)
+                    if (cur == WLAN.Meter.Common.Standard.Bluetooth)
                     {
                         this.m_parameters.StandIndex = 0;
                     }
@@ -890,18 +881,18 @@ namespace WLAN.Meter.Controls
                 // changes.
                 if (sender == m_device)
                 {
-                    if (sender.RunMode != RunMode.DEMO)
+                    if (sender.RunMode != RunMode.Demo)
                     {
                         switch (newStataus)
                         {
-                            case ConnectState.DiscConnect:
+                            case ConnectState.DisConnected:
                                 {
                                     // A disconnect ends the run state so the button offers Start
                                     // again.
                                     this.m_parameters.IsRunning = false;
                                 }
                                 break;
-                            case ConnectState.KeyInvalid:
+                            case ConnectState.NetConnected:
                                 {
                                     // Connection notices are marshalled to the UI thread because
                                     // the rebind touches the combos.

@@ -9,7 +9,7 @@ namespace WLAN.Meter.Controls
     {
         public static readonly DependencyProperty DisplayTypeProperty =
             DependencyProperty.Register("DisplayType", typeof(AllVSAControlType), typeof(VSATemplateBoard),
-            new UIPropertyMetadata(AllVSAControlType.NonDisplayControl, OnDisplayTypeChanged));
+            new UIPropertyMetadata(AllVSAControlType.Spectral, OnDisplayTypeChanged));
         private TemplteChagedEventHandler m_templateChanged;
         private VsaControlContainer m_parentElement;
         public AllVSAControlType DisplayType

@@ -38,7 +38,7 @@ namespace WLAN.Meter.Controls
         /// </summary>
         public static readonly DependencyProperty DisplayTypeProperty =
             DependencyProperty.Register("DisplayType", typeof(AllVSGControlType), typeof(VSGBaseControl),
-            new UIPropertyMetadata(AllVSGControlType.Spectrum, OnDisplayTypeChanged));
+            new UIPropertyMetadata(AllVSGControlType.PNFilesBoard, OnDisplayTypeChanged));
 
         public AllVSGControlType DisplayType
         {

@@ -76,13 +76,13 @@ namespace WLAN.Meter.Controls
                 }
                 catch (System.OutOfMemoryException ex)
                 {
-                    Logging.LogProcess.WriteErrorLogging(Logging.LoggingType.LocalApplicationData, ex);
+                    Logging.LogProcess.WriteErrorLogging(Logging.LoggingType.Exception, ex);
                     ClearPoints();
                     plotter.UpdateCharts();
                 }
                 catch (Exception ex)
                 {
-                    Logging.LogProcess.WriteErrorLogging(Logging.LoggingType.LocalApplicationData, ex);
+                    Logging.LogProcess.WriteErrorLogging(Logging.LoggingType.Exception, ex);
                 }
             }
         }

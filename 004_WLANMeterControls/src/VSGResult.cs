@@ -6,7 +6,7 @@ namespace WLAN.Meter.Controls
     using System.Runtime.InteropServices;
     using WLAN.Meter.Common;
     using WLAN.Meter.UnManagment;
-    using WLAN.Meter.UnManagment.StructuresDefinition;
+    using static WLAN.Meter.UnManagment.StructuresDefinition;
 
     /// <summary>
     /// Holds managed copies of one analysis result read from native buffers. Each data group has
@@ -22,7 +22,7 @@ namespace WLAN.Meter.Controls
         private readonly int m_sizeOfOfdmPoint;
         private double m_spectralCenterFrq = 2412000000.0;
         private string m_failedReason = string.Empty;
-        private WT_DEMOD_ENUM m_frameType = WT_DEMOD_ENUM.INVALID_BB_STATUS;
+        private WT_DEMOD_ENUM m_frameType = WT_DEMOD_ENUM.WT_DEMOD_UNKNOW;
         private int m_spectralSpan = 40;
         private st11B_EVMPoint[] m_11bEvmPoints;
         private int m_dataFrequnce;
@@ -102,7 +102,7 @@ namespace WLAN.Meter.Controls
                 else
                 {
                     // The failure type is written back into the caller's event args.
-                    additionArg.FaildReason = RxFailedType.NotContainData;
+                    additionArg.FaildReason = RxFailedType.InvalidResult;
                     this.m_pnData = null;
                     this.m_valid = false;
                     break;
@@ -132,20 +132,20 @@ namespace WLAN.Meter.Controls
                 // A default stEVM has validflag 0, so the OFDM copy below is skipped for 11b, CL
                 // and unknown frame types.
                 stEVM structure = new stEVM();
-                this.m_frameType = WT_DEMOD_ENUM.INVALID_BB_STATUS;
+                this.m_frameType = WT_DEMOD_ENUM.WT_DEMOD_UNKNOW;
                 if (result.frm != IntPtr.Zero)
                 {
                     // The frame type is an int read at byte offset 81920 from frm.
                     this.m_frameType = (WT_DEMOD_ENUM)Marshal.PtrToStructure(result.frm + 81920, typeof(int));
                     switch (this.m_frameType)
                     {
-                        case WT_DEMOD_ENUM._11AG:
+                        case WT_DEMOD_ENUM.WT_DEMOD_11AG:
                         {
                             st11AG_DB _db = (st11AG_DB)Marshal.PtrToStructure(result.frm, typeof(st11AG_DB));
                             structure = _db.evm;
                             break;
                         }
-                        case WT_DEMOD_ENUM._11B:
+                        case WT_DEMOD_ENUM.WT_DEMOD_11B:
                         {
                             st11B_DB _db2 = (st11B_DB)Marshal.PtrToStructure(result.frm, typeof(st11B_DB));
                             st11B_EVM evm = _db2.evm;
@@ -165,29 +165,29 @@ namespace WLAN.Meter.Controls
                             }
                             break;
                         }
-                        case WT_DEMOD_ENUM._11N:
+                        case WT_DEMOD_ENUM.WT_DEMOD_11N_20M:
                         {
                             st11N_DB _db3 = (st11N_DB)Marshal.PtrToStructure(result.frm, typeof(st11N_DB));
                             structure = _db3.evm;
                             break;
                         }
-                        case WT_DEMOD_ENUM._11N_MIXED:
+                        case WT_DEMOD_ENUM.WT_DEMOD_11N_40M:
                         {
                             st11N_DB _db4 = (st11N_DB)Marshal.PtrToStructure(result.frm, typeof(st11N_DB));
                             structure = _db4.evm;
                             break;
                         }
-                        case WT_DEMOD_ENUM._11AC:
-                        case WT_DEMOD_ENUM._11AC_LEG:
-                        case WT_DEMOD_ENUM._11AC_MU:
-                        case WT_DEMOD_ENUM._11AC_TB:
-                        case WT_DEMOD_ENUM._11AC_VHT:
+                        case WT_DEMOD_ENUM.WT_DEMOD_11AC_20M:
+                        case WT_DEMOD_ENUM.WT_DEMOD_11AC_40M:
+                        case WT_DEMOD_ENUM.WT_DEMOD_11AC_80M:
+                        case WT_DEMOD_ENUM.WT_DEMOD_11AC_160M:
+                        case WT_DEMOD_ENUM.WT_DEMOD_11AC_80_80M:
                         {
                             st11ac_DB _db5 = (st11ac_DB)Marshal.PtrToStructure(result.frm, typeof(st11ac_DB));
                             structure = _db5.evm;
                             break;
                         }
-                        case WT_DEMOD_ENUM.CL:
+                        case WT_DEMOD_ENUM.WT_DEMOD_Bluetooth:
                         {
                             stBT_DB _db6 = (stBT_DB)Marshal.PtrToStructure(result.frm, typeof(stBT_DB));
                             if ((_db6.Const != IntPtr.Zero) || (_db6.Const_Count != 0))

@@ -94,16 +94,16 @@ namespace WLAN.Meter.Controls
                 var standindex = (Standard)item.Value;
                 switch (standindex)
                 {
-                    case Standard.Standard80211a:
-                    case Standard.Standard80211b:
-                    case Standard.StandardBT:
-                    case Standard.StandardCW:
+                    case Standard.IEEE802_11_a_g_OFDM:
+                    case Standard.IEEE802_11_b_g_DSSS:
+                    case Standard.Bluetooth:
+                    case Standard.ContinuousWaves:
                         this.cboxBW.DataContext = WLANTesterTheme.GetItemsFromEnumType(typeof(RFBandWidth), 20,40);
                         break;
-                    case Standard.Standard80211n:
+                    case Standard.IEEE802_11_n:
                         this.cboxBW.DataContext = WLANTesterTheme.GetItemsFromEnumType(typeof(RFBandWidth), 20,80);
                         break;
-                    case Standard.Standard80211ac:
+                    case Standard.IEEE802_11_ac:
                         this.cboxBW.DataContext = WLANTesterTheme.GetItemsFromEnumType(typeof(RFBandWidth), 20, 160);
                         break;
                     default:
@@ -160,7 +160,7 @@ namespace WLAN.Meter.Controls
                 var standindex = ((Standard)std.Value);
                 switch (standindex)
                 {
-                    case Standard.Standard80211a:
+                    case Standard.IEEE802_11_a_g_OFDM:
                         chnlList = WLANTesterTheme.GetItemsFromEnumType(typeof(FrequncyFor24_20M));
                         if (this.m_parameters.Specifications.Suport5G)
                         {
@@ -168,15 +168,15 @@ namespace WLAN.Meter.Controls
                         }
                         rateList = WLANTesterTheme.GetSinalTypeList(typeof(DataRate11a));
                         break;
-                    case Standard.Standard80211b:
+                    case Standard.IEEE802_11_b_g_DSSS:
                         chnlList = WLANTesterTheme.GetItemsFromEnumType(typeof(FrequncyFor24_20M));
                         rateList = WLANTesterTheme.GetSinalTypeList(typeof(DataRate11b));
                         break;
-                    case Standard.Standard80211n:
+                    case Standard.IEEE802_11_n:
                         var bwindex = (RFBandWidth)bw.Value;
                         switch (bwindex)
                         {
-                            case RFBandWidth.RFBandWidth40M:
+                            case RFBandWidth.Signal40M:
                                 chnlList = WLANTesterTheme.GetItemsFromEnumType(typeof(FrequncyFor24_40M));
                                 if (this.m_parameters.Specifications.Suport5G)
                                 {
@@ -194,23 +194,23 @@ namespace WLAN.Meter.Controls
                                 break;
                         }
                         break;
-                    case Standard.Standard80211ac:
+                    case Standard.IEEE802_11_ac:
                         var bwindex2 =(RFBandWidth)bw.Value;
                         switch (bwindex2)
                         {
-                            case RFBandWidth.RFBandWidth20M:
+                            case RFBandWidth.Signal20M:
                                 chnlList = WLANTesterTheme.GetItemsFromEnumType(typeof(FrequncyFor5_20M));
                                 rateList = WLANTesterTheme.GetSinalTypeList(typeof(DataRate11ac20));
                                 break;
-                            case RFBandWidth.RFBandWidth40M:
+                            case RFBandWidth.Signal40M:
                                chnlList = WLANTesterTheme.GetItemsFromEnumType(typeof(FrequncyFor5_40M));
                                rateList = WLANTesterTheme.GetSinalTypeList(typeof(DataRate11ac40));
                                 break;
-                             case RFBandWidth.RFBandWidth80M:
+                             case RFBandWidth.Signal80M:
                                 chnlList = WLANTesterTheme.GetItemsFromEnumType(typeof(FrequncyFor5_80M));
                                 rateList = WLANTesterTheme.GetSinalTypeList(typeof(DataRate11ac80));
                                 break;
-                            case RFBandWidth.RFBandWidth160M:
+                            case RFBandWidth.Signal160M:
                                 chnlList = WLANTesterTheme.GetItemsFromEnumType(typeof(FrequncyFor5_20M));
                                 rateList = new List<ComboBoxItemFromEnum>();
                                 break;
@@ -220,11 +220,11 @@ namespace WLAN.Meter.Controls
                                 break;
                         }
                         break;
-                    case Standard.StandardBT:
+                    case Standard.Bluetooth:
                         chnlList = WLANTesterTheme.GetItemsFromEnumType(typeof(FrequncyFor24_20M));
                         rateList = WLANTesterTheme.GetSinalTypeList(typeof(DataRateBluetooth));
                         break;
-                    case Standard.StandardCW:
+                    case Standard.ContinuousWaves:
                          chnlList = WLANTesterTheme.GetItemsFromEnumType(typeof(FrequncyFor24_20M));
                         if (this.m_parameters.Specifications.Suport5G)
                         {
@@ -481,7 +481,7 @@ namespace WLAN.Meter.Controls
                         // The change came from outside this tab, so the combo follows Channel. A
                         // value not in the list selects the user-defined entry, which leaves
                         // Channel untouched.
-                        if (source != (int)ChangeFrom.VSG)
+                        if (source != (int)ChannelChangedSource.VSG)
                         {
                             this.cboxchnl.SelectedItem = ((List<ComboBoxItemFromEnum>)this.cboxchnl.DataContext).Find(item => item.Value == this.m_parameters.Channel);
                             if (cboxchnl.SelectedItem == null)
@@ -494,7 +494,7 @@ namespace WLAN.Meter.Controls
                             // The change started here, so standard, bandwidth and channel are
                             // copied to the VSA side. The CW standard is never copied to VSA
                             // StandIndex.
-                            if (((ComboBoxItemFromEnum)cboxStd.SelectedItem).Value != (int)Standard.StandardCW)
+                            if (((ComboBoxItemFromEnum)cboxStd.SelectedItem).Value != (int)Standard.ContinuousWaves)
                             {
                                 SoftWareSetting.SoftWareRunSetting.RunSetting.VsaParameters.StandIndex = m_parameters.StandIndex;
                             }
@@ -515,9 +515,9 @@ namespace WLAN.Meter.Controls
                         ((List<ComboBoxItemFromEnum>) this.cboxStd.DataContext).Find(
                             item => item.Value == m_parameters.StandIndex);
                     if (SoftWareSetting.SoftWareRunSetting.RunSetting.ExternalSetting.ChannelAutoMatch == 1 &&
-                        SoftWareSetting.SoftWareRunSetting.RunSetting.ExternalSetting.ChannelChangedSource == (int) ChangeFrom.VSG)
+                        SoftWareSetting.SoftWareRunSetting.RunSetting.ExternalSetting.ChannelChangedSource == (int) ChannelChangedSource.VSG)
                     {
-                        if (((ComboBoxItemFromEnum)cboxStd.SelectedItem).Value != (int)Standard.StandardCW)
+                        if (((ComboBoxItemFromEnum)cboxStd.SelectedItem).Value != (int)Standard.ContinuousWaves)
                         {
                             SoftWareSetting.SoftWareRunSetting.RunSetting.VsaParameters.StandIndex = m_parameters.StandIndex;
                         }
@@ -531,9 +531,9 @@ namespace WLAN.Meter.Controls
                         ((List<ComboBoxItemFromEnum>) this.cboxBW.DataContext).Find(
                             item => item.Value == m_parameters.Bandwidth);
                     if (SoftWareSetting.SoftWareRunSetting.RunSetting.ExternalSetting.ChannelAutoMatch == 1 &&
-                        SoftWareSetting.SoftWareRunSetting.RunSetting.ExternalSetting.ChannelChangedSource == (int) ChangeFrom.VSG)
+                        SoftWareSetting.SoftWareRunSetting.RunSetting.ExternalSetting.ChannelChangedSource == (int) ChannelChangedSource.VSG)
                     {
-                        if (((ComboBoxItemFromEnum)cboxStd.SelectedItem).Value != (int)Standard.StandardCW)
+                        if (((ComboBoxItemFromEnum)cboxStd.SelectedItem).Value != (int)Standard.ContinuousWaves)
                         {
                             SoftWareSetting.SoftWareRunSetting.RunSetting.VsaParameters.StandIndex = m_parameters.StandIndex;
                         }
@@ -608,7 +608,7 @@ namespace WLAN.Meter.Controls
             binding = new Binding("IsRunning") { Source = m_parameters, Mode = BindingMode.OneWay, Converter = new RunningStatusToDescreptionConverter() };
             this.btnText.SetBinding(TextBlock.TextProperty, binding);
             binding = new Binding("Power") { Source = m_parameters, Mode = BindingMode.TwoWay };
-            this.txtVsgPower.SetBinding(NumericUpDown.ValueProperty, binding);
+            this.txtVsgPower.SetBinding(EditableNumberControl.ValueProperty, binding);
             binding = new Binding("Channel") { Source = m_parameters, Mode = BindingMode.TwoWay };
             this.txtUserDefine.SetBinding(TextBoxWithUnitUserControl.TextProperty, binding);
             binding = new Binding("RepeatCount") { Source = m_pnItem, Mode = BindingMode.TwoWay };
@@ -631,11 +631,11 @@ namespace WLAN.Meter.Controls
         /// </summary>
         private void TesterConnectStateChangedEvent(TestDevice sender, ConnectState newStataus)
         {
-            if (m_device != null && m_device == sender && sender.RunMode != RunMode.Log)
+            if (m_device != null && m_device == sender && sender.RunMode != RunMode.Demo)
             {
                 switch (newStataus)
                 {
-                    case ConnectState.Connected:
+                    case ConnectState.NetConnected:
                         this.Dispatcher.Invoke(new Action(() =>
                         {
                             var channelUpdate = false;
@@ -687,11 +687,11 @@ namespace WLAN.Meter.Controls
                             txtTip.Visibility = Visibility.Collapsed; 
                         }));
                         break;
-                    case ConnectState.Disconnected:
+                    case ConnectState.DisConnected:
                         // Not marshalled. The IsRunning handler dispatches its own UI work.
                         m_parameters.IsRunning = false;
                         break;
-                    case ConnectState.Connecting:
+                    case ConnectState.NetConnecting:
                         break;
                     default:
                         break;
@@ -736,9 +736,9 @@ namespace WLAN.Meter.Controls
                 if (!newSpecification.Suport5G)
                 {
                     var index = (Standard)m_parameters.StandIndex;
-                    if (index == Standard.Standard80211ac)
+                    if (index == Standard.IEEE802_11_ac)
                     {
-                        m_parameters.StandIndex = (int)Standard.Standard80211a;
+                        m_parameters.StandIndex = (int)Standard.IEEE802_11_a_g_OFDM;
                     }
                     // The 80211ac entry is only included by the 0–4 range, so both branches
                     // without AC support use 0–3.
@@ -749,9 +749,9 @@ namespace WLAN.Meter.Controls
                     if (!newSpecification.SuportAC)
                     {
                         var index = (Standard)m_parameters.StandIndex;
-                        if (index == Standard.Standard80211ac)
+                        if (index == Standard.IEEE802_11_ac)
                         {
-                            m_parameters.StandIndex = (int)Standard.Standard80211a;
+                            m_parameters.StandIndex = (int)Standard.IEEE802_11_a_g_OFDM;
                         }
                         enumList = WLANTesterTheme.GetItemsFromEnumType(typeof (Standard), 0, 3);
                     }
@@ -767,9 +767,9 @@ namespace WLAN.Meter.Controls
                 else
                 {
                     var index = (Standard) m_parameters.StandIndex;
-                    if (index == Standard.StandardBT)
+                    if (index == Standard.Bluetooth)
                     {
-                        m_parameters.StandIndex = (int) Standard.Standard80211a;
+                        m_parameters.StandIndex = (int) Standard.IEEE802_11_a_g_OFDM;
                     }
                 }
                 // The 5–6 range is appended for every specification. The 4–5 range is appended
@@ -794,11 +794,11 @@ namespace WLAN.Meter.Controls
                     {
                         switch (m_device.VsgAccuracyStataus)
                         {
-                            case TxAccuracyStataus.TxError:
+                            case TxAccuracyStataus.TxInaccuracy:
                                 rectIndi.Fill = Brushes.OrangeRed;
                                 rectIndi.ToolTip = Resource1.TxInaccuracyText;
                                 break;
-                            case TxAccuracyStataus.TxNormal:
+                            case TxAccuracyStataus.TxAccuracy:
                                 rectIndi.Fill = Brushes.Lime;
                                 rectIndi.ToolTip = Resource1.RunningText;
                                 break;
@@ -854,11 +854,11 @@ namespace WLAN.Meter.Controls
             {
                 switch (e.OperatorType)
                 {
-                    case TesterPNOperatorType.Download:
+                    case TesterPNOperatorType.UploadPNFiles:
                         break;
-                    case TesterPNOperatorType.Upload:
+                    case TesterPNOperatorType.PNConfig:
                         break;
-                    case TesterPNOperatorType.StartOrStop:
+                    case TesterPNOperatorType.ActionTx:
                         if (e.Valid)
                         {
                             // Set before IsRunning, because the IsRunning handler reads
@@ -867,7 +867,7 @@ namespace WLAN.Meter.Controls
                             m_parameters.IsRunning = true;
                         }
                         break;
-                    case TesterPNOperatorType.WriteConfig:
+                    case TesterPNOperatorType.StopTx:
                         if (e.Valid)
                         {
                             m_parameters.IsRunning = false;
@@ -885,7 +885,7 @@ namespace WLAN.Meter.Controls
         /// </summary>
         private void MarkChangeSource()
         {
-            SoftWareSetting.SoftWareRunSetting.RunSetting.ExternalSetting.ChannelChangedSource = (int)ChangeFrom.VSG;
+            SoftWareSetting.SoftWareRunSetting.RunSetting.ExternalSetting.ChannelChangedSource = (int)ChannelChangedSource.VSG;
         }
 
         public void SetVersion(string version)

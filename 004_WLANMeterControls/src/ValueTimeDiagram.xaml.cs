@@ -291,7 +291,7 @@ namespace WLAN.Meter.Controls
                 }
                 catch (OutOfMemoryException ex)
                 {
-                    Logging.LogProcess.WriteErrorLogging(Logging.LoggingType.UI, ex);
+                    Logging.LogProcess.WriteErrorLogging(Logging.LoggingType.Exception, ex);
 
                     //Clear the points to release memory
                     ClearPoints();
@@ -300,7 +300,7 @@ namespace WLAN.Meter.Controls
                 }
                 catch (Exception ex)
                 {
-                    Logging.LogProcess.WriteErrorLogging(Logging.LoggingType.UI, ex);
+                    Logging.LogProcess.WriteErrorLogging(Logging.LoggingType.Exception, ex);
                 }
                 finally
                 {

@@ -5,7 +5,7 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using WLAN.Meter.Common;
 using WLAN.Meter.LocalResource;
-using SoftWareSetting;
+using static WLAN.Meter.Controls.SoftWareSetting;
 
 namespace WLAN.Meter.Controls
 {
@@ -172,7 +172,7 @@ namespace WLAN.Meter.Controls
             // board.
             if (board != null)//maybe add to another borad
             {
-                board.SetBoardItem(DisplayMode.Vsa, this);
+                board.SetBoardItem(DisplayMode.VSA, this);
 
                 if (m_vsaCtrol != null)
                 {

@@ -119,7 +119,7 @@ namespace WLAN.Meter.Controls
 
             // For ACLR frames the view is narrowed to x from -3.6 to 3.6, but only when it is
             // wider than that and the mask has more than two points.
-            if (SoftWareSetting.SoftWareRunSetting.CurrentVsgResult.FrameType == WT_DEMOD_ENUM.WT_DEMOD_ACLR)
+            if (SoftWareSetting.SoftWareRunSetting.CurrentVsgResult.FrameType == WT_DEMOD_ENUM.WT_DEMOD_Bluetooth)
             {
                 Rect rect = plotter.Visible;
                 if (rect.Width > 7.2 && m_specialDataSource.Count > 2)

@@ -31,7 +31,7 @@ namespace WLAN.Meter.Controls
             }
             catch (Exception ex)
             {
-                LogProcess.WriteErrorLogging(LoggingType.Controls_Log, ex);
+                LogProcess.WriteErrorLogging(LoggingType.Exception, ex);
                 return null;
             }
         }
@@ -46,7 +46,7 @@ namespace WLAN.Meter.Controls
             }
             catch (Exception ex)
             {
-                LogProcess.WriteErrorLogging(LoggingType.Controls_Log, ex);
+                LogProcess.WriteErrorLogging(LoggingType.Exception, ex);
                 return null;
             }
         }
@@ -61,7 +61,7 @@ namespace WLAN.Meter.Controls
             }
             catch (Exception ex)
             {
-                LogProcess.WriteErrorLogging(LoggingType.Controls_Log, ex);
+                LogProcess.WriteErrorLogging(LoggingType.Exception, ex);
                 return null;
             }
         }
@@ -76,7 +76,7 @@ namespace WLAN.Meter.Controls
             }
             catch(Exception ex)
             {
-                LogProcess.WriteErrorLogging(LoggingType.Controls_Log, ex);
+                LogProcess.WriteErrorLogging(LoggingType.Exception, ex);
                 return null;
             }
         }
@@ -91,7 +91,7 @@ namespace WLAN.Meter.Controls
             }
             catch(Exception ex)
             {
-                LogProcess.WriteErrorLogging(LoggingType.Controls_Log, ex);
+                LogProcess.WriteErrorLogging(LoggingType.Exception, ex);
                 return null;
             }
         }
@@ -106,7 +106,7 @@ namespace WLAN.Meter.Controls
             }
             catch (Exception ex)
             {
-                LogProcess.WriteErrorLogging(LoggingType.Controls_Log, ex);
+                LogProcess.WriteErrorLogging(LoggingType.Exception, ex);
                 return null;
             }
         }
@@ -121,7 +121,7 @@ namespace WLAN.Meter.Controls
             }
             catch (Exception ex)
             {
-                LogProcess.WriteErrorLogging(LoggingType.Controls_Log, ex);
+                LogProcess.WriteErrorLogging(LoggingType.Exception, ex);
                 return null;
             }
         }
@@ -136,7 +136,7 @@ namespace WLAN.Meter.Controls
             }
             catch (Exception ex)
             {
-                LogProcess.WriteErrorLogging(LoggingType.Controls_Log, ex);
+                LogProcess.WriteErrorLogging(LoggingType.Exception, ex);
                 return null;
             }
         }
@@ -246,25 +246,25 @@ namespace WLAN.Meter.Controls
 
             switch (standrd)
             { 
-                case Standard.Standard_11b:
+                case Standard.IEEE802_11_a_g_OFDM:
                     // Gives 0–299.
                     vsaTypeItem.AddRange(GetItemsFromEnumType(typeof(AllVSAControlType), 100, 300));
                     break;
-                case Standard.Standard_11g:
+                case Standard.IEEE802_11_b_g_DSSS:
                     // Gives 0–99 plus 200–399.
                     vsaTypeItem.AddRange(GetItemsFromEnumType(typeof(AllVSAControlType), 200, 400));
                     break;
-                case Standard.Standard_11n_2_4G:
+                case Standard.IEEE802_11_n:
                     // Gives 0–199 plus 400–499.
                     vsaTypeItem.AddRange(GetItemsFromEnumType(typeof(AllVSAControlType), 100, 200));
                     vsaTypeItem.AddRange(GetItemsFromEnumType(typeof(AllVSAControlType), 400, 500));
                     break;
-                 case Standard.Standard_11n_5G:
+                 case Standard.IEEE802_11_ac:
                     // Gives 0–199 plus 500–599.
                     vsaTypeItem.AddRange(GetItemsFromEnumType(typeof(AllVSAControlType), 100, 200));
                     vsaTypeItem.AddRange(GetItemsFromEnumType(typeof(AllVSAControlType), 500, 600));
                     break;
-                case Standard.Standard_11ac:
+                case Standard.Bluetooth:
                       // Replaces the base list: 0, 2–99, 301–302 and 600–604. Value 1 is left out.
                       vsaTypeItem = GetItemsFromEnumType(typeof(AllVSAControlType), 0, 1);
                       vsaTypeItem.AddRange(GetItemsFromEnumType(typeof(AllVSAControlType), 2, 100));
@@ -287,7 +287,7 @@ namespace WLAN.Meter.Controls
 
             switch (standard)
             { 
-                case Standard.Standard_11b:
+                case Standard.IEEE802_11_a_g_OFDM:
                     foreach (object vsaType in Enum.GetValues(typeof(AllVSAControlType)))
                     {
                         // 11b takes every value below 300.
@@ -295,7 +295,7 @@ namespace WLAN.Meter.Controls
                             matchedVsaTypes.Add((AllVSAControlType)vsaType);
                     }
                     break;
-                case Standard.Standard_11g:
+                case Standard.IEEE802_11_b_g_DSSS:
                     foreach (object vsaType in Enum.GetValues(typeof(AllVSAControlType)))
                     {
                         if ((int)vsaType < 100 )
@@ -304,7 +304,7 @@ namespace WLAN.Meter.Controls
                             matchedVsaTypes.Add((AllVSAControlType)vsaType);
                     }
                     break;
-                case Standard.Standard_11n_2_4G:
+                case Standard.IEEE802_11_n:
                     foreach (object vsaType in Enum.GetValues(typeof(AllVSAControlType)))
                     {
                         // 11n 2.4G takes 0–199 and 400–499.
@@ -314,7 +314,7 @@ namespace WLAN.Meter.Controls
                             matchedVsaTypes.Add((AllVSAControlType)vsaType);
                     }
                     break;
-                 case Standard.Standard_11n_5G:
+                 case Standard.IEEE802_11_ac:
                     foreach (object vsaType in Enum.GetValues(typeof(AllVSAControlType)))
                     {
                         // 11n 5G takes 0–199 and the single value 500.
@@ -324,7 +324,7 @@ namespace WLAN.Meter.Controls
                             matchedVsaTypes.Add((AllVSAControlType)vsaType);
                     }
                     break;
-                case Standard.Standard_11ac:
+                case Standard.Bluetooth:
                     foreach (object vsaType in Enum.GetValues(typeof(AllVSAControlType)))
                     {
                         // 11ac takes 0–99 except 1, plus 600–604.

@@ -21,7 +21,7 @@ namespace WLAN.Meter.Controls
         
         private WT208NetSetting m_setting;
 
-        private TesterType m_testerType = TesterType.CMD80;
+        private TesterType m_testerType = TesterType.WT208;
         public WT208NetConfig()
         {
             InitializeComponent();
@@ -66,7 +66,7 @@ namespace WLAN.Meter.Controls
             eth2.IPResult = m_setting.VirIP2;
             eth3.IPResult = m_setting.VirIP3;
             eth4.IPResult = m_setting.VirIP4;
-            rbtnPcServer.IsChecked = (TftpType.Pc == m_setting.TftpMode);
+            rbtnPcServer.IsChecked = (TftpType.PcAsServer == m_setting.TftpMode);
             chboxTftpEnable.IsChecked = m_setting.TftpEnable;
             tftpDut.IPResult = m_setting.TftpDutIP;
             tftpServer.IPResult = m_setting.TftpServerIP;
@@ -131,7 +131,7 @@ namespace WLAN.Meter.Controls
                 {
                     TftpType mode = m_setting.TftpMode;
                     // Any mode other than Dut selects the PC button.
-                    if( mode == TftpType.Dut)
+                    if( mode == TftpType.DutAsServer)
                         rbtnDutServer.IsChecked = true;
                     else
                         rbtnPcServer.IsChecked = true; 
@@ -155,7 +155,7 @@ namespace WLAN.Meter.Controls
             // An unchecked or indeterminate (null) box counts as disabled.
             m_setting.TftpEnable = chboxTftpEnable.IsChecked.GetValueOrDefault() && chboxTftpEnable.IsChecked != null ;
             // Pc only when the PC radio is checked; Dut otherwise.
-            m_setting.TftpMode = rbtnPcServer.IsChecked.GetValueOrDefault() && rbtnPcServer.IsChecked != null ? TftpType.Pc : TftpType.Dut;
+            m_setting.TftpMode = rbtnPcServer.IsChecked.GetValueOrDefault() && rbtnPcServer.IsChecked != null ? TftpType.PcAsServer : TftpType.DutAsServer;
             m_setting.TftpDutIP = tftpDut.IPResult;
             m_setting.TftpServerIP = tftpServer.IPResult;
             m_setting.TftpPcIP = tftpPC.IPResult;   
@@ -184,7 +184,7 @@ namespace WLAN.Meter.Controls
             // Queued asynchronously on the UI thread. Only the Ready state refreshes the page.
             this.Dispatcher.BeginInvoke((Action)(() =>
             {
-                if (newStataus == ConnectState.Ready)
+                if (newStataus == ConnectState.NetConnected)
                 {
                     DisplayNewDeviceInfo(sender);
                 }
@@ -196,7 +196,7 @@ namespace WLAN.Meter.Controls
             m_testerType = newOne.DeviceType;
             // Only a CMD80 tester can edit this page. Other types still get their values loaded,
             // but disabled.
-            if (m_testerType == WLAN.Meter.DeviceManager.TesterType.CMD80)
+            if (m_testerType == WLAN.Meter.DeviceManager.TesterType.WT208)
                 this.IsEnabled = true;
             else
                 this.IsEnabled = false;

@@ -6,13 +6,12 @@ using System.Windows.Data;
 using System.Windows.Documents;
 using System.Windows.Media;
 using WLAN.Meter.DynamicDataDisplay;
-using WLAN.Meter.UnManagment.StructuresDefinition;
+using static WLAN.Meter.UnManagment.StructuresDefinition;
 using WLAN.Meter.UnManagment;
 using System.Collections.ObjectModel;
 using WLAN.Meter.Common;
 using WLAN.Meter.DynamicDataDisplay.PointMarkers;
 using WLAN.Meter.DynamicDataDisplay.Charts.Axes;
-using WLAN.Meter.Controls.Properties;
 using System.ComponentModel;
 using WLAN.Meter.Logging;
 

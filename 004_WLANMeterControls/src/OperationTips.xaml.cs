@@ -1,0 +1,15 @@
+namespace WLAN.Meter.Controls
+{
+    /// <summary>
+    /// Interaction logic for OperationTips.xaml: the HOWTO window with the operating steps
+    /// </summary>
+    public partial class OperationTips : BaseHeaderMenuWindow
+    {
+        internal OperationTips()
+        {
+            InitializeComponent();
+            Title = LocalResource.Resource1.OperationTipsText;
+            DialogDescription = LocalResource.Resource1.OperationTipsDescriptionText;
+        }
+    }
+}
