@@ -203,7 +203,7 @@ namespace WLAN.Meter.Controls {
             this.m_packetInfo.Delta_F2_Max_Access = btSourceStruct.Delta_F2_Max_Access;
             this.m_packetInfo.Delta_F2_Avg_Access = btSourceStruct.Delta_F2_Avg_Access;
             // Only the detail block matching the rate is refreshed; the other keeps values from an
-            // earlier packet. A rate other than BR, EDR2 or EDR3 refreshes neither.
+            // earlier packet. A rate other than 1M, 2M or 3M refreshes neither.
             switch (this.m_packetInfo.DataRate) {
             case BluetoothDtaRate.enBT_DATARATE_1M:
                 this.m_packetInfo.DetailForBR.Delta_F1_Av = btSourceStruct.Delta_F1_Av;

@@ -22,9 +22,9 @@ namespace WLAN.Meter.Controls
         }
 
         /// <summary>
-        /// GPIB and unknown modes keep the current template. GPIB is the default value, and the
+        /// Unknown keeps the current template. Unknown is the default value, and the
         /// changed callback does not run for a default value, so this runs only once the mode
-        /// differs from GPIB.
+        /// differs from Unknown.
         /// </summary>
         private static void OnConnectionModeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {

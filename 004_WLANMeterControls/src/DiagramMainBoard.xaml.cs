@@ -1126,7 +1126,7 @@ namespace WLAN.Meter.Controls
                 this.Dispatcher.Invoke(new Action(() =>
                 {
                     // Reconfiguring while waiting for a trigger requires an RF trigger, a running
-                    // capture, no auto-range, Vsa data processing, and no reconfigure already in
+                    // capture, no auto-range, the device capturing, and no reconfigure already in
                     // progress. The flag also stops the null completion event from clearing
                     // IsRunning.
                     if (m_vsaParamters.TriggerSource == (int)TriggerSource.Signal && m_vsaParamters.IsRunning

@@ -35,7 +35,7 @@ namespace WLAN.Meter.Controls
         /// Does nothing while the device is disconnected. Reloads every file first, then returns if
         /// every enabled, loaded file is already uploaded. Otherwise it locks the file grid and
         /// uploads. The grid is unlocked only in BackToFileSelecting, when the device reports a
-        /// PNFILE result.
+        /// UploadPNFiles result.
         /// </summary>
         public void Accept()
         {
@@ -266,7 +266,7 @@ namespace WLAN.Meter.Controls
                         break;
                     case Common.ErrorCodeForLoadingPNFile.PNFileLoadSucceed:
                         break;
-                    // Neither NoError nor NoEnoughPNItem shows a message.
+                    // Neither PNFileLoadSucceed nor PNFileNotOpened shows a message.
                     case Common.ErrorCodeForLoadingPNFile.PNFileNotOpened:
                         break;
                     default:
@@ -470,7 +470,7 @@ namespace WLAN.Meter.Controls
         private void VSGProgressEvent(Instr.TestDevice sender, Common.VSGEventArgs e)
         {
             // Ignores events from any device other than the current one and any operation type
-            // other than PNFILE.
+            // other than UploadPNFiles.
             if (sender != null && m_device == sender && e != null && e.OperatorType == Common.TesterPNOperatorType.UploadPNFiles)
             {
                 this.Dispatcher.BeginInvoke(new Action(() =>

@@ -262,7 +262,7 @@ namespace WLAN.Meter.Controls
                         m_normalValueList[8].Value1 = packageResult.AvgResult.FreqError.CarrierFrqOffsetPpm.ToString("F2") + "ppm";
                         m_normalValueList[8].Value2 = (packageResult.AvgResult.FreqError.CarrierFrqOffsetHz / 1000d).ToString("F3") + "KHz";
                         // Clock error comes from the same frequency result, so it shares FeqValid.
-                        // It is skipped on WT232F_2T3R, where row 10 has no label.
+                        // It is skipped on WT200, where row 10 has no label.
                         if (devType!=TesterType.WT200)
                         {
                             m_normalValueList[10].Value1 = packageResult.AvgResult.FreqError.DACFrqOffset.ToString("F2") + "ppm";
@@ -470,7 +470,7 @@ namespace WLAN.Meter.Controls
                     m_normalValueList[9].VIPValue = false;
                     m_normalValueList[9].SingleValue = true;
 
-                    // On WT232F_2T3R the clock error row stays blank. DisplayResult and
+                    // On WT200 the clock error row stays blank. DisplayResult and
                     // ResetValueOfItems skip row 10 for that model, so it never gets a value.
                     m_normalValueList[10].SingleValue = true;
                     m_normalValueList[10].Value2 = string.Empty;

@@ -21,7 +21,7 @@ namespace WLAN.Meter.Controls
         private VSAParameters m_vsaParameters;
         private VSGParameters m_vsgParameters;
         /// <summary>
-        /// Stays RTS, with the full port list, until a tester is switched in through
+        /// Stays WT208, with the full port list, until a tester is switched in through
         /// SwitchTesterEvent.
         /// </summary>
         private TesterType m_testerType = TesterType.WT208;
@@ -324,7 +324,7 @@ namespace WLAN.Meter.Controls
                     imgRF4.Opacity = 1.0d;
 
                     break;
-                // Any type other than RTS gets the narrower list. A stored port above 3 falls back
+                // Any type other than WT208 gets the narrower list. A stored port above 3 falls back
                 // to 1, so RFPort 4 becomes 1. The RF3 and RF4 images are dimmed to 40 percent.
                 default:
                 case TesterType.WT160:

@@ -39,7 +39,7 @@ namespace WLAN.Meter.Controls
 			if ((m_mainBorad != null) && (m_mainBorad.TestVsaResult.ResultValid) && (m_mainBorad.TestVsaResult.PackageReslut.Valid))
 			{
 				// Labels are rewritten only when the frame type changes. m_frameType starts as
-				// UN_KNOW, so the first valid result always sets them.
+				// WT_DEMOD_UNKNOW, so the first valid result always sets them.
 				if (m_frameType != m_mainBorad.TestVsaResult.FrameType)
 				{
 					ResetItemForFrameType(m_mainBorad.TestVsaResult.FrameType);

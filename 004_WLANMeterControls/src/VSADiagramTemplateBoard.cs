@@ -47,10 +47,10 @@ namespace WLAN.Meter.Controls {
             if (this.m_templateChanged != null) {
                 this.m_templateChanged(this, new VsaLayoutTemplateChangedEventArgs(false, null));
             }
-            // Layouts 203 to 205 have one template per standard, read from the run settings at
-            // this moment. Example: DSSS with Layout204 gives the key "DsssLayout204Template". Any
-            // standard other than DSSS or BT uses the Ofdm variant. Other layouts use only the
-            // layout name plus "Template".
+            // ThreeControls to FiveControls have one template per standard, read from the run
+            // settings at this moment. Example: DSSS with FourControls gives the key
+            // "DsssFourControlsTemplate". Any standard other than DSSS or BT uses the Ofdm variant.
+            // Other layouts use only the layout name plus "Template".
             switch (newType) {
             case MainBoardControlLayout.ThreeControls:
             case MainBoardControlLayout.FourControls:

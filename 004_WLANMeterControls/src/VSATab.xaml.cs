@@ -806,7 +806,7 @@ namespace WLAN.Meter.Controls
             {
                 this.m_parameters.Specifications.CopyFrom(newSpecification);
                 List<ComboBoxItemFromEnum> list = null;
-                // Without 5G or without AC support, a WLAN_N_5G selection is reset to index 0
+                // Without 5G or without AC support, an 802.11ac selection is reset to index 0
                 // before the shorter standard list is bound. That way the selection always exists
                 // in the list.
                 if (!newSpecification.Suport5G)
@@ -836,7 +836,7 @@ namespace WLAN.Meter.Controls
 
                 }
 
-                // Bluetooth entries are appended only when supported. Without them, a WLAN_AC
+                // Bluetooth entries are appended only when supported. Without them, a Bluetooth
                 // selection is reset to index 0.
                 if (newSpecification.SuportBT)
                 {

@@ -32,7 +32,7 @@ namespace WLAN.Meter.Controls
         /// <summary>
         /// The listener is first told the old display control is gone (false, null). Then the
         /// template is swapped. OnApplyTemplate reports the new control later. The key is the enum
-        /// name plus "Template", so NonDisplayControl looks up "NonDisplayControlTemplate".
+        /// name plus "Template", so the default Spectral looks up "SpectralTemplate".
         /// </summary>
         private void SwitchDiagramType(AllVSAControlType oldType, AllVSAControlType newType)
         {

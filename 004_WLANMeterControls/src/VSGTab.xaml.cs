@@ -35,7 +35,7 @@ namespace WLAN.Meter.Controls
         /// </summary>
         private bool m_firstSelectChannel = true;
         /// <summary>
-        /// Taken from the Complete flag of the last valid StartOrStop event.
+        /// Taken from the Complete flag of the last valid ActionTx event.
         /// </summary>
         private bool m_txAccuracy = true;
         
@@ -509,7 +509,7 @@ namespace WLAN.Meter.Controls
                 }
                 else if (e.PropertyName == "StandIndex")
                 {
-                    // A StandIndex change made in code, such as a 80211a fallback, is reflected in
+                    // A StandIndex change made in code, such as an 802.11a/g fallback, is reflected in
                     // the combo.
                     this.cboxStd.SelectedItem =
                         ((List<ComboBoxItemFromEnum>) this.cboxStd.DataContext).Find(
@@ -724,7 +724,7 @@ namespace WLAN.Meter.Controls
         /// <summary>
         /// Acts only when the specification differs, and returns true when it rebinds. The
         /// specification is copied first, because cboxBW_SelectionChanged reads Suport5G. A
-        /// standard the device no longer offers falls back to 80211a before BindFromParameters
+        /// standard the device no longer offers falls back to 802.11a/g before BindFromParameters
         /// looks it up.
         /// </summary>
         private bool ReBindParameter(Specification newSpecification)
@@ -846,7 +846,7 @@ namespace WLAN.Meter.Controls
         }
         /// <summary>
         /// IsRunning changes only here and on disconnect or device switch: true on a valid
-        /// StartOrStop, false on a valid WriteConfig. btnAction_Click never sets it.
+        /// ActionTx, false on a valid StopTx. btnAction_Click never sets it.
         /// </summary>
         private void VSGProgressEvent(TestDevice sender, VSGEventArgs e)
         {

@@ -181,7 +181,7 @@ namespace WLAN.Meter.Controls
 
         private void TesterConnectStateChangedEvent(TestDevice sender, ConnectState newStataus)
         {
-            // Queued asynchronously on the UI thread. Only the Ready state refreshes the page.
+            // Queued asynchronously on the UI thread. Only the NetConnected state refreshes the page.
             this.Dispatcher.BeginInvoke((Action)(() =>
             {
                 if (newStataus == ConnectState.NetConnected)
@@ -194,7 +194,7 @@ namespace WLAN.Meter.Controls
         private void DisplayNewDeviceInfo(TestDevice newOne)
         {
             m_testerType = newOne.DeviceType;
-            // Only a CMD80 tester can edit this page. Other types still get their values loaded,
+            // Only a WT208 tester can edit this page. Other types still get their values loaded,
             // but disabled.
             if (m_testerType == WLAN.Meter.DeviceManager.TesterType.WT208)
                 this.IsEnabled = true;
