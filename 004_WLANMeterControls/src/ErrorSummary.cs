@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using WLAN.Meter.Common;
+using WLAN.Meter.LocalResource;
 
 namespace WLAN.Meter.Controls
 {
@@ -45,10 +46,41 @@ namespace WLAN.Meter.Controls
             if (m_mainBorad != null && m_mainBorad.TestVsaResult.ResultValid)
             {
                 PackageInfo packageInfo = m_mainBorad.TestVsaResult.PackageReslut;
+                DisplayResult(packageInfo);
             }
         }
+        /// <summary>
+        /// Writes the packet's readings into the rows built in OnLoaded, at their fixed indices.
+        /// A reading whose valid flag is off, and CPE, IQTimeSkew and SyncCorr, which the packet
+        /// result does not hold, show the invalid-value text. The units stay in Value6.
+        /// </summary>
         private void DisplayResult(PackageInfo packageResult)
         {
+            string invalidText = Resource1.InvalidValueText;
+            AveragebleInfo.EvmInfo evm = packageResult.AvgResult.EVM;
+            AveragebleInfo.FreqErrorInfo freqError = packageResult.AvgResult.FreqError;
+
+            SetRowValue(0, evm.EvmValid ? evm.EVM_All_RMS_dB.ToString("F3") : invalidText);
+            SetRowValue(1, evm.EvmValid ? evm.EVM_All_Peak_dB.ToString("F3") : invalidText);
+            SetRowValue(2, evm.PilotsValid ? evm.EVM_Pilots_RMS_dB.ToString("F3") : invalidText);
+            SetRowValue(3, evm.EvmValid ? evm.EVM_Data_RMS_dB.ToString("F3") : invalidText);
+            // The frequency rows were built with Value5 only. Hz is shown in kHz.
+            m_gridValueList[5].Value5 = freqError.FeqValid ? (freqError.CarrierFrqOffsetHz / 1000d).ToString("F3") : invalidText;
+            m_gridValueList[6].Value5 = freqError.FeqValid ? freqError.DACFrqOffset.ToString("F3") : invalidText;
+            m_gridValueList[7].Value5 = invalidText;
+            SetRowValue(9, packageResult.LOLeakage.ToString("F3"));
+            SetRowValue(10, evm.EvmValid ? evm.Quad_Error.ToString("F3") : invalidText);
+            SetRowValue(11, evm.EvmValid ? evm.Gain_Imbalance.ToString("F3") : invalidText);
+            SetRowValue(12, invalidText);
+            SetRowValue(15, invalidText);
+        }
+        /// <summary>
+        /// Rows built with both Value1 and Value5 show the same reading in each.
+        /// </summary>
+        private void SetRowValue(int index, string value)
+        {
+            m_gridValueList[index].Value1 = value;
+            m_gridValueList[index].Value5 = value;
         }
         private void ResetValueOfItems()
         {

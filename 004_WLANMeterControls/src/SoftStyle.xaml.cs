@@ -17,6 +17,8 @@ namespace WLAN.Meter.Controls
         public SoftStyle()
         {
             InitializeComponent();
+            // The box lists the cultures in SupportedCultureList order, so its index is the list's.
+            cboxLanguage.ItemsSource = CultureManager.SupportedCultureList;
             m_title = Resource1.StyleSettingText;
         }
 
