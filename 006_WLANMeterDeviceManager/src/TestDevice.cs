@@ -325,7 +325,7 @@ namespace WLAN.Meter.DeviceManager
         /// <param name="e"></param>
         private void VsgRunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // TxDone is reported as valid whether the run finished, was cancelled or threw;
+            // StopTx is reported as valid whether the run finished, was cancelled or threw;
             // e.Error and e.Cancelled are not read.
             if (this.m_vsgProgressEvent != null)
             {
@@ -378,7 +378,7 @@ namespace WLAN.Meter.DeviceManager
             // StartTx receives the worker, so it can report progress and see the cancellation that
             // StopTx requests.
             m_dynamicProcess.StartTx(m_testerHandl, sender as BackgroundWorker);
-            // VsgRunWorkerCompleted builds its own TxDone arguments and does not read this result.
+            // VsgRunWorkerCompleted builds its own StopTx arguments and does not read this result.
             e.Result = new VSGEventArgs(TesterPNOperatorType.StopTx)
             {
                 Valid = true,

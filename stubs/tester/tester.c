@@ -7,8 +7,8 @@
  * - An open returns a zeroed block the size of IQV_HNDL_TYPE (the program reads and writes it);
  *   a close frees it. Calls on a handle answer 0 (OK), and so do calls on the null handle, the
  *   program's offline handle for demo mode and wave files.
- * - Results are left zeroed. Captured data is valid once a capture or a wave file was taken on
- *   the handle. Tx reports done. PER testing reports its packets, with no acknowledgement, since
+ * - Results are left zeroed. Captured data is valid on an opened tester; the null handle holds
+ *   none. Tx reports done. PER testing reports its packets, with no acknowledgement, since
  *   nothing answers.
  * - The device specification never reports a licence: every lic_* byte is 0.
  * - The PN file calls write and read back the file they are given.
@@ -38,7 +38,6 @@ typedef struct
 {
     unsigned char block[HNDL_SIZE]; /* IQV_HNDL_TYPE, first so the handle points at it */
     int controls;                   /* opened to control the tester, not to monitor it */
-    int captured;
 } tester_t;
 
 typedef struct
@@ -124,15 +123,6 @@ static int close_tester(void *hndl)
     {
         g_controllers -= ((tester_t *)hndl)->controls;
         free(hndl);
-    }
-    return 0;
-}
-
-static int take_capture(void *hndl)
-{
-    if (hndl != NULL)
-    {
-        ((tester_t *)hndl)->captured = 1;
     }
     return 0;
 }
@@ -231,14 +221,14 @@ int WT_set_Tx_status(void *hndl, unsigned int scenario) { return 0; }
 int WT_get_status(void *hndl, unsigned int scenario) { return 0; }
 int WT_get_tester_status(void *hndl, unsigned int scenario) { return 0; }
 int WT_set_default(void *hndl) { return 0; }
-int WT_data_capture(void *hndl, unsigned int scenario, int captureMode) { return take_capture(hndl); }
-int WT_monitor_data_capture(void *hndl, unsigned int scenario) { return take_capture(hndl); }
+int WT_data_capture(void *hndl, unsigned int scenario, int captureMode) { return 0; }
+int WT_monitor_data_capture(void *hndl, unsigned int scenario) { return 0; }
 int WT_stop_data_capture(void *hndl) { return 0; }
 int WT_Stop_Working(void *hndl) { return 0; }
 
 int WT_result_data_valid(void *hndl, unsigned int scenario)
 {
-    return hndl != NULL && ((tester_t *)hndl)->captured;
+    return hndl != NULL;
 }
 
 int WT_result_frame_cnt_done(void *hndl) { return 0; }
@@ -254,7 +244,7 @@ int WT_load_wave(void *hndl, unsigned int scenario, const char *fileName)
         return 1;
     }
     fclose(file);
-    return take_capture(hndl);
+    return 0;
 }
 
 /* Stores the capture, which holds no samples here. */
