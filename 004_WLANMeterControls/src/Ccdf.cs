@@ -103,7 +103,7 @@ namespace WLAN.Meter.Controls
             {
                 MakePointsFromDataBuffer.GetDBPointsFromBuffer(vsaResult.CCDFData,
                     0, vsaResult.VaildCCDFDataLength, vsaResult.CCDFScale, vsaResult.CCDFStart, 0.0, Math.Pow(10.0, MinY), this.m_mainDataSource);
-                // Bluetooth and ZigBee frames get no mask curve. The special series then stays
+                // Bluetooth and unknown frames get no mask curve. The special series then stays
                 // empty, and FitToView narrows the width on that basis.
                 if (vsaResult.FrameType != WT_DEMOD_ENUM.WT_DEMOD_Bluetooth 
                     && vsaResult.FrameType != WT_DEMOD_ENUM.WT_DEMOD_UNKNOW)

@@ -534,7 +534,7 @@ namespace WLAN.Meter.Controls
             DisplayMode newMode = (DisplayMode)e.NewValue;
             DisplayMode oldMode = (DisplayMode)e.OldValue;
             DiagramMainBoard board = d as DiagramMainBoard;
-            // ExtendDisplay leaves both grids as they are.
+            // Setting leaves both grids as they are.
             if (newMode != oldMode)
             {
                 switch (newMode)

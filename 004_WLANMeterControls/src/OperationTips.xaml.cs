@@ -9,7 +9,6 @@ namespace WLAN.Meter.Controls
         {
             InitializeComponent();
             Title = LocalResource.Resource1.OperationTipsText;
-            DialogDescription = LocalResource.Resource1.OperationTipsDescriptionText;
         }
     }
 }

@@ -112,7 +112,7 @@ namespace WLAN.Meter.Controls
                 }
                 if (enableItems.Count > 0)
                 {
-                    // The grid stays disabled until the PNDataSending progress event calls
+                    // The grid stays disabled until the PNConfig progress event calls
                     // SendingCompleted.
                     this.SetSendingStataus(true);
                     StructuresDefinition.PNGlobalSetting pnGlobalSetting;

@@ -70,7 +70,7 @@ namespace WLAN.Meter.Controls
         /// <summary>
         /// Builds the 13 rows in the default (non-DSSS, non-BT) layout, and the order of the Add
         /// calls defines the indexes used everywhere else. Blank rows act as group separators. Row
-        /// 10 depends on m_deviceType as it stands when this runs, which is WT332E unless a result
+        /// 10 depends on m_deviceType as it stands when this runs, which is WT208 unless a result
         /// has already changed it.
         /// </summary>
         private void InitItems()

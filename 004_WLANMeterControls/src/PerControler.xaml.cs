@@ -380,7 +380,7 @@ namespace WLAN.Meter.Controls
             {
                 switch (newStataus)
                 {
-                    // A busy tester clears the running flag so the button shows the stopped state.
+                    // A disconnect clears the running flag so the button shows the stopped state.
                     case ConnectState.DisConnected:
                         m_parameters.IsRunning = false;
                         break;

@@ -214,8 +214,8 @@ namespace WLAN.Meter.Controls
         }
 
         /// <summary>
-        /// Port1 to Port4 map to diagram columns 0 to 3, and Auto hides the image. Any other value
-        /// leaves the image where it was.
+        /// WT_PORT_RF1 to RF4 map to diagram columns 0 to 3, and WT_PORT_OFF hides the image. Any
+        /// other value leaves the image where it was.
         /// </summary>
         private void SetPortPosition()
         {

@@ -266,7 +266,7 @@ namespace WLAN.Meter.Controls
         }
 
         /// <summary>
-        /// Only for 802.11ac, and only when the view is wider than 7.2 and the mask has more than
+        /// Only for Bluetooth, and only when the view is wider than 7.2 and the mask has more than
         /// two points, x is narrowed to -3.6..3.6.
         /// </summary>
         protected override void FitToView()

@@ -33,7 +33,7 @@ namespace WLAN.Meter.Controls
         }
 
         /// <summary>
-        /// Defaults to Spectrum. Derived classes react through SwitchDiagramType, which is called
+        /// Defaults to PNFilesBoard. Derived classes react through SwitchDiagramType, which is called
         /// only when the type actually differs.
         /// </summary>
         public static readonly DependencyProperty DisplayTypeProperty =

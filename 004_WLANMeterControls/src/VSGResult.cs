@@ -129,8 +129,8 @@ namespace WLAN.Meter.Controls
                     Marshal.Copy(result.pkg.pwrwin_avg_dbm, this.m_powerAvgData, 0, result.pkg.pwrwin_cnt);
                     this.m_powerValid = true;
                 }
-                // A default stEVM has validflag 0, so the OFDM copy below is skipped for 11b, CL
-                // and unknown frame types.
+                // A default stEVM has validflag 0, so the OFDM copy below is skipped for 11b,
+                // Bluetooth and unknown frame types.
                 stEVM structure = new stEVM();
                 this.m_frameType = WT_DEMOD_ENUM.WT_DEMOD_UNKNOW;
                 if (result.frm != IntPtr.Zero)

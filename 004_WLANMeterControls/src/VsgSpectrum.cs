@@ -117,7 +117,7 @@ namespace WLAN.Meter.Controls
         {
             base.FitToView();
 
-            // For ACLR frames the view is narrowed to x from -3.6 to 3.6, but only when it is
+            // For Bluetooth frames the view is narrowed to x from -3.6 to 3.6, but only when it is
             // wider than that and the mask has more than two points.
             if (SoftWareSetting.SoftWareRunSetting.CurrentVsgResult.FrameType == WT_DEMOD_ENUM.WT_DEMOD_Bluetooth)
             {

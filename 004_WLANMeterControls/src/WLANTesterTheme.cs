@@ -290,7 +290,7 @@ namespace WLAN.Meter.Controls
                 case Standard.IEEE802_11_a_g_OFDM:
                     foreach (object vsaType in Enum.GetValues(typeof(AllVSAControlType)))
                     {
-                        // 11b takes every value below 300.
+                        // 802.11a/g OFDM takes every value below 300.
                         if ((int)vsaType < 300)
                             matchedVsaTypes.Add((AllVSAControlType)vsaType);
                     }
@@ -307,7 +307,7 @@ namespace WLAN.Meter.Controls
                 case Standard.IEEE802_11_n:
                     foreach (object vsaType in Enum.GetValues(typeof(AllVSAControlType)))
                     {
-                        // 11n 2.4G takes 0–199 and 400–499.
+                        // 802.11n takes 0–199 and 400–499.
                         if ((int)vsaType < 200)
                             matchedVsaTypes.Add((AllVSAControlType)vsaType);
                         else if ((int)vsaType >= 400 && (int)vsaType < 500)
@@ -317,7 +317,7 @@ namespace WLAN.Meter.Controls
                  case Standard.IEEE802_11_ac:
                     foreach (object vsaType in Enum.GetValues(typeof(AllVSAControlType)))
                     {
-                        // 11n 5G takes 0–199 and the single value 500.
+                        // 802.11ac takes 0–199 and the single value 500.
                         if ((int)vsaType < 200)
                             matchedVsaTypes.Add((AllVSAControlType)vsaType);
                         else if ((int)vsaType == 500)
@@ -327,7 +327,7 @@ namespace WLAN.Meter.Controls
                 case Standard.Bluetooth:
                     foreach (object vsaType in Enum.GetValues(typeof(AllVSAControlType)))
                     {
-                        // 11ac takes 0–99 except 1, plus 600–604.
+                        // Bluetooth takes 0–99 except 1, plus 600–604.
                         if ((int)vsaType < 100 && (int)vsaType != 1)
                             matchedVsaTypes.Add((AllVSAControlType)vsaType);
                         else if ((int)vsaType >= 600 && (int)vsaType <= 604)
