@@ -265,6 +265,15 @@ namespace WLAN.Meter.Controls
                     case Standard.Bluetooth:
                         { items = WLANTesterTheme.GetItemsFromEnumType(typeof(Common.FrequncyFor24_20M)); }
                         break;
+                    case WLAN.Meter.Common.Standard.ContinuousWaves:
+                        {
+                            items = WLANTesterTheme.GetItemsFromEnumType(typeof(Common.FrequncyFor24_20M));
+                            if (m_parameters.Specifications.Suport5G)
+                            {
+                                items.AddRange(WLANTesterTheme.GetItemsFromEnumType(typeof(Common.FrequncyFor5_20M)));
+                            }
+                        }
+                        break;
                 }
                 // int.MinValue marks the "User Defined" entry, which is always the last item. No
                 // real channel may use that value, or it would be taken as the custom entry.
