@@ -111,6 +111,8 @@ namespace WLAN.Meter.Controls
                 CommandTarget = this
             };
             m_muneList.Add(item);
+            m_muneList.Add(new MenuItem() { Header = ChartCommands.CopyScreenshot.Text, Command = ChartCommands.CopyScreenshot, CommandTarget = this });
+            m_muneList.Add(new MenuItem() { Header = ChartCommands.SaveScreenshot.Text, Command = ChartCommands.SaveScreenshot, CommandTarget = this });
             CommandBinding cb = new CommandBinding(ControlCommands.FitToView, FitToViewExcute, FitToViewCanExcute);
             this.CommandBindings.Add(cb);
             cxtM.ItemsSource = m_muneList;

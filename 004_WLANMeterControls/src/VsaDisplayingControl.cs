@@ -178,6 +178,8 @@ namespace WLAN.Meter.Controls
             };
 
             m_menuItems.Add(menuDisplayingHeader);
+            m_menuItems.Add(new MenuItem() { Header = ChartCommands.CopyScreenshot.Text, Command = ChartCommands.CopyScreenshot, CommandTarget = this });
+            m_menuItems.Add(new MenuItem() { Header = ChartCommands.SaveScreenshot.Text, Command = ChartCommands.SaveScreenshot, CommandTarget = this });
 
             // The menu shows the collection itself, so items added after this line still appear.
             contextMenu.ItemsSource = m_menuItems;
