@@ -373,8 +373,8 @@ namespace WLAN.Meter.Controls
                 IsCheckable = true,
             };
 
-            // The resulting menu order is Fit to view, Show Legend, Displaying ON, Hold visible,
-            // Load Plot, Save Trace Data.
+            // The resulting menu order is Fit to view, Show Legend, Displaying ON, Copy Screenshot,
+            // Save Screenshot, Hold visible, Load Plot, Save Trace Data.
             m_menuItems.Add(menuFitToViewHeader);
             m_menuItems.Add(menuShowLegendHeader);
 
