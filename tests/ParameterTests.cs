@@ -65,9 +65,13 @@ namespace WLAN.Meter.Tests
             vsa.Bandwidth = 60;
             Assert.Equal(20, vsa.Bandwidth);
 
-            // 802.11n drops 80 MHz to 20 but keeps 40; 802.11ac keeps the width; the 20 MHz
-            // standards force 20.
+            // 802.11n drops 80 and 160 MHz to 20 but keeps 40; 802.11ac keeps the width; the
+            // 20 MHz standards force 20.
             vsa.Bandwidth = 80;
+            vsa.StandIndex = (int)Standard.IEEE802_11_n;
+            Assert.Equal(20, vsa.Bandwidth);
+            vsa.Bandwidth = 160;
+            vsa.StandIndex = (int)Standard.IEEE802_11_ac;
             vsa.StandIndex = (int)Standard.IEEE802_11_n;
             Assert.Equal(20, vsa.Bandwidth);
             vsa.Bandwidth = 40;

@@ -336,9 +336,9 @@ namespace WLAN.Meter.Common
                             m_signalBandwidth = (int)RFBandWidth.Signal20M;
                             break;
                         case Standard.IEEE802_11_n:
-                            // For 802.11n only 80 MHz is replaced by 20 MHz. Widths of 40 and 160
-                            // are kept.
-                            if (m_signalBandwidth == (int)RFBandWidth.Signal80M)
+                            // For 802.11n widths of 80 and 160 MHz are replaced by 20 MHz. Widths
+                            // of 20 and 40 are kept.
+                            if (m_signalBandwidth >= (int)RFBandWidth.Signal80M)
                             {
                                 m_signalBandwidth = (int)RFBandWidth.Signal20M;
                             }
