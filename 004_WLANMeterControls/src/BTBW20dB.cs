@@ -119,12 +119,12 @@ namespace WLAN.Meter.Controls
                         string[] strs = null;
                         bool isSpecialLine = false;
                         // Point lines start at index 2. Fields 1 and 2 are X and Y. Every line
-                        // from the first one whose field 0 is "Average Points" onward goes to the
+                        // from the first one whose field 0 is "Mask Points" onward goes to the
                         // mask source.
                         for (int i = 2; i < lines.Length; i++)
                         {
                             strs = lines[i].Split(new char[] { ',' });
-                            if (strs[0] == "Average Points")
+                            if (strs[0] == "Mask Points")
                             {
                                 isSpecialLine = true;
                             }
