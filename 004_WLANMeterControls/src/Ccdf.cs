@@ -160,15 +160,19 @@ namespace WLAN.Meter.Controls
                     if (splitString[0] == "CCDF Points")
                     {
                         bool isSpecial = false;
-                        // Every line from index 1 onward must carry x and y in fields 1 and 2. Any
-                        // line that fails to parse aborts the load, and both series are then
-                        // cleared.
+                        // Every line from index 1 onward, except a bare mask label, must carry x
+                        // and y in fields 1 and 2. Any line that fails to parse aborts the load,
+                        // and both series are then cleared.
                         for(var i=1;i<allLines.Length;i++)
                         {
                             splitString = allLines[i].Split(new char[] { ',' });
                             if (splitString[0] == "Mask Points")
                             {
                                 isSpecial = true;
+                                if (splitString.Length < 3)
+                                {
+                                    continue;
+                                }
                             }
                             xvalue = Double.Parse(splitString[1]);
                             yvalue = Double.Parse(splitString[2]);
