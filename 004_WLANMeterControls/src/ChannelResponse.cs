@@ -132,7 +132,7 @@ namespace WLAN.Meter.Controls
             csv.Append(GetStringFromPoints(m_specialDataSource));
             // Counts only non-empty series, so the written indexes run 0, 1 with no gaps.
             UInt16 i = 0;
-            // Ends with its own newline, so it is a single field, which the loader skips.
+            // Ends with its own newline, so it is a single field, which the loader reads as a section label.
             csv.Append("AmplitudePoints" + Environment.NewLine);
             foreach (var data in m_ampDataList)
             {
@@ -186,9 +186,9 @@ namespace WLAN.Meter.Controls
                     for (Int32 i = 1; i < length; i++)
                     {
                         lineArr = contents[i].Split(',');
-                        // Lines with fewer than three comma fields, such as a label alone on its
-                        // line, are skipped and do not change the section.
-                        if (lineArr.Length >= 3)
+                        // Lines with fewer than three comma fields are skipped, except the
+                        // amplitude and phase labels, which stand alone and change the section.
+                        if (lineArr.Length >= 3 || lineArr[0] == "AmplitudePoints" || lineArr[0] == "PhasePoints")
                         {
                             // No continue here: this line carries the first low-mask point in
                             // fields 1 and 2.
