@@ -92,12 +92,11 @@ namespace WLAN.Meter.Controls
 
         #region member
         /// <summary>
-        /// Only Save, Cancel and Apply carry an input gesture, a plain left click. All other
-        /// commands are created with none.
+        /// No command carries an input gesture; all are created with none.
         /// </summary>
-        private static readonly RoutedUICommand saveCommand = CreateCommand("SaveConfig", MouseAction.LeftClick);
-        private static readonly RoutedUICommand cancelCommand = CreateCommand("CancelConfig", MouseAction.LeftClick);
-        private static readonly RoutedUICommand applyCommand = CreateCommand("ApplyConfig", MouseAction.LeftClick);
+        private static readonly RoutedUICommand saveCommand = CreateCommand("SaveConfig");
+        private static readonly RoutedUICommand cancelCommand = CreateCommand("CancelConfig");
+        private static readonly RoutedUICommand applyCommand = CreateCommand("ApplyConfig");
         private static readonly RoutedUICommand resetCommand = CreateCommand("ResetConfig");
         private static readonly RoutedUICommand fitToView = CreateCommand("FitToView");
         private static readonly RoutedUICommand fixedViewCommand = CreateCommand("FixedView");
