@@ -21,6 +21,7 @@ namespace WLAN.Meter.Controls
         private void InitTimer()
         {
             m_statusTimer.Interval = TimeSpan.FromSeconds(1.5);
+            m_statusTimer.Tick -= StatusTimer_Tick;
             m_statusTimer.Tick += StatusTimer_Tick;
         
         }
@@ -50,6 +51,8 @@ namespace WLAN.Meter.Controls
             if (!m_loaded)
             {
                 InitTimer(); m_loaded = true;
+                if (null != m_mainBorad)
+                    m_statusTimer.Start();
             }
         }
         private void GlobalResults_Unloaded(object sender, System.Windows.RoutedEventArgs e)
