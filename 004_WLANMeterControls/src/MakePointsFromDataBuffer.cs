@@ -697,7 +697,7 @@ namespace WLAN.Meter.Controls
                     dataPoints.Add(new Point(signalPoints[i].point.Real, signalPoints[i].point.Imag));
                 }
             }
-            return false;
+            return true;
         }
         /// <summary>
         /// Here the split is by header: zero goes to dataPoints, nonzero to pilotPoints.
@@ -725,7 +725,7 @@ namespace WLAN.Meter.Controls
                     pilotPoints.Add(new Point(signalPoints[i].point.Real, signalPoints[i].point.Imag));
                 }
             }
-            return false;
+            return true;
         }
         /// <summary>
         /// Interleaved pairs are plotted as (first, second), with xoffset added to the first and
@@ -848,6 +848,10 @@ namespace WLAN.Meter.Controls
                 {
                     break;
                 }
+            }
+            if (index >= dataEndIndex)
+            {
+                return true;
             }
             // lastChip starts as the chip of the first traced sample, so the crossing branch can't
             // fire on that sample, and index - 1 below always points at a sample already traced.
