@@ -280,8 +280,8 @@ namespace WLAN.Meter.Controls
         }
 
         /// <summary>
-        /// Does nothing without a selected row. The load index and limit check are the same as in
-        /// btnAppend_Click.
+        /// Does nothing without a selected row. The file is loaded at the selected row; the limit
+        /// check is the same as in btnAppend_Click.
         /// </summary>
         private void btnInsert_Click(object sender, RoutedEventArgs e)
         {
@@ -302,7 +302,7 @@ namespace WLAN.Meter.Controls
                     {
                         return;
                     }
-                    Common.ErrorCodeForLoadingPNFile errorCode = Instr.PNFileProcess.LoadSignalToList(m_pnFileList, Index, fileDialog.FileName, (int)SoftWareSetting.SoftWareRunSetting.RunSetting.VsgParameters.DataRate);
+                    Common.ErrorCodeForLoadingPNFile errorCode = Instr.PNFileProcess.LoadSignalToList(m_pnFileList, selectedIndex, fileDialog.FileName, (int)SoftWareSetting.SoftWareRunSetting.RunSetting.VsgParameters.DataRate);
                     switch (errorCode)
                     {
                         case Common.ErrorCodeForLoadingPNFile.PNFileOutOfMememry:
