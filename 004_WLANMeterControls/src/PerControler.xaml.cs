@@ -318,7 +318,10 @@ namespace WLAN.Meter.Controls
             txtThreshold.SetBinding(EditableNumberControl.ValueProperty, binding);
 
             //initial combobox value
-            cboxchnl.SelectedIndex = 0;
+            if (m_firstSelectChannel)
+            {
+                cboxchnl.SelectedIndex = 0;
+            }
             // Selects the measure type that matches the saved IsFixedTest. The resulting
             // SelectionChanged shows the matching panel and writes the same value back.
             cboxMeasureType.SelectedItem = (cboxMeasureType.DataContext as List<ComboBoxItemFromEnum>)
