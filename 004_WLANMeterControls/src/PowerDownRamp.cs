@@ -196,6 +196,7 @@ namespace WLAN.Meter.Controls
                                     break;
                             }
                         }
+                        m_rampTime = rampTime;
                         m_rampTimeText.Text = string.Format(m_rampTimeFormatString, rampTime.ToString("F2"));
                         result = 0;
                     }
