@@ -280,7 +280,8 @@ namespace WLAN.Meter.Controls
             // Toggling applies at once; StartDisplayChart reapplies the flag on every new result.
             m_needShowReference = !m_needShowReference;
 
-            ProcessReferenceValue();
+            if (m_mainBorad != null)
+                ProcessReferenceValue();
             e.Handled = true;
         }
         #endregion
