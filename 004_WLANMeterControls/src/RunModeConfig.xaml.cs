@@ -34,6 +34,15 @@ namespace WLAN.Meter.Controls
         {
             m_backWorker = new BackgroundWorker();
             m_backWorker.DoWork += new DoWorkEventHandler(worker_DoWork);
+            m_backWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(worker_RunWorkerCompleted);
+        }
+
+        private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            if (e.Error != null)
+            {
+                ReportHelper.ReportMessages(e.Error.Message);
+            }
         }
 
         void worker_DoWork(object sender, DoWorkEventArgs e)
