@@ -115,7 +115,7 @@ namespace WLAN.Meter.Controls
         protected override string GetCurrentDataString()
         {
             StringBuilder builder = new StringBuilder("Spectrum" + Environment.NewLine);
-            builder.Append("OBW");
+            builder.Append("OBW,");
             if (base.m_referenceVerticalValues != null)
             {
                 builder.Append(string.Format("{0},{1}{2}", base.m_referenceVerticalValues[0], base.m_referenceVerticalValues[1], Environment.NewLine));
