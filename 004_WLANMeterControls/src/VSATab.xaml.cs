@@ -147,11 +147,20 @@ namespace WLAN.Meter.Controls
             }
             else
             {
-                // A null selection happens when the item list is replaced. The first standard is
-                // then picked so the bandwidth and channel lists are rebuilt.
+                // A null selection happens when the item list is replaced. The stored standard, or
+                // the first one if the list lacks it, is then picked so the bandwidth and channel
+                // lists are rebuilt.
                 if ((this.cboxStd.HasItems))
                 {
-                    this.cboxStd.SelectedIndex = 0;
+                    ComboBoxItemFromEnum stored = ((List<ComboBoxItemFromEnum>)this.cboxStd.DataContext).Find((std) => std.Value == this.m_parameters.StandIndex);
+                    if (stored != null)
+                    {
+                        this.cboxStd.SelectedItem = stored;
+                    }
+                    else
+                    {
+                        this.cboxStd.SelectedIndex = 0;
+                    }
                 }
             }
         }
