@@ -98,6 +98,9 @@ namespace WLAN.Meter.Controls
                 if ((result.capturedata != IntPtr.Zero) && (capturecnt > 0))
                 {
                     this.m_dataFrequnce = result.adc_freq;
+                    // Captured data holds an I and a Q value per sample, as VSAResult reads it.
+                    this.m_pnData = new double[capturecnt * 2];
+                    Marshal.Copy(result.capturedata, this.m_pnData, 0, capturecnt * 2);
                 }
                 else
                 {
@@ -190,7 +193,7 @@ namespace WLAN.Meter.Controls
                         case WT_DEMOD_ENUM.WT_DEMOD_Bluetooth:
                         {
                             stBT_DB _db6 = (stBT_DB)Marshal.PtrToStructure(result.frm, typeof(stBT_DB));
-                            if ((_db6.Const != IntPtr.Zero) || (_db6.Const_Count != 0))
+                            if ((_db6.Const != IntPtr.Zero) && (_db6.Const_Count > 0))
                             {
                                 // Const_Count sets the array size. Entries are read at a stride of
                                 // the struct size.
