@@ -133,11 +133,19 @@ namespace WLAN.Meter.Controls
             }
             else
             {
-                // A cleared selection is replaced by the first standard, so the cascade never
-                // stays empty while items exist.
+                // A cleared selection is replaced by the stored standard, or the first one if the
+                // list lacks it, so the cascade never stays empty while items exist.
                 if (this.cboxStd.HasItems)
                 {
-                    this.cboxStd.SelectedIndex = 0;
+                    var stored = ((List<ComboBoxItemFromEnum>)this.cboxStd.DataContext).Find(std => std.Value == m_parameters.StandIndex);
+                    if (stored != null)
+                    {
+                        this.cboxStd.SelectedItem = stored;
+                    }
+                    else
+                    {
+                        this.cboxStd.SelectedIndex = 0;
+                    }
                 }
             }
         }
