@@ -62,6 +62,7 @@ namespace WLAN.Meter.Controls
 
         void PerResult_Loaded(object sender, RoutedEventArgs e)
         {
+            this.m_closing = false;
             this.lstViewPerNumResult.ItemsSource = this.m_PerItems;
             this.m_parameters = SoftWareSetting.SoftWareRunSetting.RunSetting.PerParameters;
             this.m_parameters.PropertyChanged += new PropertyChangedEventHandler(PerParametersPropertyChanged);
