@@ -242,6 +242,10 @@ namespace WLAN.Meter.Tests
                 Assert.Equal(samples, pnFiles[0].DataBuffer);
                 Assert.Equal("four samples", pnFiles[0].Descreption);
                 Assert.Equal(samples, device.DecodePnFile(pnFile).DataBuffer);
+                string described = TempFile("described.pn");
+                saved.Descreption = "16 µs";
+                Assert.Equal(0, PNFileProcess.SavePNInfo(saved, described));
+                Assert.Equal("16 µs", PNFileProcess.LoadSignal(described, 80).Descreption);
 
                 ConcurrentDictionary<TesterPNOperatorType, bool> steps = new ConcurrentDictionary<TesterPNOperatorType, bool>();
                 device.VSGProgressEvent += (sender, e) => steps[e.OperatorType] = e.Valid;
@@ -369,6 +373,9 @@ namespace WLAN.Meter.Tests
 
             Assert.Equal(ErrorCodeForLoadingPNFile.PNFileNotOpened, PNFileProcess.LoadSignalToList(pnFiles, 0, TempFile("missing.pn"), 80));
             Assert.Equal(ErrorCodeForLoadingPNFile.PNFileError, PNFileProcess.LoadSignalToList(pnFiles, 0, garbled, 80));
+            string empty = TempFile("empty.pn");
+            Assert.Equal(0, PNFileProcess.SavePNInfo(new PNFileInformation() { DataBuffer = new byte[0], Descreption = string.Empty }, empty));
+            Assert.Equal(ErrorCodeForLoadingPNFile.PNFileError, PNFileProcess.LoadSignalToList(pnFiles, 0, empty, 80));
             Assert.Empty(pnFiles);
         }
     }

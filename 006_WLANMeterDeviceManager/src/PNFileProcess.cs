@@ -102,10 +102,11 @@ namespace WLAN.Meter.DeviceManager
             Marshal.Copy(pnClass.DataBuffer, 0, pnFileInfo.data, pnClass.DataLength);
             // Integer division, so bytes short of a whole stPNSample are not counted.
             pnFileInfo.sampleCount = pnClass.DataLength / Marshal.SizeOf(typeof(StructuresDefinition.stPNSample));
-            pnFileInfo.descreption = Marshal.AllocHGlobal(pnClass.Descreption.Length + 1);
-            Marshal.Copy(System.Text.Encoding.Default.GetBytes(pnClass.Descreption), 0, pnFileInfo.descreption, pnClass.Descreption.Length);
+            byte[] descBytes = System.Text.Encoding.Default.GetBytes(pnClass.Descreption);
+            pnFileInfo.descreption = Marshal.AllocHGlobal(descBytes.Length + 1);
+            Marshal.Copy(descBytes, 0, pnFileInfo.descreption, descBytes.Length);
             // The reported length includes one byte beyond the copied text.
-            pnFileInfo.desLen = pnClass.Descreption.Length + 1;
+            pnFileInfo.desLen = descBytes.Length + 1;
             pnFileInfo.SampleFreq = pnClass.Frequency;
             pnFileInfo.Argument = pnClass.Argument;
             pnFileInfo.u32DatCnt = pnClass.PrimaryDataLength;
@@ -191,6 +192,10 @@ namespace WLAN.Meter.DeviceManager
             {
                 // CurrentSize is a running total across all loaded buffers; a load that would
                 // exceed MaxPNSize is rejected without changing it.
+                if (pnInfo.DataBuffer == null)
+                {
+                    return ErrorCodeForLoadingPNFile.PNFileError;
+                }
                 int currentSize = PNFileInformation.CurrentSize + pnInfo.DataBuffer.Length;
                 if (currentSize > PNFileInformation.MaxPNSize)
                 {
