@@ -106,6 +106,10 @@ namespace WLAN.Meter.DeviceManager
                         StopByAccident = true;
                         m_device.DisconnectTester();
                     }
+                    else if (((BackgroundWorker)sender).CancellationPending)
+                    {
+                        // A cancelled check may not have filled localInfo, so it is not compared.
+                    }
                     //When the state Change, disconnect the tester
                     //First Check: mode is not slave
                     else if ( m_device.RunMode == 0 &&  localInfo != m_localInfo)
