@@ -36,8 +36,8 @@ namespace WLAN.Meter.Controls
         private ExternalText m_rampTimeText = new ExternalText();
 
         /// <summary>
-        /// Holds the last live ramp time that GetCurrentDataString writes. LoadDataFromFile sets
-        /// only the label text.
+        /// Holds the ramp time that GetCurrentDataString writes, from the last live result or the
+        /// last loaded file.
         /// </summary>
         private Double m_rampTime = 0;
 
@@ -196,6 +196,7 @@ namespace WLAN.Meter.Controls
                             }
                         }
                         // Set only after every line has parsed.
+                        this.m_rampTime = rampTime;
                         this.m_rampTimeText.Text = String.Format(m_rampTimeFormatString, rampTime.ToString("F2"));
                         result = 0;
                     }
