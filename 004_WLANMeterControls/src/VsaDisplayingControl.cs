@@ -2,6 +2,8 @@ using System;
 using System.Linq;
 using System.Windows.Controls;
 using System.Collections.ObjectModel;
+using System.Globalization;
+using System.Threading;
 using System.Windows;
 using System.Windows.Input;
 using Microsoft.Win32;
@@ -75,7 +77,12 @@ namespace WLAN.Meter.Controls
                 // change.
                 SuspendUpdate();
 
+                // Trace text is read as SavePlot writes it, in the invariant culture, so the
+                // decimal point never clashes with the comma that separates the fields.
+                CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+                Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
                 LoadDataFromFile(openDialog.FileName);
+                Thread.CurrentThread.CurrentCulture = culture;
 
                 ResumeUpdate();
             }
@@ -85,7 +92,11 @@ namespace WLAN.Meter.Controls
         {
             // Trace data goes to the clipboard as text, not to a file.
             Clipboard.Clear();
-            Clipboard.SetText(GetCurrentDataString());
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
+            string data = GetCurrentDataString();
+            Thread.CurrentThread.CurrentCulture = culture;
+            Clipboard.SetText(data);
         }
 
         public sealed override void SaveScreenshot()
