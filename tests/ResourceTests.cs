@@ -11,7 +11,7 @@ namespace WLAN.Meter.Tests
         [Fact]
         public void EveryEnumMemberTheScreensTurnIntoAKeyFindsItsText()
         {
-            // 004 reads AnalyseFailedText both as a member and as RxFailedType.AnalyseFailed plus
+            // WLAN.Meter.Controls reads AnalyseFailedText both as a member and as RxFailedType.AnalyseFailed plus
             // EnumResourceEndsText.
             Assert.Equal(Resource1.AnalyseFailedText,
                 Selectors.GetResourceStringByName(RxFailedType.AnalyseFailed + Resource1.EnumResourceEndsText));

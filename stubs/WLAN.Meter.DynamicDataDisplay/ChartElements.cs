@@ -1,5 +1,5 @@
 // Stand-in for the chart library (WLAN.Meter.DynamicDataDisplay), a renderer that can't be had.
-// Written from 004's calls: the elements laid over a chart, its commands and a list helper.
+// Written from WLAN.Meter.Controls' calls: the elements laid over a chart, its commands and a list helper.
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,5 +1,5 @@
 // Stand-in for the chart library (WLAN.Meter.DynamicDataDisplay), a renderer that can't be had.
-// Written from 004's calls: the axes, navigation and markers it sets, and the namespaces it imports.
+// Written from WLAN.Meter.Controls' calls: the axes, navigation and markers it sets, and the namespaces it imports.
 using System.Windows.Controls;
 
 namespace WLAN.Meter.DynamicDataDisplay.Charts
@@ -78,7 +78,7 @@ namespace WLAN.Meter.DynamicDataDisplay.PointMarkers
     }
 }
 
-// Namespaces that 004 imports but takes no type from: a namespace exists only through a type.
+// Namespaces that WLAN.Meter.Controls imports but takes no type from: a namespace exists only through a type.
 namespace WLAN.Meter.DynamicDataDisplay.Charts.Markers
 {
     internal static class NamespacePlaceholder

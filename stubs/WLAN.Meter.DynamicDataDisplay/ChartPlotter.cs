@@ -1,5 +1,5 @@
 // Stand-in for the chart library (WLAN.Meter.DynamicDataDisplay), a renderer that can't be had.
-// Written from 004's calls: it holds the plot's children, graphs and settings, but draws no chart.
+// Written from WLAN.Meter.Controls' calls: it holds the plot's children, graphs and settings, but draws no chart.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

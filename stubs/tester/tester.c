@@ -1,7 +1,7 @@
 /*
  * Stand-in for the tester's native library (WLAN.Tester.API), which drives a tester device that
- * cannot be had here. Written from the calls that 009_WLANMeterDLLWrapper declares and from what
- * 006_WLANMeterDeviceManager does with their answers; each call does the least its caller needs.
+ * cannot be had here. Written from the calls that WLAN.Meter.DLLWrapper declares and from what
+ * WLAN.Meter.DeviceManager does with their answers; each call does the least its caller needs.
  *
  * - The only tester is this machine, 127.0.0.1. Opening any other address fails.
  * - An open returns a zeroed block the size of IQV_HNDL_TYPE (the program reads and writes it);
