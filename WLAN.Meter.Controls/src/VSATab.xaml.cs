@@ -307,7 +307,6 @@ namespace WLAN.Meter.Controls
                 // channel falls back to the first channel.
                 if (!hasSelectItem)
                 {
-                    //(3076) PVT_TestController_VSA Set_Spectrum Analysis_"User-defined channel" is invalid
                     if (m_firstSelectChannel)
                     {
                         this.cboxchnl.SelectedIndex = items.Count - 1;
@@ -511,7 +510,7 @@ namespace WLAN.Meter.Controls
       
                         // The trigger level is set before GetPoweRange, which receives
                         // m_parameters with this value.
-                        this.m_parameters.TriggerLevel = -28;//fix bug(3757):TriggerLVL Actual Value & Setting Value has som difference  
+                        this.m_parameters.TriggerLevel = -28;
                         // While the result is true, parameter pushes are held back and btnAction
                         // is disabled (see the IsAutoRange branch).
                         this.m_parameters.IsAutoRange = this.m_device.GetPoweRange(this.m_parameters, this.m_parameters.InputPowerLevel, false, false);
@@ -778,7 +777,6 @@ namespace WLAN.Meter.Controls
             // Clearing the selection forces SelectionChanged even when the stored standard is
             // already selected, so the bandwidth and channel lists are rebuilt.
             this.cboxStd.SelectedIndex = -1;
-            //(2879)PVT_TestController_"Measure selected Mode" is invalid
             this.cboxStd.SelectedItem = ((List<ComboBoxItemFromEnum>)this.cboxStd.DataContext).Find((item) =>
             {
                 return item.Value == this.m_parameters.StandIndex;
@@ -945,7 +943,7 @@ namespace WLAN.Meter.Controls
             }
             // The run state is cleared on every switch, including slave mode after a disconnect,
             // so it does not carry over to the new tester. newOne must not be null.
-            m_parameters.IsRunning = false; //(3310)PVT_TestController_VSA can not stop under SLAVE mode when disconnect
+            m_parameters.IsRunning = false;
             newOne.TesterConnectStateChangedEvent += this.TesterConnectStateChangedEvent;
             newOne.RunModeChanged += this.TesterRunModeChanged;
         }
