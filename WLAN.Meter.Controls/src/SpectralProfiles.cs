@@ -86,16 +86,13 @@ namespace WLAN.Meter.Controls
         /// </summary>
         private string GetCenterFrequency(double freq)
         {
-            string str = m_invalidFrqString;
             if (freq >= 1000000000.0)
             {
-                double num = freq / 1000000000.0;
-                return (num.ToString("f3") + " GHz");
+                return ((freq / 1000000000.0).ToString("f3") + " GHz");
             }
             if (freq >= 1000000.0)
             {
-                double num2 = freq / 1000000.0;
-                return (num2.ToString("f3") + " MHz");
+                return ((freq / 1000000.0).ToString("f3") + " MHz");
             }
             if (freq >= 1000.0)
             {
@@ -105,7 +102,7 @@ namespace WLAN.Meter.Controls
             {
                 return (freq.ToString("0") + " Hz");
             }
-            return str;
+            return m_invalidFrqString;
         }
 
         /// <summary>
@@ -137,16 +134,13 @@ namespace WLAN.Meter.Controls
         /// </summary>
         private string GetObwString(double obw)
         {
-            string str = m_invalidFrqString;
             if (obw >= 1000000000.0)
             {
-                double num = obw / 1000000000.0;
-                return (num.ToString("f3") + " GHz");
+                return ((obw / 1000000000.0).ToString("f3") + " GHz");
             }
             if (obw >= 1000000.0)
             {
-                double num2 = obw / 1000000.0;
-                return (num2.ToString("f1") + " MHz");
+                return ((obw / 1000000.0).ToString("f1") + " MHz");
             }
             if (obw >= 1000.0)
             {
@@ -156,7 +150,7 @@ namespace WLAN.Meter.Controls
             {
                 return (obw.ToString("f1") + " Hz");
             }
-            return str;
+            return m_invalidFrqString;
         }
 
         protected override void InitCommands()
@@ -188,28 +182,28 @@ namespace WLAN.Meter.Controls
 
         protected override void LoadDataFromFile(string fileName)
         {
-            int num = -1;
+            int loadResult = -1;
             try
             {
-                string[] source = File.ReadAllLines(fileName);
-                if ((source[0] == "Spectrum") && source[1].Contains("OBW"))
+                string[] lines = File.ReadAllLines(fileName);
+                if ((lines[0] == "Spectrum") && lines[1].Contains("OBW"))
                 {
                     base.m_mainDataSource.Clear();
                     base.m_specialDataSource.Clear();
                     // Markers are cleared before parsing, so a file with empty OBW fields shows no
                     // markers.
                     this.plotter.AxisGrid.VerticalMaskValue = null;
-                    double num2 = -1.0;
-                    double num3 = -1.0;
-                    string[] strArray = null;
-                    bool flag = false;
-                    int count = source.Length;
-                    strArray = source[1].Split(new char[] { ',' });
-                    if ((strArray[1] != string.Empty) && (strArray[2] != string.Empty))
+                    double x = -1.0;
+                    double y = -1.0;
+                    string[] fields = null;
+                    bool isMask = false;
+                    int count = lines.Length;
+                    fields = lines[1].Split(new char[] { ',' });
+                    if ((fields[1] != string.Empty) && (fields[2] != string.Empty))
                     {
-                        num2 = double.Parse(strArray[1]);
-                        num3 = double.Parse(strArray[2]);
-                        base.m_referenceVerticalValues = new double[] { num2, num3 };
+                        x = double.Parse(fields[1]);
+                        y = double.Parse(fields[2]);
+                        base.m_referenceVerticalValues = new double[] { x, y };
                         this.plotter.AxisGrid.VerticalMaskValue = base.m_referenceVerticalValues;
                         // Markers are in MHz, so the difference times 1e6 is the width in Hz, e.g.
                         // -8.3 and 8.3 give 16600000, shown as "16.6 MHz".
@@ -217,34 +211,34 @@ namespace WLAN.Meter.Controls
                     }
                     for (int i = 2; i < count; i++)
                     {
-                        strArray = source[i].Split(new char[] { ',' });
+                        fields = lines[i].Split(new char[] { ',' });
                         // The "Mask Points" row is parsed as a point too and goes into the mask,
                         // so its fields 1 and 2 must be numeric. Every row after it also goes to
                         // the mask.
-                        if (strArray[0] == "Mask Points")
+                        if (fields[0] == "Mask Points")
                         {
-                            flag = true;
+                            isMask = true;
                         }
                         // A blank or short line throws here. The catch below then drops everything
                         // loaded so far.
-                        num2 = double.Parse(strArray[1]);
-                        num3 = double.Parse(strArray[2]);
-                        if (flag)
+                        x = double.Parse(fields[1]);
+                        y = double.Parse(fields[2]);
+                        if (isMask)
                         {
-                            base.m_specialDataSource.Add(new Point(num2, num3));
+                            base.m_specialDataSource.Add(new Point(x, y));
                             continue;
                         }
-                        base.m_mainDataSource.Add(new Point(num2, num3));
+                        base.m_mainDataSource.Add(new Point(x, y));
                     }
-                    num = 0;
+                    loadResult = 0;
                 }
             }
             catch
             {
             }
-            // num reaches 0 only when the header matched and every line parsed. Any other outcome
-            // logs the failure and empties both series.
-            if (num == -1)
+            // loadResult reaches 0 only when the header matched and every line parsed. Any other
+            // outcome logs the failure and empties both series.
+            if (loadResult == -1)
             {
                 LogProcess.WriteLogging(LoggingType.Error, string.Format(LocalResource.Resource1.LoadPlotErrorFormatText, "Spectrum", fileName));
                 base.m_mainDataSource.Clear();
