@@ -134,7 +134,7 @@ namespace WLAN.Meter.Controls
                 }
                 // A default stEVM has validflag 0, so the OFDM copy below is skipped for 11b,
                 // Bluetooth and unknown frame types.
-                stEVM structure = new stEVM();
+                stEVM ofdmEvm = new stEVM();
                 this.m_frameType = WT_DEMOD_ENUM.WT_DEMOD_UNKNOW;
                 if (result.frm != IntPtr.Zero)
                 {
@@ -144,14 +144,14 @@ namespace WLAN.Meter.Controls
                     {
                         case WT_DEMOD_ENUM.WT_DEMOD_11AG:
                         {
-                            st11AG_DB _db = (st11AG_DB)Marshal.PtrToStructure(result.frm, typeof(st11AG_DB));
-                            structure = _db.evm;
+                            st11AG_DB ofdmFrame = (st11AG_DB)Marshal.PtrToStructure(result.frm, typeof(st11AG_DB));
+                            ofdmEvm = ofdmFrame.evm;
                             break;
                         }
                         case WT_DEMOD_ENUM.WT_DEMOD_11B:
                         {
-                            st11B_DB _db2 = (st11B_DB)Marshal.PtrToStructure(result.frm, typeof(st11B_DB));
-                            st11B_EVM evm = _db2.evm;
+                            st11B_DB dsssFrame = (st11B_DB)Marshal.PtrToStructure(result.frm, typeof(st11B_DB));
+                            st11B_EVM evm = dsssFrame.evm;
                             // Only chips from evm_chip_start for evm_chip_count entries are
                             // copied, and only if point_cnt covers them, e.g. start 10 and count
                             // 100 need point_cnt of at least 110.
@@ -170,14 +170,14 @@ namespace WLAN.Meter.Controls
                         }
                         case WT_DEMOD_ENUM.WT_DEMOD_11N_20M:
                         {
-                            st11N_DB _db3 = (st11N_DB)Marshal.PtrToStructure(result.frm, typeof(st11N_DB));
-                            structure = _db3.evm;
+                            st11N_DB htFrame = (st11N_DB)Marshal.PtrToStructure(result.frm, typeof(st11N_DB));
+                            ofdmEvm = htFrame.evm;
                             break;
                         }
                         case WT_DEMOD_ENUM.WT_DEMOD_11N_40M:
                         {
-                            st11N_DB _db4 = (st11N_DB)Marshal.PtrToStructure(result.frm, typeof(st11N_DB));
-                            structure = _db4.evm;
+                            st11N_DB htFrame = (st11N_DB)Marshal.PtrToStructure(result.frm, typeof(st11N_DB));
+                            ofdmEvm = htFrame.evm;
                             break;
                         }
                         case WT_DEMOD_ENUM.WT_DEMOD_11AC_20M:
@@ -186,21 +186,21 @@ namespace WLAN.Meter.Controls
                         case WT_DEMOD_ENUM.WT_DEMOD_11AC_160M:
                         case WT_DEMOD_ENUM.WT_DEMOD_11AC_80_80M:
                         {
-                            st11ac_DB _db5 = (st11ac_DB)Marshal.PtrToStructure(result.frm, typeof(st11ac_DB));
-                            structure = _db5.evm;
+                            st11ac_DB vhtFrame = (st11ac_DB)Marshal.PtrToStructure(result.frm, typeof(st11ac_DB));
+                            ofdmEvm = vhtFrame.evm;
                             break;
                         }
                         case WT_DEMOD_ENUM.WT_DEMOD_Bluetooth:
                         {
-                            stBT_DB _db6 = (stBT_DB)Marshal.PtrToStructure(result.frm, typeof(stBT_DB));
-                            if ((_db6.Const != IntPtr.Zero) && (_db6.Const_Count > 0))
+                            stBT_DB btFrame = (stBT_DB)Marshal.PtrToStructure(result.frm, typeof(stBT_DB));
+                            if ((btFrame.Const != IntPtr.Zero) && (btFrame.Const_Count > 0))
                             {
                                 // Const_Count sets the array size. Entries are read at a stride of
                                 // the struct size.
-                                this.m_btSymbolConstData = new stBT_SymbolConst[_db6.Const_Count];
-                                for (int j = 0; j < _db6.Const_Count; j++)
+                                this.m_btSymbolConstData = new stBT_SymbolConst[btFrame.Const_Count];
+                                for (int j = 0; j < btFrame.Const_Count; j++)
                                 {
-                                    this.m_btSymbolConstData[j] = (stBT_SymbolConst)Marshal.PtrToStructure(_db6.Const + (this.m_sizeOfBtSymbolConstPoint * j), this.m_btSymbolConstType);
+                                    this.m_btSymbolConstData[j] = (stBT_SymbolConst)Marshal.PtrToStructure(btFrame.Const + (this.m_sizeOfBtSymbolConstPoint * j), this.m_btSymbolConstType);
                                 }
                                 this.m_symbolConstValid = true;
                             }
@@ -208,16 +208,16 @@ namespace WLAN.Meter.Controls
                         }
                     }
                 }
-                if ((structure.validflag != 0) && (structure.sym_cnt > 0) && (structure.constell_ref != IntPtr.Zero) && (structure.points != IntPtr.Zero))
+                if ((ofdmEvm.validflag != 0) && (ofdmEvm.sym_cnt > 0) && (ofdmEvm.constell_ref != IntPtr.Zero) && (ofdmEvm.points != IntPtr.Zero))
                 {
-                    this.m_symbolConstReferenceData = new double[structure.constell_refcnt * 2];
-                    Marshal.Copy(structure.constell_ref, this.m_symbolConstReferenceData, 0, structure.constell_refcnt * 2);
+                    this.m_symbolConstReferenceData = new double[ofdmEvm.constell_refcnt * 2];
+                    Marshal.Copy(ofdmEvm.constell_ref, this.m_symbolConstReferenceData, 0, ofdmEvm.constell_refcnt * 2);
                     // Points are copied up to point_cnt. The reference data holds constell_refcnt
                     // pairs.
-                    this.m_signalPoints = new stEVMPoint[structure.point_cnt];
-                    for (int k = 0; k < structure.point_cnt; k++)
+                    this.m_signalPoints = new stEVMPoint[ofdmEvm.point_cnt];
+                    for (int k = 0; k < ofdmEvm.point_cnt; k++)
                     {
-                        this.m_signalPoints[k] = (stEVMPoint)Marshal.PtrToStructure(structure.points + (this.m_sizeOfOfdmPoint * k), m_ofdmPointType);
+                        this.m_signalPoints[k] = (stEVMPoint)Marshal.PtrToStructure(ofdmEvm.points + (this.m_sizeOfOfdmPoint * k), m_ofdmPointType);
                     }
                     this.m_symbolConstValid = true;
                 }
