@@ -207,27 +207,27 @@ namespace WLAN.Meter.Controls
         }
 
         /// <summary>
-        /// The add order is Lower4, Lower3, Lower2, Lower1, Upper1, Upper2, Upper3, Upper4 (item8
-        /// is added before item5). The row numbers in StartDisplay depend on this order.
+        /// The add order is Lower4, Lower3, Lower2, Lower1, Upper1, Upper2, Upper3, Upper4. The row
+        /// numbers in StartDisplay depend on this order.
         /// </summary>
         private void InitItems()
         {
-            VSAValueItem item1 = new VSAValueItem() { Header = "Lower4" };
-            VSAValueItem item2 = new VSAValueItem() { Header = "Lower3" };
-            VSAValueItem item3 = new VSAValueItem() { Header = "Lower2" };
-            VSAValueItem item4 = new VSAValueItem() { Header = "Lower1" };
-            VSAValueItem item5 = new VSAValueItem() { Header = "Upper4" };
-            VSAValueItem item6 = new VSAValueItem() { Header = "Upper3" };
-            VSAValueItem item7 = new VSAValueItem() { Header = "Upper2" };
-            VSAValueItem item8 = new VSAValueItem() { Header = "Upper1" };
-            m_normalValueList.Add(item1);
-            m_normalValueList.Add(item2);
-            m_normalValueList.Add(item3);
-            m_normalValueList.Add(item4);
-            m_normalValueList.Add(item8);
-            m_normalValueList.Add(item7);
-            m_normalValueList.Add(item6);
-            m_normalValueList.Add(item5);
+            VSAValueItem lower4 = new VSAValueItem() { Header = "Lower4" };
+            VSAValueItem lower3 = new VSAValueItem() { Header = "Lower3" };
+            VSAValueItem lower2 = new VSAValueItem() { Header = "Lower2" };
+            VSAValueItem lower1 = new VSAValueItem() { Header = "Lower1" };
+            VSAValueItem upper4 = new VSAValueItem() { Header = "Upper4" };
+            VSAValueItem upper3 = new VSAValueItem() { Header = "Upper3" };
+            VSAValueItem upper2 = new VSAValueItem() { Header = "Upper2" };
+            VSAValueItem upper1 = new VSAValueItem() { Header = "Upper1" };
+            m_normalValueList.Add(lower4);
+            m_normalValueList.Add(lower3);
+            m_normalValueList.Add(lower2);
+            m_normalValueList.Add(lower1);
+            m_normalValueList.Add(upper1);
+            m_normalValueList.Add(upper2);
+            m_normalValueList.Add(upper3);
+            m_normalValueList.Add(upper4);
             lstview.ItemsSource = m_normalValueList;
         }
         #endregion
