@@ -154,46 +154,46 @@ namespace WLAN.Meter.Controls
         void BindFromParameters()
         {
             this.cboxDCRemove.SelectedItem = ((List<ComboBoxItemFromEnum>)this.cboxDCRemove.DataContext)
-                .Find(item => (int)item.Value == (int)m_parameters.DcRemoveEnable);
+                .Find(item => item.Value == m_parameters.DcRemoveEnable);
 
             this.cboxIQReversion.SelectedItem = ((List<ComboBoxItemFromEnum>)this.cboxIQReversion.DataContext)
-                .Find(item => (int)item.Value == (int)m_parameters.IQReversion);
+                .Find(item => item.Value == m_parameters.IQReversion);
 
             this.cboxIQSwap.SelectedItem = ((List<ComboBoxItemFromEnum>)this.cboxIQSwap.DataContext)
-                .Find(item => (int)item.Value == (int)m_parameters.IqSwapEnable);
+                .Find(item => item.Value == m_parameters.IqSwapEnable);
 
             this.cboxChnlEstimate.SelectedItem = ((List<ComboBoxItemFromEnum>)this.cboxChnlEstimate.DataContext)
-                .Find(item => (int)item.Value == (int)m_parameters.ChannelestEnable);
+                .Find(item => item.Value == m_parameters.ChannelestEnable);
 
             this.cboxPhaseTracking.SelectedItem = ((List<ComboBoxItemFromEnum>)this.cboxPhaseTracking.DataContext)
-                .Find(item => (int)item.Value == (int)m_parameters.PhaseTrackingEnable);
+                .Find(item => item.Value == m_parameters.PhaseTrackingEnable);
 
             this.cboxAmplitudeTracking.SelectedItem = ((List<ComboBoxItemFromEnum>)this.cboxAmplitudeTracking.DataContext)
-                .Find(item => (int)item.Value == (int)m_parameters.AmpTrackingEnable);
+                .Find(item => item.Value == m_parameters.AmpTrackingEnable);
 
             this.cboxSymbolTimingTracking.SelectedItem = ((List<ComboBoxItemFromEnum>)this.cboxSymbolTimingTracking.DataContext)
-                .Find(item => (int)item.Value == (int)m_parameters.SymbolTimeTrackingEnable);
+                .Find(item => item.Value == m_parameters.SymbolTimeTrackingEnable);
 
             this.cbox11bEvmMethod.SelectedItem = ((List<ComboBoxItemFromEnum>)this.cbox11bEvmMethod.DataContext)
-                .Find(item => (int)item.Value == (int)m_parameters.Method11b);
+                .Find(item => item.Value == m_parameters.Method11b);
 
             this.cboxEqualizerTaps.SelectedItem = ((List<ComboBoxItemFromEnum>)this.cboxEqualizerTaps.DataContext)
-                .Find(item => (int)item.Value == (int)m_parameters.EqualizerTaps);
+                .Find(item => item.Value == m_parameters.EqualizerTaps);
 
             this.cbox11bPhaseTrac.SelectedItem = ((List<ComboBoxItemFromEnum>)this.cbox11bPhaseTrac.DataContext)
-                .Find(item => (int)item.Value == (int)m_parameters.PhaseTrackingEnable11b);
+                .Find(item => item.Value == m_parameters.PhaseTrackingEnable11b);
 
             this.cboxFreSync.SelectedItem = ((List<ComboBoxItemFromEnum>)this.cboxFreSync.DataContext)
-                .Find(item => (int)item.Value == (int)m_parameters.FrequencySync);
+                .Find(item => item.Value == m_parameters.FrequencySync);
 
             this.cboxBandwidthAutoDetect.SelectedItem = ((List<ComboBoxItemFromEnum>)this.cboxBandwidthAutoDetect.DataContext)
-                .Find(item => (int)item.Value == (int)m_parameters.BandwidthDetectMethod);
+                .Find(item => item.Value == m_parameters.BandwidthDetectMethod);
 
             this.cboxBTDataRate.SelectedItem = ((List<ComboBoxItemFromEnum>)this.cboxBTDataRate.DataContext)
-                .Find(item => (int)item.Value == (int)m_parameters.BTDataRate);
+                .Find(item => item.Value == m_parameters.BTDataRate);
 
             this.cboxFilterFromatTime.SelectedItem = ((List<ComboBoxItemFromEnum>)this.cboxFilterFromatTime.DataContext)
-                .Find(item => (int)item.Value == (int)m_parameters.FilterFromatTime);
+                .Find(item => item.Value == m_parameters.FilterFromatTime);
         }
 
         #region BaseSettingControl的方法

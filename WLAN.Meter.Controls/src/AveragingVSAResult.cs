@@ -90,7 +90,7 @@ namespace WLAN.Meter.Controls
         /// </summary>
         internal void InitAverageingEvent()
         {
-            ((ItemWithChangegAbleText)SoftWareSetting.SoftWareRunSetting.RunSetting.VsaParameters).PropertyChanged +=new PropertyChangedEventHandler(VsaParametersPropertyChanged);
+            SoftWareSetting.SoftWareRunSetting.RunSetting.VsaParameters.PropertyChanged +=new PropertyChangedEventHandler(VsaParametersPropertyChanged);
         }
 
         void VsaParametersPropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -183,7 +183,7 @@ namespace WLAN.Meter.Controls
                         // Gain imbalance is averaged as a linear amplitude ratio, not in dB. For 0
                         // dB and 6 dB this gives 1.0 and 1.995, mean 1.498, which converts back to
                         // 3.51 dB rather than 3 dB.
-                        tmp.EVM.Gain_Imbalance += Math.Pow(10, (m_resultArray[i].EVM.Gain_Imbalance / (double)20));
+                        tmp.EVM.Gain_Imbalance += Math.Pow(10, (m_resultArray[i].EVM.Gain_Imbalance / 20));
                         tmp.EVM.Quad_Error += m_resultArray[i].EVM.Quad_Error;
                     }
                     
@@ -206,7 +206,7 @@ namespace WLAN.Meter.Controls
                         tmp.EVM.EVM_Pilots_RMS_dB = tmp.EVM.EVM_Pilots_RMS_percent > 0 ? (20 * Math.Log10(tmp.EVM.EVM_Pilots_RMS_percent / 100)) : 0; ;
                     }
                     
-                    tmp.EVM.Gain_Imbalance = 20 * Math.Log10(tmp.EVM.Gain_Imbalance / (double)evmvalid);
+                    tmp.EVM.Gain_Imbalance = 20 * Math.Log10(tmp.EVM.Gain_Imbalance / evmvalid);
                     tmp.EVM.Quad_Error /= evmvalid;
 
                     tmp.EVM.EVM_All_Peak_dB = tmp.EVM.EVM_All_Peak_percent > 0 ? (20 * Math.Log10(tmp.EVM.EVM_All_Peak_percent / 100)) : 0;

@@ -41,7 +41,7 @@ namespace WLAN.Meter.Controls
             // Invoke blocks the raising thread until the text is set, unlike the BeginInvoke
             // handlers below.
             Dispatcher.Invoke(
-                      (Action)(() =>
+                      () =>
                       {
                           // Uses the default specification, whereas DisplayNewDeviceInfo uses the
                           // current one.
@@ -64,7 +64,7 @@ namespace WLAN.Meter.Controls
                               s += " / BT";
 
                           txtSpecification.Text = s;
-                      }));
+                      });
         }
         void TesterRaiseNewErrorInfo(object sender, TesterErrorEventArgs e)
         {
@@ -76,7 +76,7 @@ namespace WLAN.Meter.Controls
                 if (device == m_desDevice)
                 {
                     this.Dispatcher.BeginInvoke(
-                   (Action)(() =>
+                   () =>
                    {
                        if (e.Exists)
                        {
@@ -87,7 +87,7 @@ namespace WLAN.Meter.Controls
                        {
                            lstError.Visibility = Visibility.Collapsed;
                        }
-                   }));
+                   });
                 }
             }
         }
@@ -95,7 +95,7 @@ namespace WLAN.Meter.Controls
         void TesterConnectStateChangedEvent(TestDevice sender, ConnectState newStataus)
         {
             this.Dispatcher.BeginInvoke(
-                   (Action)(() =>
+                   () =>
                    {
                        // Only a new connection refreshes the fields; a disconnect leaves the last
                        // values shown.
@@ -103,7 +103,7 @@ namespace WLAN.Meter.Controls
                        {
                            DisplayNewDeviceInfo(sender);
                        }
-                   })
+                   }
                );
         }
 

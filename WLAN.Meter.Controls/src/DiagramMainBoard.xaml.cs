@@ -432,7 +432,7 @@ namespace WLAN.Meter.Controls
             if (SoftWareSetting.SoftWareRunSetting.RunSetting.CurrentPNControlSetting.Count > 0)
             {
                 SoftWareSetting.SoftWareRunSetting.RunSetting.VsgParameters.SignalTypeDefined = true;
-                (SoftWareSetting.SoftWareRunSetting.RunSetting.CurrentPNControlSetting[0] as ItemWithChangegAbleText).Text = fileName;
+                SoftWareSetting.SoftWareRunSetting.RunSetting.CurrentPNControlSetting[0].Text = fileName;
                 ProcessNewInformation(fileName, false);
             }
         }

@@ -84,30 +84,30 @@ namespace WLAN.Meter.Controls
         }
         private void ResetValueOfItems()
         {
-            ((VSAValueItem)m_gridValueList[0]).Value1 = "--";
-            ((VSAValueItem)m_gridValueList[0]).Value2 = "--";
-            ((DataBurstItem)m_gridValueList[0]).Value3 = "--";
-            ((DataBurstItem)m_gridValueList[0]).Value4 = "--";
+            m_gridValueList[0].Value1 = "--";
+            m_gridValueList[0].Value2 = "--";
+            m_gridValueList[0].Value3 = "--";
+            m_gridValueList[0].Value4 = "--";
 
-            ((VSAValueItem)m_gridValueList[1]).Value1 = "--";
-            ((VSAValueItem)m_gridValueList[1]).Value2 = "--";
-            ((DataBurstItem)m_gridValueList[1]).Value3 = "--";
-            ((DataBurstItem)m_gridValueList[1]).Value4 = "--";
+            m_gridValueList[1].Value1 = "--";
+            m_gridValueList[1].Value2 = "--";
+            m_gridValueList[1].Value3 = "--";
+            m_gridValueList[1].Value4 = "--";
 
-            ((VSAValueItem)m_gridValueList[2]).Value1 = "--";
-            ((VSAValueItem)m_gridValueList[2]).Value2 = "--";
-            ((DataBurstItem)m_gridValueList[2]).Value3 = "--";
-            ((DataBurstItem)m_gridValueList[2]).Value4 = "--";
+            m_gridValueList[2].Value1 = "--";
+            m_gridValueList[2].Value2 = "--";
+            m_gridValueList[2].Value3 = "--";
+            m_gridValueList[2].Value4 = "--";
 
-            ((VSAValueItem)m_gridValueList[3]).Value1 = "--";
-            ((VSAValueItem)m_gridValueList[3]).Value2 = "--";
-            ((DataBurstItem)m_gridValueList[3]).Value3 = "--";
-            ((DataBurstItem)m_gridValueList[3]).Value4 = "--";
+            m_gridValueList[3].Value1 = "--";
+            m_gridValueList[3].Value2 = "--";
+            m_gridValueList[3].Value3 = "--";
+            m_gridValueList[3].Value4 = "--";
 
-            ((VSAValueItem)m_gridValueList[4]).Value1 = "--";
-            ((VSAValueItem)m_gridValueList[4]).Value2 = "--";
-            ((DataBurstItem)m_gridValueList[4]).Value3 = "--";
-            ((DataBurstItem)m_gridValueList[4]).Value4 = "--"; 
+            m_gridValueList[4].Value1 = "--";
+            m_gridValueList[4].Value2 = "--";
+            m_gridValueList[4].Value3 = "--";
+            m_gridValueList[4].Value4 = "--"; 
         }
 
         #region IDisposable Members

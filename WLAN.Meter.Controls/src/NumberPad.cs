@@ -13,7 +13,7 @@ namespace WLAN.Meter.Controls
         {
             set
             {
-                this.SetValue(IsSubmaskProperty, (bool)value);
+                this.SetValue(IsSubmaskProperty, value);
             }
 
             get

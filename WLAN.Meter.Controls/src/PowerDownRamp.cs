@@ -69,7 +69,7 @@ namespace WLAN.Meter.Controls
             m_peakLine = plotter.AddLineGraphWithoutFilter(m_peakDataSource, m_peakLineColor, m_peakLineThickness, null, m_peakDescription);
             if(m_chartsArea!=null)
             {
-                plotter.Viewport.Visible = (Rect)m_chartsArea;
+                plotter.Viewport.Visible = m_chartsArea;
             }
             plotter.LegendVisible = this.m_showLegend;
         }

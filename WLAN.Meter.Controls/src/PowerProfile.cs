@@ -81,7 +81,7 @@ namespace WLAN.Meter.Controls
                         {
                             ProcessReferenceValue();
                             
-                            m_referenceVerticalValues = new double[]{(double)m_mainBorad.TestVsaResult.PowerPreTime};
+                            m_referenceVerticalValues = new double[]{m_mainBorad.TestVsaResult.PowerPreTime};
                             plotter.AxisGrid.VerticalMaskValue = m_referenceVerticalValues;
                             m_displayTriggerFlag = true;
                         }

@@ -71,7 +71,7 @@ namespace WLAN.Meter.Controls
             // SetPortPosition then returns early when either combo has no selection.
             foreach (var item in cboxVsaPort.DataContext as List<ComboBoxItemFromEnum>)
             {
-                if ((int)item.Value == m_vsaParameters.RFPort)
+                if (item.Value == m_vsaParameters.RFPort)
                 {
                     cboxVsaPort.SelectedItem = item;
                     break;
@@ -80,7 +80,7 @@ namespace WLAN.Meter.Controls
 
             foreach (var item in cboxVsgPort.DataContext as List<ComboBoxItemFromEnum>)
             {
-                if ((int)item.Value == m_vsgParameters.RFPort)
+                if (item.Value == m_vsgParameters.RFPort)
                 {
                     cboxVsgPort.SelectedItem = item;
                     break;
@@ -120,11 +120,11 @@ namespace WLAN.Meter.Controls
             {
                 // PropertyChanged can be raised off the UI thread. Invoke blocks the raiser until
                 // the combo has been updated.
-                this.Dispatcher.Invoke((System.Action)delegate
+                this.Dispatcher.Invoke(delegate
                 {
                     foreach (var item in cboxVsaPort.DataContext as List<ComboBoxItemFromEnum>)
                     {
-                        if ((int)item.Value == m_vsaParameters.RFPort)
+                        if (item.Value == m_vsaParameters.RFPort)
                         {
                             cboxVsaPort.SelectedItem = item;
                             break;
@@ -148,7 +148,7 @@ namespace WLAN.Meter.Controls
                     {
                         foreach (var item in cboxVsaPort.DataContext as List<ComboBoxItemFromEnum>)
                         {
-                            if ((int)item.Value == 1)
+                            if (item.Value == 1)
                             {
                                 cboxVsaPort.SelectedItem = item;
                                 break;
@@ -176,7 +176,7 @@ namespace WLAN.Meter.Controls
                     {
                         foreach (var item in cboxVsgPort.DataContext as List<ComboBoxItemFromEnum>)
                         {
-                            if ((int)item.Value == 1)
+                            if (item.Value == 1)
                             {
                                 cboxVsgPort.SelectedItem = item;
                                 break;
@@ -209,8 +209,8 @@ namespace WLAN.Meter.Controls
         /// </summary>
         private void ActModify()
         {
-            m_vsgParameters.RFPort = (int)((ComboBoxItemFromEnum)cboxVsgPort.SelectedItem).Value;
-            m_vsaParameters.RFPort = (int)((ComboBoxItemFromEnum)cboxVsaPort.SelectedItem).Value;
+            m_vsgParameters.RFPort = ((ComboBoxItemFromEnum)cboxVsgPort.SelectedItem).Value;
+            m_vsaParameters.RFPort = ((ComboBoxItemFromEnum)cboxVsaPort.SelectedItem).Value;
         }
 
         /// <summary>

@@ -342,7 +342,7 @@ namespace WLAN.Meter.Controls
                     this.plotter.AxisGrid.VerticalMaskValue = base.m_referenceVerticalValues;
                     this.m_extFreqText.Text = string.Format(m_centerFrqFormatString, this.GetCenterFrequency(base.m_mainBorad.TestVsaResult.SpectralCenterFre));
                     // RBW uses the centre-frequency formatter, so it gets three decimals.
-                    this.m_rbwText.Text = string.Format(m_rbwFormatString, this.GetCenterFrequency((double)base.m_mainBorad.TestVsaResult.SpectralRbw));
+                    this.m_rbwText.Text = string.Format(m_rbwFormatString, this.GetCenterFrequency(base.m_mainBorad.TestVsaResult.SpectralRbw));
                     this.m_obwText.Text = string.Format(m_obwFormatString, this.GetObwString(base.m_mainBorad.TestVsaResult.SpectralObwEndFre - base.m_mainBorad.TestVsaResult.SpectralObwStartFre));
                     // The view is fitted only on the first valid result. Later results keep the
                     // current view.

@@ -63,7 +63,7 @@ namespace WLAN.Meter.Controls
             // Only the main brush affects this control. The cast assumes MainBrush holds a Brush.
             if (propertyName == "MainBrush")
             {
-                this.mainTabCtrl.Background = (System.Windows.Media.Brush)sender.MainBrush;
+                this.mainTabCtrl.Background = sender.MainBrush;
             }
         }
         #endregion

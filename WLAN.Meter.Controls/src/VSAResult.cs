@@ -446,7 +446,7 @@ namespace WLAN.Meter.Controls
                     int totalPointCount = rxOutData.capturecnt;
                     // Stays false for every frame type except 11N and 11AC.
                     bool multiplexing = false;
-                    if (rxOutData.pkg.capturedata_mv != (IntPtr)0 && rxOutData.capturedata != (IntPtr)0)
+                    if (rxOutData.pkg.capturedata_mv != IntPtr.Zero && rxOutData.capturedata != IntPtr.Zero)
                     {
                         // Captured data holds two doubles per sample point, capped at the buffer
                         // size. Example: capturecnt 1000 copies 2000 doubles; anything above
@@ -460,11 +460,11 @@ namespace WLAN.Meter.Controls
                         m_dataFrequnce = rxOutData.adc_freq;
                         m_triggerPower = rxOutData.trig_pwr - rxOutData.extgain;
                         m_refrenceLevel = rxOutData.RefrenceLevel;
-                        // The cast forces floating division, so the trigger pre-time is the
-                        // trigger sample index over the ADC rate, scaled by one million. Example:
-                        // trig_point 1200 at adc_freq 120000000 gives 10. A zero adc_freq yields
-                        // Infinity or NaN here rather than an exception.
-                        m_powerPreTime = rxOutData.trig_point/(double)m_dataFrequnce*1000000f;
+                        // The trigger pre-time is the trigger sample index over the ADC rate,
+                        // scaled by one million. Example: trig_point 1200 at adc_freq 120000000
+                        // gives 10. A zero adc_freq yields Infinity or NaN here rather than an
+                        // exception.
+                        m_powerPreTime = rxOutData.trig_point/m_dataFrequnce*1000000f;
                     }
                     else
                     {
@@ -492,7 +492,7 @@ namespace WLAN.Meter.Controls
                     // leaves CCDF invalid. The mask is copied with the same count as the data.
                     int ccdfCount = (int)((rxOutData.pwr.frm_ccdf_end - rxOutData.pwr.frm_ccdf_start) / rxOutData.pwr.frm_ccdf_scale);
                     m_ccdfValid = false;
-                    if (ccdfCount > 0 && rxOutData.pwr.frm_ccdf != (IntPtr)0 && rxOutData.pwr.ccdf_mask != (IntPtr)0)
+                    if (ccdfCount > 0 && rxOutData.pwr.frm_ccdf != IntPtr.Zero && rxOutData.pwr.ccdf_mask != IntPtr.Zero)
                     {
                         ccdfCount = Math.Min(ccdfCount, MaxCCDFBufferLength);
                         m_validCcdfBufferLength = ccdfCount;
@@ -505,7 +505,7 @@ namespace WLAN.Meter.Controls
                         m_ccdfValid = true;
                     }
                     m_powerValid = false;
-                    if (rxOutData.pwr.pwr_dbm != (IntPtr)0 && rxOutData.pkg.pwrwin_avg_dbm != (IntPtr)0
+                    if (rxOutData.pwr.pwr_dbm != IntPtr.Zero && rxOutData.pkg.pwrwin_avg_dbm != IntPtr.Zero
                         && rxOutData.pkg.pwrwin_cnt > 0)
                     {
                         m_powerWindowStep = rxOutData.pkg.pwrwin_step;
@@ -522,8 +522,8 @@ namespace WLAN.Meter.Controls
                     m_spectralValid = false;
                     if (rxOutData.spect.spectral_mask_pointcnt > 0
                         && rxOutData.spect.spectral_all_cnt > 0
-                        && rxOutData.spect.spectral_mask != (IntPtr)0
-                        && rxOutData.spect.spectral_all_dbr != (IntPtr)0)
+                        && rxOutData.spect.spectral_mask != IntPtr.Zero
+                        && rxOutData.spect.spectral_all_dbr != IntPtr.Zero)
                     {
                         m_spectralSpan = rxOutData.spect.spectral_span;
                         m_spectralCenterFrq = rxOutData.rf_center_freq;
@@ -574,7 +574,7 @@ namespace WLAN.Meter.Controls
                         m_btInfo.Valid = false;
                     }
 
-                    if (rxOutData.frm != (IntPtr)0)
+                    if (rxOutData.frm != IntPtr.Zero)
                     {
                         // The demod type is read as an int at a fixed offset inside the frame
                         // block before the block is mapped, because the type decides which struct
@@ -614,10 +614,10 @@ namespace WLAN.Meter.Controls
                                 // Ramp-on data is taken only when all four native buffers are
                                 // present and non-empty. Otherwise none is copied and RampOnValid
                                 // stays false from the reset above.
-                                if (m_frameB.rampon.filt != (IntPtr)0 && m_frameB.rampon.filt_len > 0
-                                    && m_frameB.rampon.peak != (IntPtr)0 && m_frameB.rampon.peak_len > 0
-                                    && m_frameB.rampon.mark1 != (IntPtr)0 && m_frameB.rampon.mark1_len > 0
-                                    && m_frameB.rampon.mark2 != (IntPtr)0 && m_frameB.rampon.mark2_len > 0)
+                                if (m_frameB.rampon.filt != IntPtr.Zero && m_frameB.rampon.filt_len > 0
+                                    && m_frameB.rampon.peak != IntPtr.Zero && m_frameB.rampon.peak_len > 0
+                                    && m_frameB.rampon.mark1 != IntPtr.Zero && m_frameB.rampon.mark1_len > 0
+                                    && m_frameB.rampon.mark2 != IntPtr.Zero && m_frameB.rampon.mark2_len > 0)
                                 {
                                     // Lengths are in points and each point is two doubles, so the
                                     // copy count is doubled after capping. Example: filt_len 5000
@@ -638,10 +638,10 @@ namespace WLAN.Meter.Controls
 
                                 // Same all-or-nothing rule as ramp-on, applied to the ramp-down
                                 // buffers.
-                                if (m_frameB.rampdown.filt != (IntPtr)0 && m_frameB.rampdown.filt_len > 0
-                                    && m_frameB.rampdown.peak != (IntPtr)0 && m_frameB.rampdown.peak_len > 0
-                                    && m_frameB.rampdown.mark1 != (IntPtr)0 && m_frameB.rampdown.mark1_len > 0
-                                    && m_frameB.rampdown.mark2 != (IntPtr)0 && m_frameB.rampdown.mark2_len > 0)
+                                if (m_frameB.rampdown.filt != IntPtr.Zero && m_frameB.rampdown.filt_len > 0
+                                    && m_frameB.rampdown.peak != IntPtr.Zero && m_frameB.rampdown.peak_len > 0
+                                    && m_frameB.rampdown.mark1 != IntPtr.Zero && m_frameB.rampdown.mark1_len > 0
+                                    && m_frameB.rampdown.mark2 != IntPtr.Zero && m_frameB.rampdown.mark2_len > 0)
                                 {
                                     m_validRampDownFilterPoints = Math.Min(m_frameB.rampdown.filt_len, MaxRampDownFilterPoints);
                                     Marshal.Copy(m_frameB.rampdown.filt, m_rampDownFilter, 0, m_validRampDownFilterPoints * 2);
@@ -758,10 +758,10 @@ namespace WLAN.Meter.Controls
 
                                 // Bluetooth ramps follow the same all-or-nothing rule and share
                                 // the ramp buffers with 11B.
-                                if (frameBT.rampon.filt != (IntPtr)0 && frameBT.rampon.filt_len > 0
-                                    && frameBT.rampon.peak != (IntPtr)0 && frameBT.rampon.peak_len > 0
-                                    && frameBT.rampon.mark1 != (IntPtr)0 && frameBT.rampon.mark1_len > 0
-                                    && frameBT.rampon.mark2 != (IntPtr)0 && frameBT.rampon.mark2_len > 0)
+                                if (frameBT.rampon.filt != IntPtr.Zero && frameBT.rampon.filt_len > 0
+                                    && frameBT.rampon.peak != IntPtr.Zero && frameBT.rampon.peak_len > 0
+                                    && frameBT.rampon.mark1 != IntPtr.Zero && frameBT.rampon.mark1_len > 0
+                                    && frameBT.rampon.mark2 != IntPtr.Zero && frameBT.rampon.mark2_len > 0)
                                 {
                                     m_validRampOnFilterPoints = Math.Min(frameBT.rampon.filt_len, MaxRampOnFilterPoints);
                                     Marshal.Copy(frameBT.rampon.filt, m_rampOnFilter, 0, m_validRampOnFilterPoints * 2);
@@ -776,10 +776,10 @@ namespace WLAN.Meter.Controls
                                     m_rampOnValid = true;
                                 }
 
-                                if (frameBT.rampdown.filt != (IntPtr)0 && frameBT.rampdown.filt_len > 0
-                                    && frameBT.rampdown.peak != (IntPtr)0 && frameBT.rampdown.peak_len > 0
-                                    && frameBT.rampdown.mark1 != (IntPtr)0 && frameBT.rampdown.mark1_len > 0
-                                    && frameBT.rampdown.mark2 != (IntPtr)0 && frameBT.rampdown.mark2_len > 0)
+                                if (frameBT.rampdown.filt != IntPtr.Zero && frameBT.rampdown.filt_len > 0
+                                    && frameBT.rampdown.peak != IntPtr.Zero && frameBT.rampdown.peak_len > 0
+                                    && frameBT.rampdown.mark1 != IntPtr.Zero && frameBT.rampdown.mark1_len > 0
+                                    && frameBT.rampdown.mark2 != IntPtr.Zero && frameBT.rampdown.mark2_len > 0)
                                 {
                                     m_validRampDownFilterPoints = Math.Min(frameBT.rampdown.filt_len, MaxRampDownFilterPoints);
                                     Marshal.Copy(frameBT.rampdown.filt, m_rampDownFilter, 0, m_validRampDownFilterPoints * 2);
@@ -818,10 +818,10 @@ namespace WLAN.Meter.Controls
                                 // least one symbol and all four native pointers. 11B, BT and
                                 // unknown types never fill them.
                                 if (m_evm.validflag != 0 && m_evm.sym_cnt > 0
-                                    && m_evm.constell_ref != (IntPtr)0
-                                    && m_evm.points != (IntPtr)0
-                                    && m_evm.sym != (IntPtr)0
-                                    && m_evm.ch != (IntPtr)0)
+                                    && m_evm.constell_ref != IntPtr.Zero
+                                    && m_evm.points != IntPtr.Zero
+                                    && m_evm.sym != IntPtr.Zero
+                                    && m_evm.ch != IntPtr.Zero)
                                 {
                                     // The reference count is in points, two doubles each, so the
                                     // 520-double buffer holds at most 260 reference points.

@@ -454,7 +454,7 @@ namespace WLAN.Meter.Controls
                         }
                         // Channel is scaled by 1e6, so 2412 gives 2 412 000 000.
                         SoftWareSetting.SoftWareRunSetting.CurrentVsgResult.SpectralCenterFreq =
-                            (double) m_parameters.Channel*1e6;
+                            m_parameters.Channel*1e6;
                     }
                     else
                     {
@@ -512,7 +512,7 @@ namespace WLAN.Meter.Controls
                     }
                     if (m_parameters.IsRunning)
                     {
-                        SoftWareSetting.SoftWareRunSetting.CurrentVsgResult.SpectralCenterFreq = (double)m_parameters.Channel * 1e6;
+                        SoftWareSetting.SoftWareRunSetting.CurrentVsgResult.SpectralCenterFreq = m_parameters.Channel * 1e6;
                     }
                 }
                 else if (e.PropertyName == "StandIndex")

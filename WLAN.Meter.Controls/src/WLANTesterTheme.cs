@@ -26,7 +26,7 @@ namespace WLAN.Meter.Controls
             {
                 // FindResource throws when the key is missing, which is logged. A resource of
                 // another type yields null from "as" without any log.
-                brushSource = Application.Current.FindResource(new ComponentResourceKey(typeof(WLANTesterTheme), brushName as object));
+                brushSource = Application.Current.FindResource(new ComponentResourceKey(typeof(WLANTesterTheme), brushName));
                 return brushSource as Brush;
             }
             catch (Exception ex)
@@ -41,7 +41,7 @@ namespace WLAN.Meter.Controls
             Object styleObj;
             try
             {
-                styleObj = Application.Current.FindResource(new ComponentResourceKey(typeof(WLANTesterTheme), styleName as object));
+                styleObj = Application.Current.FindResource(new ComponentResourceKey(typeof(WLANTesterTheme), styleName));
                 return styleObj as Style;
             }
             catch (Exception ex)
@@ -56,7 +56,7 @@ namespace WLAN.Meter.Controls
             Object templateObj;
             try
             {
-                templateObj = Application.Current.FindResource(new ComponentResourceKey(typeof(WLANTesterTheme), templateName as object));
+                templateObj = Application.Current.FindResource(new ComponentResourceKey(typeof(WLANTesterTheme), templateName));
                 return templateObj as DataTemplate;
             }
             catch (Exception ex)
@@ -71,7 +71,7 @@ namespace WLAN.Meter.Controls
             Object templateObj;
             try
             {
-                templateObj = Application.Current.FindResource(new ComponentResourceKey(typeof(WLANTesterTheme), templateName as object));
+                templateObj = Application.Current.FindResource(new ComponentResourceKey(typeof(WLANTesterTheme), templateName));
                 return templateObj as ControlTemplate;
             }
             catch(Exception ex)
@@ -86,7 +86,7 @@ namespace WLAN.Meter.Controls
             Object converterObj;
             try
             {
-                converterObj = Application.Current.FindResource(new ComponentResourceKey(typeof(WLANTesterTheme), converterKeyName as object));
+                converterObj = Application.Current.FindResource(new ComponentResourceKey(typeof(WLANTesterTheme), converterKeyName));
                 return converterObj as IValueConverter;
             }
             catch(Exception ex)
@@ -159,7 +159,7 @@ namespace WLAN.Meter.Controls
                 }
                 else if (null != ret)
                 {
-                    ret = GetChild<T>(ret) as DependencyObject;
+                    ret = GetChild<T>(ret);
                     if (null != ret && ret.GetType() == typeof(T))
                         break;
                 }
@@ -205,7 +205,7 @@ namespace WLAN.Meter.Controls
             {
                 item = new ComboBoxItemFromEnum();
                 item.Value = (int)virableOfEnum;
-                ((ItemWithChangegAbleText)item).Text = Selectors.GetResourceStringByName(virableOfEnum.ToString() + "Text");
+                item.Text = Selectors.GetResourceStringByName(virableOfEnum.ToString() + "Text");
                 item.ToolTip = Selectors.GetResourceStringByName(virableOfEnum.ToString() + "TipText");
                 comboboxItems.Add(item);
             }
@@ -227,7 +227,7 @@ namespace WLAN.Meter.Controls
                 {
                     item = new ComboBoxItemFromEnum();
                     item.Value = (int)virableOfEnum;
-                    ((ItemWithChangegAbleText)item).Text = Selectors.GetResourceStringByName(virableOfEnum.ToString() + "Text");
+                    item.Text = Selectors.GetResourceStringByName(virableOfEnum.ToString() + "Text");
                     item.ToolTip = Selectors.GetResourceStringByName(virableOfEnum.ToString() + "TipText");
                     comboboxItems.Add(item);
                 }
@@ -374,7 +374,7 @@ namespace WLAN.Meter.Controls
             {
                 signalItem= new ComboBoxItemFromEnum();
                 signalItem.Value = (int)virableOfSignal;
-                ((ItemWithChangegAbleText)signalItem).Text = EnumerationsHelper.GetEnumerationDescription (virableOfSignal);
+                signalItem.Text = EnumerationsHelper.GetEnumerationDescription (virableOfSignal);
                 signalTypeLists.Add(signalItem);
             }
            

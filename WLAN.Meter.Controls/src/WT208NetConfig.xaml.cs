@@ -39,7 +39,7 @@ namespace WLAN.Meter.Controls
 
         protected override void OnUnloaded(object sender, RoutedEventArgs e)
         {
-            ((ItemWithChangegAbleText)m_setting).PropertyChanged -= NetConfigPropertyChanged;    
+            m_setting.PropertyChanged -= NetConfigPropertyChanged;    
         }
 
         public override bool Accept()
@@ -79,7 +79,7 @@ namespace WLAN.Meter.Controls
 
         private void RegeditNetConfigChangedEvent()
         {
-            ((ItemWithChangegAbleText)m_setting).PropertyChanged += NetConfigPropertyChanged;
+            m_setting.PropertyChanged += NetConfigPropertyChanged;
 
             dutIP.IPChangedEvent += SomeIPChangedEvent;
             tftpDut.IPChangedEvent += SomeIPChangedEvent;
@@ -107,7 +107,7 @@ namespace WLAN.Meter.Controls
         {         
            // Invoke runs synchronously on the UI thread, so whoever raised the change waits until
            // the control is updated.
-           this.Dispatcher.Invoke((Action)(()=> 
+           this.Dispatcher.Invoke(()=> 
             { 
                 if (e.PropertyName == "DutIP")
                     dutIP.IPResult = m_setting.DutIP;
@@ -136,7 +136,7 @@ namespace WLAN.Meter.Controls
                     else
                         rbtnPcServer.IsChecked = true; 
                 }
-            }));
+            });
         }
 
         private void SomeIPChangedEvent(object sender)
@@ -182,13 +182,13 @@ namespace WLAN.Meter.Controls
         private void TesterConnectStateChangedEvent(TestDevice sender, ConnectState newStataus)
         {
             // Queued asynchronously on the UI thread. Only the NetConnected state refreshes the page.
-            this.Dispatcher.BeginInvoke((Action)(() =>
+            this.Dispatcher.BeginInvoke(() =>
             {
                 if (newStataus == ConnectState.NetConnected)
                 {
                     DisplayNewDeviceInfo(sender);
                 }
-            }));
+            });
         }
 
         private void DisplayNewDeviceInfo(TestDevice newOne)

@@ -92,7 +92,7 @@ namespace WLAN.Meter.Controls
             // raised off the UI thread.
             if (e.PropertyName == "IsRunning" && !this.m_closing)
             {
-                this.Dispatcher.Invoke((Action)(() =>
+                this.Dispatcher.Invoke(() =>
                 {
                     if (this.m_parameters.IsRunning)
                     {
@@ -114,7 +114,7 @@ namespace WLAN.Meter.Controls
                             this.plotter.FitToView();
                         }
                     }
-                }));
+                });
             }            
         }
 

@@ -63,8 +63,8 @@ namespace WLAN.Meter.Controls
             // graphs, menu and bindings from being added twice.
             if (!this.m_loaded)
             {
-                this.m_mainLine = this.iqPlotter.AddLineGraph(this.m_mainDataSource, this.m_mainLineColor, this.m_mainLineThickness, (GDIShapeMarker)null, this.m_mainDescription);
-                this.m_specialLine = this.iqPlotter.AddLineGraph(this.m_specialDataSource, this.m_specialLineColor, this.m_specialLineThickness, (GDIShapeMarker)null, this.m_specialDescription);
+                this.m_mainLine = this.iqPlotter.AddLineGraph(this.m_mainDataSource, this.m_mainLineColor, this.m_mainLineThickness, null, this.m_mainDescription);
+                this.m_specialLine = this.iqPlotter.AddLineGraph(this.m_specialDataSource, this.m_specialLineColor, this.m_specialLineThickness, null, this.m_specialDescription);
                 this.AddOtherOperation();
                 this.PreviewMouseLeftButtonDown += new MouseButtonEventHandler(thisCtrl_PreviewMouseDown);
                 this.m_loaded = true;

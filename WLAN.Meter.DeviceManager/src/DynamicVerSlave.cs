@@ -247,7 +247,7 @@ namespace WLAN.Meter.DeviceManager
             {
                 // Reads the native struct behind the handle. Its layout follows the runtime type
                 // of the current field value. A zero handle keeps the last values.
-                m_ownerDevice.m_testerStruct = (IQV_HNDL_TYPE)Marshal.PtrToStructure(m_ownerDevice.m_testerHandl, (m_ownerDevice.m_testerStruct as object).GetType());
+                m_ownerDevice.m_testerStruct = (IQV_HNDL_TYPE)Marshal.PtrToStructure(m_ownerDevice.m_testerHandl, m_ownerDevice.m_testerStruct.GetType());
             }
         }
 

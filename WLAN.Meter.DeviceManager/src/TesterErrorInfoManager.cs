@@ -85,12 +85,12 @@ namespace WLAN.Meter.DeviceManager
                                 {
                                     m_erroInfoDictionary[currentCode].Exists = true;
                                     m_erroInfoDictionary[currentCode].OccurTime = new DateTime(
-                                        (int)m_testerErrorContainer.ErrorInfos[i].Year,
-                                        (int)m_testerErrorContainer.ErrorInfos[i].Month,
-                                        (int)m_testerErrorContainer.ErrorInfos[i].Day,
-                                        (int)m_testerErrorContainer.ErrorInfos[i].Hour,
-                                        (int)m_testerErrorContainer.ErrorInfos[i].Minute,
-                                        (int)m_testerErrorContainer.ErrorInfos[i].Second);
+                                        m_testerErrorContainer.ErrorInfos[i].Year,
+                                        m_testerErrorContainer.ErrorInfos[i].Month,
+                                        m_testerErrorContainer.ErrorInfos[i].Day,
+                                        m_testerErrorContainer.ErrorInfos[i].Hour,
+                                        m_testerErrorContainer.ErrorInfos[i].Minute,
+                                        m_testerErrorContainer.ErrorInfos[i].Second);
                                     needCallBack = true;
                                 }
                             }
@@ -99,12 +99,12 @@ namespace WLAN.Meter.DeviceManager
                                 TesterErrorInfo newInfo = new TesterErrorInfo((int)currentCode);
                                 newInfo.Exists = true;
                                 newInfo.OccurTime = new DateTime(
-                                    (int)m_testerErrorContainer.ErrorInfos[i].Year,
-                                    (int)m_testerErrorContainer.ErrorInfos[i].Month,
-                                    (int)m_testerErrorContainer.ErrorInfos[i].Day,
-                                    (int)m_testerErrorContainer.ErrorInfos[i].Hour,
-                                    (int)m_testerErrorContainer.ErrorInfos[i].Minute,
-                                    (int)m_testerErrorContainer.ErrorInfos[i].Second);
+                                    m_testerErrorContainer.ErrorInfos[i].Year,
+                                    m_testerErrorContainer.ErrorInfos[i].Month,
+                                    m_testerErrorContainer.ErrorInfos[i].Day,
+                                    m_testerErrorContainer.ErrorInfos[i].Hour,
+                                    m_testerErrorContainer.ErrorInfos[i].Minute,
+                                    m_testerErrorContainer.ErrorInfos[i].Second);
                                 m_erroInfoDictionary.Add(currentCode, newInfo);
                                 needCallBack = true;
                             }                           
