@@ -142,13 +142,13 @@ namespace WLAN.Meter.Controls
                 if (info.Value != (int)WT_PORT_ENUM.WT_PORT_OFF)
                 {
                     // When the generator takes the analyzer's index and the choice is not Auto,
-                    // the analyzer is moved to the item whose value is 1. That assignment raises
+                    // the analyzer is moved to WT_PORT_OFF. That assignment raises
                     // cboxVsaPort_SelectionChanged in turn.
                     if (cboxVsgPort.SelectedIndex == cboxVsaPort.SelectedIndex)
                     {
                         foreach (var item in cboxVsaPort.DataContext as List<ComboBoxItemFromEnum>)
                         {
-                            if (item.Value == 1)
+                            if (item.Value == (int)WT_PORT_ENUM.WT_PORT_OFF)
                             {
                                 cboxVsaPort.SelectedItem = item;
                                 break;
@@ -176,7 +176,7 @@ namespace WLAN.Meter.Controls
                     {
                         foreach (var item in cboxVsgPort.DataContext as List<ComboBoxItemFromEnum>)
                         {
-                            if (item.Value == 1)
+                            if (item.Value == (int)WT_PORT_ENUM.WT_PORT_OFF)
                             {
                                 cboxVsgPort.SelectedItem = item;
                                 break;
