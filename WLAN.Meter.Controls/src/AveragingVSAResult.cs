@@ -149,9 +149,9 @@ namespace WLAN.Meter.Controls
                 }
             }
 
-            AveragebleInfo tmp = new AveragebleInfo();
-            int evmvalid = 0;
-            int pilotvalid = 0;
+            AveragebleInfo average = new AveragebleInfo();
+            int evmValidCount = 0;
+            int pilotValidCount = 0;
                                     
             #region EVM
             
@@ -161,58 +161,58 @@ namespace WLAN.Meter.Controls
                 {
                     if (m_resultArray[i].EVM.EvmValid)
                     {
-                        evmvalid++;
-                        tmp.EVM.EvmValid = true;
+                        evmValidCount++;
+                        average.EVM.EvmValid = true;
 
-                        tmp.EVM.EVM_All_Peak_percent += m_resultArray[i].EVM.EVM_All_Peak_percent;
-                        tmp.EVM.EVM_All_RMS_percent += m_resultArray[i].EVM.EVM_All_RMS_percent;
-                        tmp.EVM.EVM_Data_Peak_percent += m_resultArray[i].EVM.EVM_Data_Peak_percent;
-                        tmp.EVM.EVM_Data_RMS_percent += m_resultArray[i].EVM.EVM_Data_RMS_percent;
+                        average.EVM.EVM_All_Peak_percent += m_resultArray[i].EVM.EVM_All_Peak_percent;
+                        average.EVM.EVM_All_RMS_percent += m_resultArray[i].EVM.EVM_All_RMS_percent;
+                        average.EVM.EVM_Data_Peak_percent += m_resultArray[i].EVM.EVM_Data_Peak_percent;
+                        average.EVM.EVM_Data_RMS_percent += m_resultArray[i].EVM.EVM_Data_RMS_percent;
                         // Pilots are counted separately, so their mean can cover fewer entries
                         // than the data EVM mean.
                         if (latestValue.EVM.PilotsValid && m_resultArray[i].EVM.PilotsValid)
                         {
-                            tmp.EVM.PilotsValid = true;  
+                            average.EVM.PilotsValid = true;  
                             
-                            tmp.EVM.EVM_Pilots_Peak_percent += m_resultArray[i].EVM.EVM_Pilots_Peak_percent;
-                            tmp.EVM.EVM_Pilots_RMS_percent += m_resultArray[i].EVM.EVM_Pilots_RMS_percent;
+                            average.EVM.EVM_Pilots_Peak_percent += m_resultArray[i].EVM.EVM_Pilots_Peak_percent;
+                            average.EVM.EVM_Pilots_RMS_percent += m_resultArray[i].EVM.EVM_Pilots_RMS_percent;
                          
-                            pilotvalid++;
+                            pilotValidCount++;
                         }
                         
                         // Gain imbalance is averaged as a linear amplitude ratio, not in dB. For 0
                         // dB and 6 dB this gives 1.0 and 1.995, mean 1.498, which converts back to
                         // 3.51 dB rather than 3 dB.
-                        tmp.EVM.Gain_Imbalance += Math.Pow(10, (m_resultArray[i].EVM.Gain_Imbalance / 20));
-                        tmp.EVM.Quad_Error += m_resultArray[i].EVM.Quad_Error;
+                        average.EVM.Gain_Imbalance += Math.Pow(10, (m_resultArray[i].EVM.Gain_Imbalance / 20));
+                        average.EVM.Quad_Error += m_resultArray[i].EVM.Quad_Error;
                     }
                     
                 }
-                if (tmp.EVM.EvmValid)
+                if (average.EVM.EvmValid)
                 {
-                    tmp.EVM.EVM_All_Peak_percent /= evmvalid;
-                    tmp.EVM.EVM_All_RMS_percent /= evmvalid;
-                    tmp.EVM.EVM_Data_Peak_percent /= evmvalid;
-                    tmp.EVM.EVM_Data_RMS_percent /= evmvalid;
+                    average.EVM.EVM_All_Peak_percent /= evmValidCount;
+                    average.EVM.EVM_All_RMS_percent /= evmValidCount;
+                    average.EVM.EVM_Data_Peak_percent /= evmValidCount;
+                    average.EVM.EVM_Data_RMS_percent /= evmValidCount;
                   
-                    if (tmp.EVM.PilotsValid)
+                    if (average.EVM.PilotsValid)
                     {
-                        tmp.EVM.EVM_Pilots_Peak_percent /= pilotvalid;
-                        tmp.EVM.EVM_Pilots_RMS_percent /= pilotvalid;
+                        average.EVM.EVM_Pilots_Peak_percent /= pilotValidCount;
+                        average.EVM.EVM_Pilots_RMS_percent /= pilotValidCount;
 
                         // Percent to dB is 20*log10(pct/100), so 1% gives -40 dB. A mean of zero
                         // or below is shown as 0 instead of taking its logarithm.
-                        tmp.EVM.EVM_Pilots_Peak_dB = tmp.EVM.EVM_Pilots_Peak_percent > 0 ? (20 * Math.Log10(tmp.EVM.EVM_Pilots_Peak_percent / 100)) : 0; ;
-                        tmp.EVM.EVM_Pilots_RMS_dB = tmp.EVM.EVM_Pilots_RMS_percent > 0 ? (20 * Math.Log10(tmp.EVM.EVM_Pilots_RMS_percent / 100)) : 0; ;
+                        average.EVM.EVM_Pilots_Peak_dB = average.EVM.EVM_Pilots_Peak_percent > 0 ? (20 * Math.Log10(average.EVM.EVM_Pilots_Peak_percent / 100)) : 0; ;
+                        average.EVM.EVM_Pilots_RMS_dB = average.EVM.EVM_Pilots_RMS_percent > 0 ? (20 * Math.Log10(average.EVM.EVM_Pilots_RMS_percent / 100)) : 0; ;
                     }
                     
-                    tmp.EVM.Gain_Imbalance = 20 * Math.Log10(tmp.EVM.Gain_Imbalance / evmvalid);
-                    tmp.EVM.Quad_Error /= evmvalid;
+                    average.EVM.Gain_Imbalance = 20 * Math.Log10(average.EVM.Gain_Imbalance / evmValidCount);
+                    average.EVM.Quad_Error /= evmValidCount;
 
-                    tmp.EVM.EVM_All_Peak_dB = tmp.EVM.EVM_All_Peak_percent > 0 ? (20 * Math.Log10(tmp.EVM.EVM_All_Peak_percent / 100)) : 0;
-                    tmp.EVM.EVM_All_RMS_dB = tmp.EVM.EVM_All_RMS_percent > 0 ? (20 * Math.Log10(tmp.EVM.EVM_All_RMS_percent / 100)) : 0;
-                    tmp.EVM.EVM_Data_Peak_dB = tmp.EVM.EVM_Data_Peak_percent > 0 ? (20 * Math.Log10(tmp.EVM.EVM_Data_Peak_percent / 100)) : 0; ;
-                    tmp.EVM.EVM_Data_RMS_dB = tmp.EVM.EVM_Data_RMS_percent > 0 ? (20 * Math.Log10(tmp.EVM.EVM_Data_RMS_percent / 100)) : 0;
+                    average.EVM.EVM_All_Peak_dB = average.EVM.EVM_All_Peak_percent > 0 ? (20 * Math.Log10(average.EVM.EVM_All_Peak_percent / 100)) : 0;
+                    average.EVM.EVM_All_RMS_dB = average.EVM.EVM_All_RMS_percent > 0 ? (20 * Math.Log10(average.EVM.EVM_All_RMS_percent / 100)) : 0;
+                    average.EVM.EVM_Data_Peak_dB = average.EVM.EVM_Data_Peak_percent > 0 ? (20 * Math.Log10(average.EVM.EVM_Data_Peak_percent / 100)) : 0; ;
+                    average.EVM.EVM_Data_RMS_dB = average.EVM.EVM_Data_RMS_percent > 0 ? (20 * Math.Log10(average.EVM.EVM_Data_RMS_percent / 100)) : 0;
                 }
             }
 
@@ -220,55 +220,55 @@ namespace WLAN.Meter.Controls
 
             #region PowerInfo
             // The counter is shared by all blocks and must be reset before each one.
-            evmvalid = 0;
+            evmValidCount = 0;
             if (latestValue.Power.FramePowerValid)
             {
                 for (int i = 0; i < m_avgedTimes; i++)
                 {
                     if (m_resultArray[i].Power.FramePowerValid)
                     {
-                        evmvalid++;
-                        tmp.Power.FramePowerValid = true;
-                        tmp.Power.Power_Frame_Peak_mw += m_resultArray[i].Power.Power_Frame_Peak_mw;
-                        tmp.Power.Power_Frame_RMS_mw += m_resultArray[i].Power.Power_Frame_RMS_mw;
+                        evmValidCount++;
+                        average.Power.FramePowerValid = true;
+                        average.Power.Power_Frame_Peak_mw += m_resultArray[i].Power.Power_Frame_Peak_mw;
+                        average.Power.Power_Frame_RMS_mw += m_resultArray[i].Power.Power_Frame_RMS_mw;
                     }
                    
                 }
-                if (tmp.Power.FramePowerValid)
+                if (average.Power.FramePowerValid)
                 {
                     // Power is averaged in milliwatts and then converted. 1 mW and 100 mW average
                     // to 50.5 mW, which is 17.03 dBm, not the 10 dBm mean of the dBm values.
-                    tmp.Power.Power_Frame_Peak_mw /= evmvalid;
-                    tmp.Power.Power_Frame_RMS_mw /= evmvalid;
+                    average.Power.Power_Frame_Peak_mw /= evmValidCount;
+                    average.Power.Power_Frame_RMS_mw /= evmValidCount;
 
-                    tmp.Power.Power_Frame_Peak_dBm = tmp.Power.Power_Frame_Peak_mw > 0 ? 10 * Math.Log10(tmp.Power.Power_Frame_Peak_mw) : 0; ;
-                    tmp.Power.Power_Frame_RMS_dBm = tmp.Power.Power_Frame_RMS_mw > 0 ? 10 * Math.Log10(tmp.Power.Power_Frame_RMS_mw) : 0;
+                    average.Power.Power_Frame_Peak_dBm = average.Power.Power_Frame_Peak_mw > 0 ? 10 * Math.Log10(average.Power.Power_Frame_Peak_mw) : 0; ;
+                    average.Power.Power_Frame_RMS_dBm = average.Power.Power_Frame_RMS_mw > 0 ? 10 * Math.Log10(average.Power.Power_Frame_RMS_mw) : 0;
                 }
             }
             #endregion
 
             #region FrequencyError
 
-            evmvalid = 0;
+            evmValidCount = 0;
             if (latestValue.FreqError.FeqValid)
             {
                 for (int i = 0; i < m_avgedTimes; i++)
                 {
                     if (m_resultArray[i].FreqError.FeqValid)
                     {
-                        evmvalid++;
-                        tmp.FreqError.FeqValid = true;
-                        tmp.FreqError.CarrierFrqOffsetPpm += m_resultArray[i].FreqError.CarrierFrqOffsetPpm;
-                        tmp.FreqError.CarrierFrqOffsetHz += m_resultArray[i].FreqError.CarrierFrqOffsetHz;
-                        tmp.FreqError.DACFrqOffset += m_resultArray[i].FreqError.DACFrqOffset;
+                        evmValidCount++;
+                        average.FreqError.FeqValid = true;
+                        average.FreqError.CarrierFrqOffsetPpm += m_resultArray[i].FreqError.CarrierFrqOffsetPpm;
+                        average.FreqError.CarrierFrqOffsetHz += m_resultArray[i].FreqError.CarrierFrqOffsetHz;
+                        average.FreqError.DACFrqOffset += m_resultArray[i].FreqError.DACFrqOffset;
                     }
                    
                 }
-                if (tmp.FreqError.FeqValid)
+                if (average.FreqError.FeqValid)
                 {
-                    tmp.FreqError.CarrierFrqOffsetPpm /= evmvalid;
-                    tmp.FreqError.CarrierFrqOffsetHz /= evmvalid;
-                    tmp.FreqError.DACFrqOffset /= evmvalid;
+                    average.FreqError.CarrierFrqOffsetPpm /= evmValidCount;
+                    average.FreqError.CarrierFrqOffsetHz /= evmValidCount;
+                    average.FreqError.DACFrqOffset /= evmValidCount;
                 }
             }
            
@@ -279,18 +279,18 @@ namespace WLAN.Meter.Controls
             // is at least 1 here, so the division is safe from zero.
             for (int i = 0; i < m_avgedTimes; i++)
             {
-                tmp.Power.Power_All_Peak_mw += m_resultArray[i].Power.Power_All_Peak_mw;
-                tmp.Power.Power_All_RMS_mw += m_resultArray[i].Power.Power_All_RMS_mw;
+                average.Power.Power_All_Peak_mw += m_resultArray[i].Power.Power_All_Peak_mw;
+                average.Power.Power_All_RMS_mw += m_resultArray[i].Power.Power_All_RMS_mw;
             }
-            tmp.Power.Power_All_Peak_mw /= m_avgedTimes;
-            tmp.Power.Power_All_RMS_mw /= m_avgedTimes;
+            average.Power.Power_All_Peak_mw /= m_avgedTimes;
+            average.Power.Power_All_RMS_mw /= m_avgedTimes;
 
-            tmp.Power.Power_All_Peak_dBm = tmp.Power.Power_All_Peak_mw > 0 ? 10 * Math.Log10(tmp.Power.Power_All_Peak_mw) : 0; ;
-            tmp.Power.Power_All_RMS_dBm = tmp.Power.Power_All_RMS_mw > 0 ? 10 * Math.Log10(tmp.Power.Power_All_RMS_mw) : 0;
+            average.Power.Power_All_Peak_dBm = average.Power.Power_All_Peak_mw > 0 ? 10 * Math.Log10(average.Power.Power_All_Peak_mw) : 0; ;
+            average.Power.Power_All_RMS_dBm = average.Power.Power_All_RMS_mw > 0 ? 10 * Math.Log10(average.Power.Power_All_RMS_mw) : 0;
 
             #endregion
 
-            return tmp;
+            return average;
         }
 
         #region INotifyPropertyChanged 成员
@@ -301,28 +301,28 @@ namespace WLAN.Meter.Controls
             // and the swap.
             add
             {
-                PropertyChangedEventHandler cp2;
-                PropertyChangedEventHandler cp = this.m_propertyChanged;
+                PropertyChangedEventHandler comparand;
+                PropertyChangedEventHandler handler = this.m_propertyChanged;
                 do
                 {
-                    cp2 = cp;
-                    PropertyChangedEventHandler value2 = (PropertyChangedEventHandler)Delegate.Combine(cp2, value);
-                    cp = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.m_propertyChanged, value2, cp2);
+                    comparand = handler;
+                    PropertyChangedEventHandler newHandler = (PropertyChangedEventHandler)Delegate.Combine(comparand, value);
+                    handler = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.m_propertyChanged, newHandler, comparand);
                 }
-                while (cp != cp2);
+                while (handler != comparand);
             }
             // Lock-free remove, with the same retry as add.
             remove
             {
-                PropertyChangedEventHandler cp2;
-                PropertyChangedEventHandler cp = this.m_propertyChanged;
+                PropertyChangedEventHandler comparand;
+                PropertyChangedEventHandler handler = this.m_propertyChanged;
                 do
                 {
-                    cp2 = cp;
-                    PropertyChangedEventHandler value2 = (PropertyChangedEventHandler)Delegate.Remove(cp2, value);
-                    cp = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.m_propertyChanged, value2, cp2);
+                    comparand = handler;
+                    PropertyChangedEventHandler newHandler = (PropertyChangedEventHandler)Delegate.Remove(comparand, value);
+                    handler = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.m_propertyChanged, newHandler, comparand);
                 }
-                while (cp != cp2);
+                while (handler != comparand);
             }
         }
 
