@@ -313,15 +313,15 @@ namespace WLAN.Meter.Controls
             // at x = 0.002.
             double intervalBetweenData = 1 / frq;
             List<List<Point>> dataPoints = new List<List<Point>>();
-            List<Point> dataBuffer1 = new List<Point>();
-            List<Point> dataBuffer0 = new List<Point>();
+            List<Point> iPoints = new List<Point>();
+            List<Point> qPoints = new List<Point>();
             // Subtracting 15 keeps only records that still have all 16 bytes inside the range; a
             // tail shorter than 16 bytes is ignored, and a length below 16, including a negative
             // one, yields two empty lists.
             int endIndex = startIndex + length - 15;
             double xValue;
-            double dataV1;
-            double dataV0;
+            double iValue;
+            double qValue;
             if (xoffset == 0 && yoffset == 0)
             {
                 for (int index = startIndex; index < endIndex; index += 16)
@@ -329,10 +329,10 @@ namespace WLAN.Meter.Controls
                     // Integer division is exact here because index advances from startIndex in
                     // steps of 16; it gives the record number.
                     xValue = (index - startIndex) / 16 * intervalBetweenData;
-                    dataV1 = BitConverter.ToDouble(dataBuffer, index);
-                    dataV0 = BitConverter.ToDouble(dataBuffer, index + 8);
-                    dataBuffer1.Add(new Point(xValue, dataV1));
-                    dataBuffer0.Add(new Point(xValue, dataV0));
+                    iValue = BitConverter.ToDouble(dataBuffer, index);
+                    qValue = BitConverter.ToDouble(dataBuffer, index + 8);
+                    iPoints.Add(new Point(xValue, iValue));
+                    qPoints.Add(new Point(xValue, qValue));
                 }
             }
             else if (xoffset == 0 && yoffset != 0)
@@ -340,10 +340,10 @@ namespace WLAN.Meter.Controls
                 for (int index = startIndex; index < endIndex; index += 16)
                 {
                     xValue = (index - startIndex) / 16 * intervalBetweenData;
-                    dataV1 = BitConverter.ToDouble(dataBuffer, index) + yoffset;
-                    dataV0 = BitConverter.ToDouble(dataBuffer, index + 8) + yoffset;
-                    dataBuffer1.Add(new Point(xValue, dataV1));
-                    dataBuffer0.Add(new Point(xValue, dataV0));
+                    iValue = BitConverter.ToDouble(dataBuffer, index) + yoffset;
+                    qValue = BitConverter.ToDouble(dataBuffer, index + 8) + yoffset;
+                    iPoints.Add(new Point(xValue, iValue));
+                    qPoints.Add(new Point(xValue, qValue));
                 }
             }
             else if (xoffset != 0 && yoffset == 0)
@@ -351,10 +351,10 @@ namespace WLAN.Meter.Controls
                 for (int index = startIndex; index < endIndex; index += 16)
                 {
                     xValue = (index - startIndex) / 16 * intervalBetweenData + xoffset;
-                    dataV1 = BitConverter.ToDouble(dataBuffer, index);
-                    dataV0 = BitConverter.ToDouble(dataBuffer, index + 8);
-                    dataBuffer1.Add(new Point(xValue, dataV1));
-                    dataBuffer0.Add(new Point(xValue, dataV0));
+                    iValue = BitConverter.ToDouble(dataBuffer, index);
+                    qValue = BitConverter.ToDouble(dataBuffer, index + 8);
+                    iPoints.Add(new Point(xValue, iValue));
+                    qPoints.Add(new Point(xValue, qValue));
                 }
             }
             else
@@ -362,14 +362,14 @@ namespace WLAN.Meter.Controls
                 for (int index = startIndex; index < endIndex; index += 16)
                 {
                     xValue = (index - startIndex) / 16 * intervalBetweenData + xoffset;
-                    dataV1 = BitConverter.ToDouble(dataBuffer, index) + yoffset;
-                    dataV0 = BitConverter.ToDouble(dataBuffer, index + 8) + yoffset;
-                    dataBuffer1.Add(new Point(xValue, dataV1));
-                    dataBuffer0.Add(new Point(xValue, dataV0));
+                    iValue = BitConverter.ToDouble(dataBuffer, index) + yoffset;
+                    qValue = BitConverter.ToDouble(dataBuffer, index + 8) + yoffset;
+                    iPoints.Add(new Point(xValue, iValue));
+                    qPoints.Add(new Point(xValue, qValue));
                 }
             }
-            dataPoints.Add(dataBuffer1);
-            dataPoints.Add(dataBuffer0);
+            dataPoints.Add(iPoints);
+            dataPoints.Add(qPoints);
             return dataPoints;
         }
         /// <summary>
@@ -592,8 +592,8 @@ namespace WLAN.Meter.Controls
             // is dropped.
             int endIndex = startIndex + length -1;
             double xValue;
-            double dataV1;
-            double dataV0;
+            double iValue;
+            double qValue;
             // One point per pair goes into each list.
             int capacity = length / 2;
             if (iPoints.Capacity < capacity)
@@ -609,10 +609,10 @@ namespace WLAN.Meter.Controls
                 for (int index = startIndex; index < endIndex; index += 2)
                 {
                     xValue = (index - startIndex) * intervalBetweenData;
-                    dataV1 = dataBuffer[index];
-                    dataV0 = dataBuffer[index + 1];
-                    iPoints.Add(new Point(xValue, dataV1));
-                    qPoints.Add(new Point(xValue, dataV0));
+                    iValue = dataBuffer[index];
+                    qValue = dataBuffer[index + 1];
+                    iPoints.Add(new Point(xValue, iValue));
+                    qPoints.Add(new Point(xValue, qValue));
                 }
             }
             else if (xoffset == 0 && yoffset != 0)
@@ -620,10 +620,10 @@ namespace WLAN.Meter.Controls
                 for (int index = startIndex; index < endIndex; index += 2)
                 {
                     xValue = (index - startIndex) * intervalBetweenData;
-                    dataV1 = dataBuffer[index] + yoffset;
-                    dataV0 = dataBuffer[index + 1] + yoffset;
-                    iPoints.Add(new Point(xValue, dataV1));
-                    qPoints.Add(new Point(xValue, dataV0));
+                    iValue = dataBuffer[index] + yoffset;
+                    qValue = dataBuffer[index + 1] + yoffset;
+                    iPoints.Add(new Point(xValue, iValue));
+                    qPoints.Add(new Point(xValue, qValue));
                 }
             }
             else if (xoffset != 0 && yoffset == 0)
@@ -631,10 +631,10 @@ namespace WLAN.Meter.Controls
                 for (int index = startIndex; index < endIndex; index += 2)
                 {
                     xValue = (index - startIndex) * intervalBetweenData + xoffset;
-                    dataV1 = dataBuffer[index];
-                    dataV0 = dataBuffer[index + 1];
-                    iPoints.Add(new Point(xValue, dataV1));
-                    qPoints.Add(new Point(xValue, dataV0));
+                    iValue = dataBuffer[index];
+                    qValue = dataBuffer[index + 1];
+                    iPoints.Add(new Point(xValue, iValue));
+                    qPoints.Add(new Point(xValue, qValue));
                 }
             }
             else
@@ -642,10 +642,10 @@ namespace WLAN.Meter.Controls
                 for (int index = startIndex; index < endIndex; index += 2)
                 {
                     xValue = (index - startIndex) * intervalBetweenData + xoffset;
-                    dataV1 = dataBuffer[index] + yoffset;
-                    dataV0 = dataBuffer[index + 1] + yoffset;
-                    iPoints.Add(new Point(xValue, dataV1));
-                    qPoints.Add(new Point(xValue, dataV0));
+                    iValue = dataBuffer[index] + yoffset;
+                    qValue = dataBuffer[index + 1] + yoffset;
+                    iPoints.Add(new Point(xValue, iValue));
+                    qPoints.Add(new Point(xValue, qValue));
                 }
             }
             return true;
