@@ -447,9 +447,8 @@ namespace WLAN.Meter.Controls
         /// <param name="item"></param>
         internal void SetBoardItem(DisplayMode displayMode, IMainBoardControl item)
         {
-            DisplayMode mode = displayMode;
             // Items for any other display mode are ignored.
-            switch (mode)
+            switch (displayMode)
             {
                 case DisplayMode.VSA:
                 case DisplayMode.VSG:
@@ -790,15 +789,15 @@ namespace WLAN.Meter.Controls
                         // reference -20, peak -10 gives -10, so the level becomes -1. The next
                         // pass gives 9, so the level becomes -5. The pass after that gives 5,
                         // which ends the ranging.
-                        double com = m_autoParameters.CurrentReference - m_autoParameters.CurrentPeakPower;
+                        double headroom = m_autoParameters.CurrentReference - m_autoParameters.CurrentPeakPower;
                         // A negative headroom means the peak is above the reference, so the level
                         // is raised to 9 above the peak.
-                        if (com < 0)
+                        if (headroom < 0)
                         {
                             m_vsaParamters.InputPowerLevel = m_autoParameters.CurrentPeakPower + 9;
                             m_autoParameters.CurrentReference = m_vsaParamters.InputPowerLevel;
                         }
-                        else if (com < 6 && com > 4)
+                        else if (headroom < 6 && headroom > 4)
                         {
                             m_autoParameters.Complete = true;
                             m_autoParameters.Success = true;
@@ -846,13 +845,13 @@ namespace WLAN.Meter.Controls
                     {
                         double gain = TesterManager.AnalyzeParam.ExtAnalyzeParameters.extgain;
                         m_autoParameters.CurrentPeakPower = m_vsaResult.PackageReslut.AvgResult.Power.Power_All_Peak_dBm + gain;
-                        double com = m_autoParameters.CurrentReference - m_autoParameters.CurrentPeakPower;
-                        if (com < 0)
+                        double headroom = m_autoParameters.CurrentReference - m_autoParameters.CurrentPeakPower;
+                        if (headroom < 0)
                         {
                             m_vsaParamters.InputPowerLevel = m_autoParameters.CurrentPeakPower + 9;
                             m_autoParameters.CurrentReference = m_vsaParamters.InputPowerLevel;
                         }
-                        else if (com < 6 && com > 4)
+                        else if (headroom < 6 && headroom > 4)
                         {
                             m_autoParameters.Complete = true;
                             m_autoParameters.Success = true;
@@ -1037,8 +1036,7 @@ namespace WLAN.Meter.Controls
         /// <param name="newMode"></param>
         private void SwitchDiplayMode(DisplayMode newMode)
         {
-            DisplayMode mode = newMode;
-            switch (mode)
+            switch (newMode)
             {
                 case DisplayMode.VSA:
                     this.vsgGrid.Visibility = Visibility.Collapsed;
@@ -1077,8 +1075,7 @@ namespace WLAN.Meter.Controls
         /// </summary>
         private void BindVSGRelationship()
         {
-            ItemWithChangegAbleText temp = SoftWareSetting.SoftWareRunSetting.RunSetting.VsgParameters;
-            temp.PropertyChanged += VsgParamters_PropertyChanged;
+            SoftWareSetting.SoftWareRunSetting.RunSetting.VsgParameters.PropertyChanged += VsgParamters_PropertyChanged;
         }
 
         /// <summary>
@@ -1087,8 +1084,7 @@ namespace WLAN.Meter.Controls
         private void BindVSARelationship()
         {
             m_vsaParamters = SoftWareSetting.SoftWareRunSetting.RunSetting.VsaParameters;
-            ItemWithChangegAbleText temp = m_vsaParamters;
-            temp.PropertyChanged += VsaParamters_PropertyChanged;
+            m_vsaParamters.PropertyChanged += VsaParamters_PropertyChanged;
         }
 
         private void VsaParamters_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -1315,8 +1311,8 @@ namespace WLAN.Meter.Controls
         {
             if (e.PropertyName == "IsRunning")
             {
-                ObservableCollection<IMainBoardControl> temp = m_allNormalItemDictionary[DisplayMode.VSG];
-                foreach (var child in temp.OfType<IVSGControl>())
+                ObservableCollection<IMainBoardControl> vsgControls = m_allNormalItemDictionary[DisplayMode.VSG];
+                foreach (var child in vsgControls.OfType<IVSGControl>())
                 {
                     // Generator panels accept input only while the generator is stopped.
                     child.EnableTesterOperation = !SoftWareSetting.SoftWareRunSetting.RunSetting.VsgParameters.IsRunning;
@@ -1326,8 +1322,8 @@ namespace WLAN.Meter.Controls
             {
                 this.Dispatcher.Invoke(new Action(() =>
                 {
-                    ObservableCollection<IMainBoardControl> temp = m_allNormalItemDictionary[DisplayMode.VSG];
-                    foreach (var child in temp.OfType<IVSGControl>())
+                    ObservableCollection<IMainBoardControl> vsgControls = m_allNormalItemDictionary[DisplayMode.VSG];
+                    foreach (var child in vsgControls.OfType<IVSGControl>())
                     {
                         child.ShowVsgResult();
                     }
