@@ -2043,7 +2043,6 @@ namespace WLAN.Meter.DeviceManager
             PERParameters parameters,
             PERTestingChangedEventHandler callBack)
         {
-            bool ret = false;
             // False if a PER test is already running. True means only that the start was queued.
             if (!m_perBackWorker.IsBusy)
             {
@@ -2051,7 +2050,7 @@ namespace WLAN.Meter.DeviceManager
                     new PerTesingArgrument() { PerParameters = parameters, CallBack = callBack }));
                 return true;
             }
-            return ret;
+            return false;
         }
         /// <summary>
         /// 停止性能测试
@@ -2205,7 +2204,7 @@ namespace WLAN.Meter.DeviceManager
         /// <returns></returns>
         internal bool DynamicVsgOperation(BackgroundWorker worker)
         {
-            int i;
+            int errorCode;
             bool needDone = false;
             // Each operation is tried at most twice, 100 ms apart. The second try happens only if
             // the device is still connected and the worker has not been cancelled.
@@ -2216,18 +2215,18 @@ namespace WLAN.Meter.DeviceManager
                 this.m_vsgResult = new VSGEventArgs(TesterPNOperatorType.UploadPNFiles) { Valid = false };
                 WLAN.Meter.Logging.LogProcess.WriteLogging(WLAN.Meter.Logging.LoggingType.Record, Resource1.ConfigurePNRespText);
 
-                i = m_dynamicProcess.UpLoadPNFiles(m_testerHandl,
+                errorCode = m_dynamicProcess.UpLoadPNFiles(m_testerHandl,
                     this.m_currentScenario,
                     m_pnFileArgs.PNBuffer,
                     m_pnFileArgs.ItemCount,
                     m_pnFileArgs.FrameStart,
                     m_pnFileArgs.FrameEnd,
                     m_pnFileArgs.CallBack);
-                if (i == 0) { m_vsgResult.Valid = true; m_vsgResult.Complete = true; m_vsgResult.PercentProgress = 100; }
+                if (errorCode == 0) { m_vsgResult.Valid = true; m_vsgResult.Complete = true; m_vsgResult.PercentProgress = 100; }
                 else if (this.DeviceConnected() && !worker.CancellationPending)
                 {
                     Thread.Sleep(100);
-                    i = m_dynamicProcess.UpLoadPNFiles(
+                    errorCode = m_dynamicProcess.UpLoadPNFiles(
                         m_testerHandl,
                         this.m_currentScenario,
                         m_pnFileArgs.PNBuffer,
@@ -2235,7 +2234,7 @@ namespace WLAN.Meter.DeviceManager
                         m_pnFileArgs.FrameStart,
                         m_pnFileArgs.FrameEnd,
                         m_pnFileArgs.CallBack);
-                    if (i == 0) { m_vsgResult.Valid = true; m_vsgResult.Complete = true; m_vsgResult.PercentProgress = 100; }
+                    if (errorCode == 0) { m_vsgResult.Valid = true; m_vsgResult.Complete = true; m_vsgResult.PercentProgress = 100; }
                 }
 
                 // Both flags are cleared even when both attempts failed. A failed upload is not
@@ -2256,21 +2255,21 @@ namespace WLAN.Meter.DeviceManager
                 DoworkTasks.IsConfiguringPn = true;
                 this.m_vsgResult = new VSGEventArgs(TesterPNOperatorType.PNConfig) { Valid = false };
                 WLAN.Meter.Logging.LogProcess.WriteLogging(WLAN.Meter.Logging.LoggingType.Record, Resource1.ConfigurePNSendingText);
-                i = m_dynamicProcess.WriteTxConfig(
+                errorCode = m_dynamicProcess.WriteTxConfig(
                     m_testerHandl,
                     ref this.m_pnItemArgs.GlobalSetting,
                     this.m_pnItemArgs.Items,
                     this.m_pnItemArgs.ItemCount);
-                if (i == 0) { m_vsgResult.Valid = true; m_vsgResult.Complete = true; m_vsgResult.PercentProgress = 100; }
+                if (errorCode == 0) { m_vsgResult.Valid = true; m_vsgResult.Complete = true; m_vsgResult.PercentProgress = 100; }
                 else if (this.DeviceConnected() && !worker.CancellationPending)
                 {
                     Thread.Sleep(100);
-                    i = m_dynamicProcess.WriteTxConfig(
+                    errorCode = m_dynamicProcess.WriteTxConfig(
                         m_testerHandl,
                         ref this.m_pnItemArgs.GlobalSetting,
                         this.m_pnItemArgs.Items,
                         this.m_pnItemArgs.ItemCount);
-                    if (i == 0) { m_vsgResult.Valid = true; m_vsgResult.Complete = true; m_vsgResult.PercentProgress = 100; }
+                    if (errorCode == 0) { m_vsgResult.Valid = true; m_vsgResult.Complete = true; m_vsgResult.PercentProgress = 100; }
                 }
                 DoworkTasks.IsConfiguringPn = false;
                 DoworkTasks.NeedPnConfig = false;
@@ -2503,11 +2502,8 @@ namespace WLAN.Meter.DeviceManager
         /// <returns></returns>
         public bool UpdateCalibrationData()
         {
-            bool ret = false;
             // True only when the native call returns 0.
-            int result = IQVWrapper.IQV_con_cal_update(m_testerHandl);
-            ret = result == 0;
-            return ret;
+            return IQVWrapper.IQV_con_cal_update(m_testerHandl) == 0;
         }
         /// <summary>
         /// 设置仪器的分析状态(这会访问内部句柄)
@@ -2537,24 +2533,24 @@ namespace WLAN.Meter.DeviceManager
                 // the requested level, both in the working copy and in the caller's last
                 // VSAParameters. The offline (zero) handle of demo mode holds nothing to read, so
                 // there the snapshot just sent stands for it.
-                StructuresDefinition.IQV_HNDL_TYPE strt = m_testerHandl == IntPtr.Zero ? m_fixedTesterStruct.Value :
+                StructuresDefinition.IQV_HNDL_TYPE handleStruct = m_testerHandl == IntPtr.Zero ? m_fixedTesterStruct.Value :
                     (StructuresDefinition.IQV_HNDL_TYPE)Marshal.PtrToStructure(m_testerHandl, m_testerStruct.GetType());
                 // The flag is released before the fields below are updated. They are managed state
                 // only.
                 m_changingTesterHandl = 0;
                 //下面两句代码保证了捕获的连续性
-                m_testerStruct.rx.ampl = strt.rx.ampl;
+                m_testerStruct.rx.ampl = handleStruct.rx.ampl;
                 DoworkTasks.LastProcessedRxIndex = oldvalue;
                 if (this.m_lastVsaParam != null)
                 {
-                    if (this.m_lastVsaParam.InputPowerLevel != strt.rx.ampl)
+                    if (this.m_lastVsaParam.InputPowerLevel != handleStruct.rx.ampl)
                     {
-                        this.m_lastVsaParam.InputPowerLevel = strt.rx.ampl;
+                        this.m_lastVsaParam.InputPowerLevel = handleStruct.rx.ampl;
                     }
                 }
                 // The trigger requirement follows the trigger type actually applied, not the one
                 // requested.
-                this.m_TriggerStandard.NeedTrigger = !(strt.adc.sampling_trig_type == (int)TriggerSource.FreeRun);
+                this.m_TriggerStandard.NeedTrigger = !(handleStruct.adc.sampling_trig_type == (int)TriggerSource.FreeRun);
                 this.m_TriggerStandard.Processed = false;
 
                 return 0;
@@ -2646,18 +2642,18 @@ namespace WLAN.Meter.DeviceManager
             // non-zero.
             if (ret && m_testerHandl != IntPtr.Zero)
             {
-                StructuresDefinition.IQV_HNDL_TYPE strt = (StructuresDefinition.IQV_HNDL_TYPE)Marshal.PtrToStructure(m_testerHandl, m_testerStruct.GetType());
+                StructuresDefinition.IQV_HNDL_TYPE handleStruct = (StructuresDefinition.IQV_HNDL_TYPE)Marshal.PtrToStructure(m_testerHandl, m_testerStruct.GetType());
                 m_changingTesterHandl = 0;
                 // The handle's level is adopted only when no Rx change is pending. This keeps a
                 // level the user has just set from being overwritten by the older value still held
                 // by the instrument.
                 if (this.m_lastVsaParam != null && !DoworkTasks.NeedSetRxStatus)
                 {
-                    m_testerStruct.rx.ampl = strt.rx.ampl;
-                    if (this.m_lastVsaParam.InputPowerLevel != strt.rx.ampl)
+                    m_testerStruct.rx.ampl = handleStruct.rx.ampl;
+                    if (this.m_lastVsaParam.InputPowerLevel != handleStruct.rx.ampl)
                     {
                         m_lastVsaParam.IgnoreEvent = true;//设置这个属性，以便不去通知测试仪的事件变更
-                        m_lastVsaParam.InputPowerLevel = strt.rx.ampl;
+                        m_lastVsaParam.InputPowerLevel = handleStruct.rx.ampl;
                         m_lastVsaParam.IgnoreEvent = false;
                     }
                 }
@@ -2921,7 +2917,7 @@ namespace WLAN.Meter.DeviceManager
         /// <param name="resultStruct"></param>
         public void Result(uint scenario, string name, ref StructuresDefinition.IQV_RESULT_TYPE resultStruct)//返回的结果
         {
-            int result = IQVWrapper.IQV_result(m_testerHandl, scenario, name, ref resultStruct);
+            IQVWrapper.IQV_result(m_testerHandl, scenario, name, ref resultStruct);
         }
         /// <summary>
         /// 返回实部的值
@@ -2931,13 +2927,11 @@ namespace WLAN.Meter.DeviceManager
         /// <returns></returns>
         public double ResultReal(uint scenario, string name)
         {
-            double result = IQVWrapper.IQV_result_real(m_testerHandl, scenario, name);
-            return result;
+            return IQVWrapper.IQV_result_real(m_testerHandl, scenario, name);
         }
         public double ResultImag(uint scenario, string name)
         {
-            double result = IQVWrapper.IQV_result_imag(m_testerHandl, scenario, name);
-            return result;
+            return IQVWrapper.IQV_result_imag(m_testerHandl, scenario, name);
         }
         /// <summary>
         /// 返回整数的值
@@ -2947,8 +2941,7 @@ namespace WLAN.Meter.DeviceManager
         /// <returns></returns>
         public int ResultInt32(uint scenario, string name)
         {
-            int result = IQVWrapper.IQV_result_Int32(m_testerHandl, scenario, name);
-            return result;
+            return IQVWrapper.IQV_result_Int32(m_testerHandl, scenario, name);
         }
         /// <summary>
         /// 指示接收数据是否饱和（自动分析未完成应该是指示自动范围是否通过饱和判定）
@@ -2957,19 +2950,13 @@ namespace WLAN.Meter.DeviceManager
         /// <returns></returns>
         public bool ResultDataClipped(uint scenario)
         {
-            bool ret = false;
-            int result = IQVWrapper.IQV_result_data_clip(m_testerHandl, scenario);
             // Only 1 counts as clipped; every other value reads as not clipped.
-            ret = result == 1;
-            return ret;
+            return IQVWrapper.IQV_result_data_clip(m_testerHandl, scenario) == 1;
         }
         public bool ResultDataValid(uint scenario)
         {
-            bool ret = false;
             // Any non-zero value counts as valid.
-            int result = APIWrapper.WT_result_data_valid(m_testerHandl, scenario);
-            ret = result != 0;
-            return ret;
+            return APIWrapper.WT_result_data_valid(m_testerHandl, scenario) != 0;
         }
         /// <summary>
         /// 获取返回文本的数据
@@ -2996,15 +2983,11 @@ namespace WLAN.Meter.DeviceManager
         /// <returns></returns>
         public uint ResultDataReals(uint scenario, string name, double[] buffer, uint bufferLen)
         {
-            uint ret = 0;
-            ret = IQVWrapper.IQV_result_data_real(m_testerHandl, scenario, name, buffer, bufferLen);
-            return ret;
+            return IQVWrapper.IQV_result_data_real(m_testerHandl, scenario, name, buffer, bufferLen);
         }
         public uint ResultDataImags(uint scenario, string name, double[] buffer, uint bufferLen)
         {
-            uint ret = 0;
-            ret = IQVWrapper.IQV_result_data_imag(m_testerHandl, scenario, name, buffer, bufferLen);
-            return ret;
+            return IQVWrapper.IQV_result_data_imag(m_testerHandl, scenario, name, buffer, bufferLen);
         }
         /// <summary>
         /// 对象是否存在（自动测试范围成功）
@@ -3014,10 +2997,7 @@ namespace WLAN.Meter.DeviceManager
         /// <returns></returns>
         public bool ResultExist(uint scenario, string name)
         {
-            bool ret = false;
-            int result = IQVWrapper.IQV_result_exist(m_testerHandl, scenario, name);
-            ret = result != 0;
-            return ret;
+            return IQVWrapper.IQV_result_exist(m_testerHandl, scenario, name) != 0;
         }
         /// <summary>
         /// 判定对象是否存在并且是否是最新的测试参数（在完成自动范围测试的函数分析时触发）
@@ -3027,26 +3007,20 @@ namespace WLAN.Meter.DeviceManager
         /// <returns></returns>
         public bool ResultExistAndValid(uint scenario, string name)
         {
-            bool ret = false;
-            int result = IQVWrapper.IQV_result_exist_valid(m_testerHandl, scenario, name);
-            ret = result != 0;
-            return ret;
+            return IQVWrapper.IQV_result_exist_valid(m_testerHandl, scenario, name) != 0;
         }
         public IQV_PF_ENUM ResultFrameCountDone()
         {
-            int result = APIWrapper.WT_result_frame_cnt_done(m_testerHandl);
-            return (IQV_PF_ENUM)result;
+            return (IQV_PF_ENUM)APIWrapper.WT_result_frame_cnt_done(m_testerHandl);
         }
         public IQV_PF_ENUM ResultTXClipping()
         {
-            int result = IQVWrapper.IQV_result_tx_data_clipping(m_testerHandl);
-            return (IQV_PF_ENUM)result;
+            return (IQV_PF_ENUM)IQVWrapper.IQV_result_tx_data_clipping(m_testerHandl);
         }
         public IQV_PF_ENUM ResultTXDataLow()
         {
 
-            int result = IQVWrapper.IQV_result_tx_data_low(m_testerHandl);
-            return (IQV_PF_ENUM)result;
+            return (IQV_PF_ENUM)IQVWrapper.IQV_result_tx_data_low(m_testerHandl);
         }
         /// <summary>
         /// 返回版本号码
@@ -3077,8 +3051,7 @@ namespace WLAN.Meter.DeviceManager
         /// <returns></returns>
         public int ResultElementNumber(string name)
         {
-            int result = IQVWrapper.IQV_result_num_elements(m_testerHandl, name);
-            return result;
+            return IQVWrapper.IQV_result_num_elements(m_testerHandl, name);
         }
         /// <summary>
         /// 返回捕获数据的次数
@@ -3086,8 +3059,7 @@ namespace WLAN.Meter.DeviceManager
         /// <returns></returns>
         public int ResultElementCapturedNumber()
         {
-            int result = IQVWrapper.IQV_result_num_capture_elements(m_testerHandl);
-            return result;
+            return IQVWrapper.IQV_result_num_capture_elements(m_testerHandl);
         }
         /// <summary>
         /// 返回指定项的大小
@@ -3096,8 +3068,7 @@ namespace WLAN.Meter.DeviceManager
         /// <returns></returns>
         public int ResultElementSize(string name)
         {
-            int result = IQVWrapper.IQV_result_element_size(m_testerHandl, name);
-            return result;
+            return IQVWrapper.IQV_result_element_size(m_testerHandl, name);
         }
         /// <summary>
         /// 返回指定项的位列表 （存在BUG）
@@ -3245,17 +3216,17 @@ namespace WLAN.Meter.DeviceManager
         public bool ConnectionValid(ref string currentIPInfo)
         {
             // A 100-byte reply buffer, the same size passed to the native call.
-            byte[] byte2 = new byte[100];//等于该界面TextBox最大值
+            byte[] replyBuffer = new byte[100];//等于该界面TextBox最大值
             int result = APIWrapper.GUI_con_tick(
                 this.TesterIPAddress, 
-                byte2, 
+                replyBuffer, 
                 100);
             bool connectAble = false;
             // The result is the reply length. Four or fewer bytes count as unreachable.
             if (result > 4)
             {
                 // The reply is decoded as GB2312, which the .NET Framework provides.
-                string txt = Encoding.GetEncoding("GB2312").GetString(byte2).Replace("\0", "");
+                string txt = Encoding.GetEncoding("GB2312").GetString(replyBuffer).Replace("\0", "");
                 if (txt.Contains("BUSY:"))
                 {
                     // The part after "BUSY:" is taken with length result - 5, so a reply length of
