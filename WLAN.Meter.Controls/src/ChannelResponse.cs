@@ -278,17 +278,17 @@ namespace WLAN.Meter.Controls
             List<Point> data = null;
             // Only the first area's graphs get the description; the second area gets an empty one,
             // so each kind is named once.
-            Boolean firstflag = false;
+            Boolean descriptionsAdded = false;
             for (Int32 i = 0; i < MaxAreas; i++)
             {
                 // Half of MaxCarrierCount, which is 250 points per area.
                 data = new List<Point>(MaxCarrierCount / 2);
                 this.m_ampDataList.Add(data);
-                this.m_ampLineList.Add(this.plotter.AddLineGraphWithoutFilter(data, this.m_amplitudeLineColor, this.m_amplitudeLineThickness, null, firstflag ? String.Empty : this.m_amplitudeDescription));
+                this.m_ampLineList.Add(this.plotter.AddLineGraphWithoutFilter(data, this.m_amplitudeLineColor, this.m_amplitudeLineThickness, null, descriptionsAdded ? String.Empty : this.m_amplitudeDescription));
                 data = new List<Point>(MaxCarrierCount / 2);
                 this.m_phaseDataList.Add(data);
-                this.m_phaseLineList.Add(this.plotter.AddLineGraphWithoutFilter(data, this.m_phaseLineColor, this.m_phaseLineThickness, null, firstflag ? String.Empty : this.m_phaseDescription));
-                firstflag = true;
+                this.m_phaseLineList.Add(this.plotter.AddLineGraphWithoutFilter(data, this.m_phaseLineColor, this.m_phaseLineThickness, null, descriptionsAdded ? String.Empty : this.m_phaseDescription));
+                descriptionsAdded = true;
             }
             if (m_chartsArea != null)
             {

@@ -543,21 +543,18 @@ namespace WLAN.Meter.Controls
             string ret = string.Empty;
             if (powerInmW > 1000d)
             {
-                double p = powerInmW / 1000d;
-                ret = p.ToString("F3") + "W";
+                ret = (powerInmW / 1000d).ToString("F3") + "W";
             }else if (powerInmW>1)
             {
                 ret = powerInmW.ToString("F3") + "mW";
             }
             else if (powerInmW>0.001)
             {
-                double p = powerInmW * 1000;
-                ret = p.ToString("F3") + "uW";
+                ret = (powerInmW * 1000).ToString("F3") + "uW";
             }
             else if (powerInmW>0.000001)
             {
-                double p = powerInmW * 1000000;
-                ret = p.ToString("F3") + "nW";
+                ret = (powerInmW * 1000000).ToString("F3") + "nW";
             }
             else
             {
@@ -577,8 +574,7 @@ namespace WLAN.Meter.Controls
             double absQuardErr=Math.Abs(quardErr);
             if (absQuardErr>=1000)
             {
-                double wp = quardErr / 1000;
-                ret = wp.ToString("F3") + "Kdeg";
+                ret = (quardErr / 1000).ToString("F3") + "Kdeg";
             }
             else if (absQuardErr>=1)
             {
@@ -586,12 +582,10 @@ namespace WLAN.Meter.Controls
             }
             else if (absQuardErr>=0.001)
             {
-                double wp = quardErr * 1000;
-                ret = wp.ToString("F3") + "mdeg";
+                ret = (quardErr * 1000).ToString("F3") + "mdeg";
             }else if (absQuardErr>=0.000001)
             {
-                double wp = quardErr * 1000000;
-                ret = wp.ToString("F3") + "udeg";
+                ret = (quardErr * 1000000).ToString("F3") + "udeg";
             }else
             {
                 ret = (quardErr * 1000000000).ToString("F3") + "ndeg";

@@ -252,10 +252,10 @@ namespace WLAN.Meter.Controls
         /// </summary>
         protected virtual void AddCommand()
         {
-            CommandBinding copym_cmdBind = new CommandBinding(ChartCommands.CopyScreenshot, CopyScreenshotExcute, CopyScreenshotCanExcute);
-            CommandBinding savem_cmdBind = new CommandBinding(ChartCommands.SaveScreenshot, SaveScreenshotExcute, SaveScreenshotCanExcute);
-            CommandBindings.Add(savem_cmdBind);
-            CommandBindings.Add(copym_cmdBind);
+            CommandBinding copyScreenshotBinding = new CommandBinding(ChartCommands.CopyScreenshot, CopyScreenshotExcute, CopyScreenshotCanExcute);
+            CommandBinding saveScreenshotBinding = new CommandBinding(ChartCommands.SaveScreenshot, SaveScreenshotExcute, SaveScreenshotCanExcute);
+            CommandBindings.Add(saveScreenshotBinding);
+            CommandBindings.Add(copyScreenshotBinding);
         }
 
         protected virtual bool GetTesterOperatorEnable()
