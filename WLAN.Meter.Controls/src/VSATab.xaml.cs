@@ -738,11 +738,9 @@ namespace WLAN.Meter.Controls
         /// </summary>
         private void InitComboBoxBinding()
         {
-            List<ComboBoxItemFromEnum> list = null;
             this.cboxStd.DataContext = WLANTesterTheme.GetItemsFromEnumType(typeof(Standard), 0, 5);
             this.cboxTriggerScr.DataContext = WLANTesterTheme.GetItemsFromEnumType(typeof(TriggerSource));
-            list = WLANTesterTheme.GetItemsFromEnumType(typeof(TriggerTimeOut));
-            this.cboxTtimeout.DataContext = list;
+            this.cboxTtimeout.DataContext = WLANTesterTheme.GetItemsFromEnumType(typeof(TriggerTimeOut));
             this.cboxBufferSize.DataContext = WLANTesterTheme.GetItemsFromEnumType(typeof(ADCSampleBufferSize));
             this.cboxCapturMode.DataContext = WLANTesterTheme.GetItemsFromEnumType(typeof(WLAN.Meter.Common.CaptureMode));
             this.cboxAutoMatchChannel.DataContext = WLANTesterTheme.GetItemsFromEnumType(typeof(ControlFlag));

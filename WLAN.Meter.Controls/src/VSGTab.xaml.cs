@@ -91,8 +91,8 @@ namespace WLAN.Meter.Controls
             var item = this.cboxStd.SelectedItem as ComboBoxItemFromEnum;
             if (item!=null)
             {
-                var standindex = (Standard)item.Value;
-                switch (standindex)
+                var standard = (Standard)item.Value;
+                switch (standard)
                 {
                     case Standard.IEEE802_11_a_g_OFDM:
                     case Standard.IEEE802_11_b_g_DSSS:
@@ -165,8 +165,8 @@ namespace WLAN.Meter.Controls
             {
                 List<ComboBoxItemFromEnum> rateList = null;
                 List<ComboBoxItemFromEnum> chnlList = null;
-                var standindex = ((Standard)std.Value);
-                switch (standindex)
+                var standard = ((Standard)std.Value);
+                switch (standard)
                 {
                     case Standard.IEEE802_11_a_g_OFDM:
                         chnlList = WLANTesterTheme.GetItemsFromEnumType(typeof(FrequncyFor24_20M));
@@ -181,8 +181,8 @@ namespace WLAN.Meter.Controls
                         rateList = WLANTesterTheme.GetSinalTypeList(typeof(DataRate11b));
                         break;
                     case Standard.IEEE802_11_n:
-                        var bwindex = (RFBandWidth)bw.Value;
-                        switch (bwindex)
+                        var htBandwidth = (RFBandWidth)bw.Value;
+                        switch (htBandwidth)
                         {
                             case RFBandWidth.Signal40M:
                                 chnlList = WLANTesterTheme.GetItemsFromEnumType(typeof(FrequncyFor24_40M));
@@ -203,8 +203,8 @@ namespace WLAN.Meter.Controls
                         }
                         break;
                     case Standard.IEEE802_11_ac:
-                        var bwindex2 =(RFBandWidth)bw.Value;
-                        switch (bwindex2)
+                        var vhtBandwidth =(RFBandWidth)bw.Value;
+                        switch (vhtBandwidth)
                         {
                             case RFBandWidth.Signal20M:
                                 chnlList = WLANTesterTheme.GetItemsFromEnumType(typeof(FrequncyFor5_20M));
@@ -743,8 +743,8 @@ namespace WLAN.Meter.Controls
                 List<ComboBoxItemFromEnum> enumList = null;
                 if (!newSpecification.Suport5G)
                 {
-                    var index = (Standard)m_parameters.StandIndex;
-                    if (index == Standard.IEEE802_11_ac)
+                    var currentStandard = (Standard)m_parameters.StandIndex;
+                    if (currentStandard == Standard.IEEE802_11_ac)
                     {
                         m_parameters.StandIndex = (int)Standard.IEEE802_11_a_g_OFDM;
                     }
@@ -756,8 +756,8 @@ namespace WLAN.Meter.Controls
                 {
                     if (!newSpecification.SuportAC)
                     {
-                        var index = (Standard)m_parameters.StandIndex;
-                        if (index == Standard.IEEE802_11_ac)
+                        var currentStandard = (Standard)m_parameters.StandIndex;
+                        if (currentStandard == Standard.IEEE802_11_ac)
                         {
                             m_parameters.StandIndex = (int)Standard.IEEE802_11_a_g_OFDM;
                         }
@@ -774,8 +774,8 @@ namespace WLAN.Meter.Controls
                 }
                 else
                 {
-                    var index = (Standard) m_parameters.StandIndex;
-                    if (index == Standard.Bluetooth)
+                    var currentStandard = (Standard) m_parameters.StandIndex;
+                    if (currentStandard == Standard.Bluetooth)
                     {
                         m_parameters.StandIndex = (int) Standard.IEEE802_11_a_g_OFDM;
                     }
