@@ -40,11 +40,9 @@ namespace WLAN.Meter.Controls
             // Accept and Apply both come here. The checkbox and the count are written to
             // VSAResult.AvgParameters only when the text is a whole number from 1 to 1000.
             // Otherwise nothing is stored and the box turns red.
-            bool flag = false;
             int times= -1;
-            flag = int.TryParse(this.txtAvgTimes.Text, out times);
 
-            if (flag && (times > 0 && times <= 1000))// have to be a number and between 1~1000
+            if (int.TryParse(this.txtAvgTimes.Text, out times) && (times > 0 && times <= AveragingVSAResult.MaxAveragingTimes))// have to be a number and between 1~1000
             {
                 VSAResult.AvgParameters.AveragingEnable = this.chboxFlag.IsChecked == true;
                 VSAResult.AvgParameters.AveragingTimes = times;
@@ -67,7 +65,7 @@ namespace WLAN.Meter.Controls
         /// </summary>
         public override void Reset()
         {
-            txtAvgTimes.ToolTip = string.Format(WLAN.Meter.LocalResource.Resource1.EditWindowTextFormatText, 1, 1000);
+            txtAvgTimes.ToolTip = string.Format(WLAN.Meter.LocalResource.Resource1.EditWindowTextFormatText, 1, AveragingVSAResult.MaxAveragingTimes);
             m_title = WLAN.Meter.LocalResource.Resource1.AverageSettingText;
         }
 

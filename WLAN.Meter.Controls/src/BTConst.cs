@@ -110,7 +110,7 @@ namespace WLAN.Meter.Controls {
         /// </summary>
         /// <param name="fileName">文件名</param>
         protected override void LoadDataFromFile(string fileName) {
-            int _flag = -1;
+            int loadResult = -1;
             try {
                 string[] _fileContent = System.IO.File.ReadAllLines(fileName);
                 if (_fileContent[0] == "Bluetooth SymbolConst") {
@@ -123,10 +123,10 @@ namespace WLAN.Meter.Controls {
                         _q = double.Parse(_line[2]);
                         this.m_mainDataSource.Add(new Point(_i, _q));
                     }
-                    _flag = 0;
+                    loadResult = 0;
                 }
             } catch { }
-            if (_flag == -1) {
+            if (loadResult == -1) {
                 LogProcess.WriteLogging(LoggingType.Error, string.Format(Resource1.LoadPlotErrorFormatText, "Bluetooth SymbolConst", fileName));
                 this.m_mainDataSource.Clear();
             }

@@ -189,37 +189,37 @@ namespace WLAN.Meter.Controls
 					m_mainDataSource.Clear();
 					m_specialDataSource.Clear();
 					m_pilotsDataSource.Clear();
-					string[] temp = null;
+					string[] fields = null;
 					bool isCon = false;
 					bool isRef = false;
 					for (int i = 1, length = strValue.Length; i < length; i++)
 					{
-						temp = strValue[i].Split(',');
-						if (temp[0] == "PLCP Points")
+						fields = strValue[i].Split(',');
+						if (fields[0] == "PLCP Points")
 						{
 							isCon = true;
 						}
-						else if (temp[0] == "Reference Points")
+						else if (fields[0] == "Reference Points")
 						{
 							isRef = true;
 						}
 						// Header lines carry a point too. A line without two numbers after the
 						// label aborts the whole load.
-						double a = double.Parse(temp[1]);
-						double b = double.Parse(temp[2]);
+						double x = double.Parse(fields[1]);
+						double y = double.Parse(fields[2]);
 						if (isRef)
 						{
-							m_specialDataSource.Add(new Point(a, b));
+							m_specialDataSource.Add(new Point(x, y));
 						}
 						else
 						{
 							if (isCon)
 							{
-								m_pilotsDataSource.Add(new Point(a, b));
+								m_pilotsDataSource.Add(new Point(x, y));
 							}
 							else
 							{
-								m_mainDataSource.Add(new Point(a, b));
+								m_mainDataSource.Add(new Point(x, y));
 							}
 						}
 					}
@@ -286,15 +286,15 @@ namespace WLAN.Meter.Controls
 		protected override void InitCommands()
 		{
 			base.InitCommands();
-			var tempB = new CommandBinding(ControlCommands.OnlyDisplayICommand,
+			var binding = new CommandBinding(ControlCommands.OnlyDisplayICommand,
 				new ExecutedRoutedEventHandler(OnlyDisplayIdataExcute), new CanExecuteRoutedEventHandler(OnlyDisplayIdataCanExcute));
-			this.CommandBindings.Add(tempB);
-			tempB = new CommandBinding(ControlCommands.OnlyDisplayQCommand,
+			this.CommandBindings.Add(binding);
+			binding = new CommandBinding(ControlCommands.OnlyDisplayQCommand,
 				new ExecutedRoutedEventHandler(OnlyDisplayQdataExcute), new CanExecuteRoutedEventHandler(OnlyDisplayQdataCanExcute));
-			this.CommandBindings.Add(tempB);
-			tempB = new CommandBinding(ControlCommands.DisplayAllDataCommand,
+			this.CommandBindings.Add(binding);
+			binding = new CommandBinding(ControlCommands.DisplayAllDataCommand,
 				new ExecutedRoutedEventHandler(BothIandQdataExcute), new CanExecuteRoutedEventHandler(BothIandQCanExcute));
-			this.CommandBindings.Add(tempB);
+			this.CommandBindings.Add(binding);
 		}
 
 		private void OnlyDisplayIdataCanExcute(object target, CanExecuteRoutedEventArgs e)

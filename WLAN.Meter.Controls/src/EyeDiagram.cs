@@ -138,7 +138,7 @@ namespace WLAN.Meter.Controls
             }
             // Stays -1 unless every line parses. A missing file, an empty file, a bad number or an
             // index beyond the created lists all leave it -1.
-            int flag = -1; // 0 OK;
+            int loadResult = -1; // 0 OK;
 
             try
             {
@@ -165,14 +165,14 @@ namespace WLAN.Meter.Controls
                         m_dataPointLists[index].Add(new Point(X, Y));
                     }
 
-                    flag = 0;
+                    loadResult = 0;
                 }
             }
             catch
             {
             }
 
-            if (flag == -1)
+            if (loadResult == -1)
             {
                 LogProcess.WriteLogging(LoggingType.Error,
                     string.Format(Resource1.LoadPlotErrorFormatText, "EyeDiagram", fileName));

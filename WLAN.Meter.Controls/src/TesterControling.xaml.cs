@@ -261,8 +261,7 @@ namespace WLAN.Meter.Controls
     {
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            DisplayMode k = (DisplayMode)value;
-            switch (k)
+            switch ((DisplayMode)value)
             { 
                 case DisplayMode.VSA:
                     return Visibility.Visible;

@@ -161,17 +161,17 @@ namespace WLAN.Meter.Controls
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             // The value must be a boxed uint; any other type makes this cast throw.
-            uint num = (uint)value;
+            uint count = (uint)value;
             string des = string.Empty;
             // The "0,000" format pads to four digits, so it is used only from 1000 up. For example
             // 12345 becomes "12,345" with the current culture's separator.
-            if (num >= 1000)
+            if (count >= 1000)
             {
-                des = num.ToString("0,000");
+                des = count.ToString("0,000");
             }
             else
             {
-                des = num.ToString();
+                des = count.ToString();
             }
             return des;
         }
