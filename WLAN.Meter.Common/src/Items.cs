@@ -362,17 +362,17 @@ namespace WLAN.Meter.Common
                 // against the current standard.
                 if (m_signalBandwidth != value)
                 {
-                    bool isChecked = false;
-                    foreach (int num in System.Enum.GetValues(typeof(RFBandWidth)))
+                    bool isKnownBandwidth = false;
+                    foreach (int bandwidth in System.Enum.GetValues(typeof(RFBandWidth)))
                     {                        
-                        if (value == num)
+                        if (value == bandwidth)
                         {
-                            isChecked = true;
+                            isKnownBandwidth = true;
                             break;
                         }
                     }
 
-                    if (isChecked)
+                    if (isKnownBandwidth)
                     {
                         m_signalBandwidth = value;
                         RaisePropertyChangedEvent("Bandwidth");

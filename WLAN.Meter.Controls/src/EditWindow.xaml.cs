@@ -88,17 +88,17 @@ namespace WLAN.Meter.Controls
         private static object CoerceValue(DependencyObject element, object value)
         {
             //the element returned below is actually the DependencyObject instance being coerced
-            EditWindow knob = element as EditWindow;
-            if (knob != null)
+            EditWindow editWindow = element as EditWindow;
+            if (editWindow != null)
             {
                 double newValue = (double)value;
-                if (newValue < knob.m_minValue)
+                if (newValue < editWindow.m_minValue)
                 {
-                    value = knob.m_minValue;
+                    value = editWindow.m_minValue;
                 }
-                else if (newValue > knob.m_maxValue)
+                else if (newValue > editWindow.m_maxValue)
                 {
-                    value = knob.m_maxValue;
+                    value = editWindow.m_maxValue;
                 }
             }
             return value;

@@ -65,13 +65,13 @@ namespace WLAN.Meter.Controls
             // use the same filter. Example: enabled, loaded buffers of 100 and 60 bytes with a
             // disabled one between them give a 160-byte array, with the second file at offset 100.
             int totalSize = 0;
-            Common.PNFileInformation pnFileInfo1;
+            Common.PNFileInformation pnFile;
             for (int i = 0; i < fileCount; i++)
             {
-                pnFileInfo1 = m_pnFileList[i];
-                if (pnFileInfo1.Enable && pnFileInfo1.FileLoaded)
+                pnFile = m_pnFileList[i];
+                if (pnFile.Enable && pnFile.FileLoaded)
                 {
-                    totalSize += pnFileInfo1.DataBuffer.Length;
+                    totalSize += pnFile.DataBuffer.Length;
                 }
             }
 
@@ -79,11 +79,11 @@ namespace WLAN.Meter.Controls
             int copyIndex = 0;
             for (int i = 0; i < fileCount; i++)
             {
-                pnFileInfo1 = m_pnFileList[i];
-                if (pnFileInfo1.Enable && pnFileInfo1.FileLoaded)
+                pnFile = m_pnFileList[i];
+                if (pnFile.Enable && pnFile.FileLoaded)
                 {
-                    pnFileInfo1.DataBuffer.CopyTo(data, copyIndex);
-                    copyIndex += pnFileInfo1.DataBuffer.Length;
+                    pnFile.DataBuffer.CopyTo(data, copyIndex);
+                    copyIndex += pnFile.DataBuffer.Length;
                 }
             }
             // Progress only moves the bar. Completion or failure arrives separately through

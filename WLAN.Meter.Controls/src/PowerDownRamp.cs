@@ -152,7 +152,7 @@ namespace WLAN.Meter.Controls
                         this.m_specialDataSource.Clear();
                         this.m_mark2DataSource.Clear();
                         this.m_peakDataSource.Clear();
-                        RampReadOrder rro = RampReadOrder.Filter;
+                        RampReadOrder readOrder = RampReadOrder.Filter;
                         double tempX, tempY;
                         string[] splittedData = null;
                         // Data starts at index 2, after the title and ramp-time lines.
@@ -164,21 +164,21 @@ namespace WLAN.Meter.Controls
                             // section.
                             if (splittedData[0] == "Peak")
                             {
-                                rro = RampReadOrder.Peak;
+                                readOrder = RampReadOrder.Peak;
                             }
                             else if (splittedData[0] == "Marker1")
                             {
-                                rro = RampReadOrder.Marker1;
+                                readOrder = RampReadOrder.Marker1;
                             }
                             else if (splittedData[0] == "Marker2")
                             {
-                                rro = RampReadOrder.Marker2;
+                                readOrder = RampReadOrder.Marker2;
                             }
                             // Every line needs at least three fields, and x,y are read even on a
                             // tag line. One bad number fails the whole load.
                             tempX = double.Parse(splittedData[1]);
                             tempY = double.Parse(splittedData[2]);
-                            switch (rro)
+                            switch (readOrder)
                             {
                                 case RampReadOrder.Filter:
                                     this.m_mainDataSource.Add(new Point(tempX, tempY));

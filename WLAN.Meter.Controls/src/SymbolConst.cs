@@ -259,23 +259,23 @@ namespace WLAN.Meter.Controls
                     m_specialDataSource.Clear();
                     m_pilotsDataSource.Clear();
                     double x_v, y_v;
-                    string[] subLines = null;
+                    string[] fields = null;
                     bool lastPilotsHeader = false;
                     bool lastReferenceHeader = false;
                     // Starts at the header line because header lines are also parsed for a point.
                     for (int i = 1; i < texts.Length; i++)
                     {
-                        subLines = texts[i].Split(',');
-                        if (subLines[0] == pilotsDataHeader)
+                        fields = texts[i].Split(',');
+                        if (fields[0] == pilotsDataHeader)
                         {
                             lastPilotsHeader = true;
                         }
-                        else if (subLines[0] == referenceDataHeader)
+                        else if (fields[0] == referenceDataHeader)
                         {
                             lastReferenceHeader = true;
                         }
-                        x_v = double.Parse(subLines[1]);
-                        y_v = double.Parse(subLines[2]);
+                        x_v = double.Parse(fields[1]);
+                        y_v = double.Parse(fields[2]);
                         if (lastReferenceHeader)
                         {
                             m_specialDataSource.Add(new Point(x_v, y_v));

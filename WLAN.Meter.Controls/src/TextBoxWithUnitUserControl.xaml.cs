@@ -30,23 +30,23 @@ namespace WLAN.Meter.Controls
         private static void OnTextChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             // With WLANDataType set to AnyType, no rollback or empty-to-zero replacement happens.
-            TextBoxWithUnitUserControl temp = d as TextBoxWithUnitUserControl;
+            TextBoxWithUnitUserControl control = d as TextBoxWithUnitUserControl;
 
             // roll back
-            if(temp != null && temp.WLANDataType != TextDataType.AnyType)
+            if(control != null && control.WLANDataType != TextDataType.AnyType)
             {
                 try
                 {
                     // Setting Text to the old value runs coercion again on that value.
                     if((string)e.NewValue == Resource1.InvalidValueText)
                     {
-                        temp.Text = (string)e.OldValue;
+                        control.Text = (string)e.OldValue;
                     }
                     else if((string)e.NewValue == string.Empty)
                     {
                         // Coercion lets an empty string through, so this is where empty input
                         // becomes "0".
-                        temp.Text = "0";
+                        control.Text = "0";
                     }
                 }
                 catch
@@ -62,12 +62,12 @@ namespace WLAN.Meter.Controls
         /// </summary>
         private static object OnCoecrceValue(DependencyObject element ,object value)
         {
-            TextBoxWithUnitUserControl temp = element as TextBoxWithUnitUserControl;
-            if(temp != null)
+            TextBoxWithUnitUserControl control = element as TextBoxWithUnitUserControl;
+            if(control != null)
             {
                 try
                 {
-                    switch(temp.WLANDataType)
+                    switch(control.WLANDataType)
                     {
                         case TextDataType.Int32:
                             int.Parse((string)value);

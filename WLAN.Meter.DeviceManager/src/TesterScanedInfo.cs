@@ -27,8 +27,8 @@ namespace WLAN.Meter.DeviceManager
                 this.m_testerType = sepStr[0].Split(new char[] { ':' })[2];
                 this.m_testerVersion = sepStr[1].Split(new char[] { ':' })[1];
                 // Only major and minor are checked, e.g. "2.3.15" is looked up as "2.3".
-                string[] tmp = this.m_testerVersion.Split(new char[] { '.' });
-                if(!TesterManager.SupportededVersion.Contains(tmp[0] + "." + tmp[1]))
+                string[] versionParts = this.m_testerVersion.Split(new char[] { '.' });
+                if(!TesterManager.SupportededVersion.Contains(versionParts[0] + "." + versionParts[1]))
                 {
                     m_versionSupporteded = false;
                 }

@@ -77,13 +77,13 @@ namespace WT160Manager
 
             set 
             {
-                string[] m = value.Split(new Char[] { '.' });
-                if (m.Length >= 4)
+                string[] parts = value.Split(new Char[] { '.' });
+                if (parts.Length >= 4)
                 {
-                    num1.Text = m[0];
-                    num2.Text = m[1];
-                    num3.Text = m[2];
-                    num4.Text = m[3];
+                    num1.Text = parts[0];
+                    num2.Text = parts[1];
+                    num3.Text = parts[2];
+                    num4.Text = parts[3];
                 }
                 m_ipAddr = value;
             }
