@@ -744,7 +744,7 @@ namespace WLAN.Meter.Controls
             if (vsaArg.AutoRangeRequired)
             {
                 m_vsaParamters.IsAutoRange = true;
-                m_vsaParamters.TriggerLevel = -28;
+                m_vsaParamters.TriggerLevel = VSAParameters.DefaultTriggerLevel;
                 m_autoParameters.CurrentTimes = -1;
                 m_autoParameters.OutOfRangeTimes = 0;
                 m_autoParameters.BackupReferenceLevel = m_vsaParamters.InputPowerLevel;
@@ -763,7 +763,7 @@ namespace WLAN.Meter.Controls
             if (vsaArg.Valid)//处理捕获结果
             {
                 // More than ten passes ends the ranging. Success is not set here.
-                if (m_autoParameters.CurrentTimes > 10)
+                if (m_autoParameters.CurrentTimes > AutoRangeParameters.MaxTestTimes)
                 {
                     m_autoParameters.Complete = true;
                     ProcessNewInformation("Auto Range Timeout", true);
@@ -794,10 +794,10 @@ namespace WLAN.Meter.Controls
                         // is raised to 9 above the peak.
                         if (headroom < 0)
                         {
-                            m_vsaParamters.InputPowerLevel = m_autoParameters.CurrentPeakPower + 9;
+                            m_vsaParamters.InputPowerLevel = m_autoParameters.CurrentPeakPower + AutoRangeParameters.IntervalLowRefrence;
                             m_autoParameters.CurrentReference = m_vsaParamters.InputPowerLevel;
                         }
-                        else if (headroom < 6 && headroom > 4)
+                        else if (headroom < AutoRangeParameters.MaxTolerance && headroom > AutoRangeParameters.MinTolerance)
                         {
                             m_autoParameters.Complete = true;
                             m_autoParameters.Success = true;
@@ -805,7 +805,7 @@ namespace WLAN.Meter.Controls
                         }
                         else
                         {
-                            m_vsaParamters.InputPowerLevel = m_autoParameters.CurrentPeakPower + 5;
+                            m_vsaParamters.InputPowerLevel = m_autoParameters.CurrentPeakPower + AutoRangeParameters.IntervalBetweenRefrenceAndPeakPower;
                             m_autoParameters.CurrentReference = m_vsaParamters.InputPowerLevel;
                         }
                     }
@@ -848,10 +848,10 @@ namespace WLAN.Meter.Controls
                         double headroom = m_autoParameters.CurrentReference - m_autoParameters.CurrentPeakPower;
                         if (headroom < 0)
                         {
-                            m_vsaParamters.InputPowerLevel = m_autoParameters.CurrentPeakPower + 9;
+                            m_vsaParamters.InputPowerLevel = m_autoParameters.CurrentPeakPower + AutoRangeParameters.IntervalLowRefrence;
                             m_autoParameters.CurrentReference = m_vsaParamters.InputPowerLevel;
                         }
-                        else if (headroom < 6 && headroom > 4)
+                        else if (headroom < AutoRangeParameters.MaxTolerance && headroom > AutoRangeParameters.MinTolerance)
                         {
                             m_autoParameters.Complete = true;
                             m_autoParameters.Success = true;
@@ -859,7 +859,7 @@ namespace WLAN.Meter.Controls
                         }
                         else
                         {
-                            m_vsaParamters.InputPowerLevel = m_autoParameters.CurrentPeakPower + 5;
+                            m_vsaParamters.InputPowerLevel = m_autoParameters.CurrentPeakPower + AutoRangeParameters.IntervalBetweenRefrenceAndPeakPower;
                             m_autoParameters.CurrentReference = m_vsaParamters.InputPowerLevel;
                         }
                     }
@@ -868,14 +868,14 @@ namespace WLAN.Meter.Controls
                         // The reference is kept within -30 to 50. For example, a peak of 45 plus 9
                         // gives 54, which is clamped to 50. Only passes that change the level are
                         // counted toward the limit of ten.
-                        if (m_autoParameters.CurrentReference > 50)
+                        if (m_autoParameters.CurrentReference > AutoRangeParameters.MaxReference)
                         {
-                            m_vsaParamters.InputPowerLevel = 50;
+                            m_vsaParamters.InputPowerLevel = AutoRangeParameters.MaxReference;
                             m_autoParameters.CurrentReference = m_vsaParamters.InputPowerLevel;
                         }
-                        else if (m_autoParameters.CurrentReference < -30)
+                        else if (m_autoParameters.CurrentReference < AutoRangeParameters.MinReference)
                         {
-                            m_vsaParamters.InputPowerLevel = -30;
+                            m_vsaParamters.InputPowerLevel = AutoRangeParameters.MinReference;
                             m_autoParameters.CurrentReference = m_vsaParamters.InputPowerLevel;
                         }
                         ++m_autoParameters.CurrentTimes;
@@ -965,7 +965,7 @@ namespace WLAN.Meter.Controls
                 ++m_autoParameters.CurrentTimes;
             }
             else if (vsaArg.FaildReason == RxFailedType.CaptureFailed && m_vsaParamters.TriggerSource == (int)TriggerSource.Signal
-                && m_autoParameters.BeyondRange != OutOfRangeType.Normal && m_autoParameters.OutOfRangeTimes < 5)
+                && m_autoParameters.BeyondRange != OutOfRangeType.Normal && m_autoParameters.OutOfRangeTimes < AutoRangeParameters.MaxOutOfRangeTime)
             {
                 // After an out-of-range pass, a capture without synchronization moves the trigger
                 // level 5 further in the same direction. This happens only while OutOfRangeTimes
@@ -1164,7 +1164,7 @@ namespace WLAN.Meter.Controls
                         {
                             m_reStartingVsa = true;
                             m_device.StopVsaDuringTrigger();
-                            m_vsaParamters.TriggerLevel = -28;
+                            m_vsaParamters.TriggerLevel = VSAParameters.DefaultTriggerLevel;
                             // CurrentTimes starts at 0 here, not -1, so the first valid result
                             // goes straight to the peak calculation.
                             SoftWareSetting.SoftWareRunSetting.AutoRangeSetting.CurrentTimes = 0;

@@ -510,7 +510,7 @@ namespace WLAN.Meter.Controls
       
                         // The trigger level is set before GetPoweRange, which receives
                         // m_parameters with this value.
-                        this.m_parameters.TriggerLevel = -28;
+                        this.m_parameters.TriggerLevel = VSAParameters.DefaultTriggerLevel;
                         // While the result is true, parameter pushes are held back and btnAction
                         // is disabled (see the IsAutoRange branch).
                         this.m_parameters.IsAutoRange = this.m_device.GetPoweRange(this.m_parameters, this.m_parameters.InputPowerLevel, false, false);
