@@ -5,7 +5,7 @@ namespace WLAN.Meter.Common
 {
     public class ExtraSetting : ItemWithChangegAbleText
     {
-        private Int32 m_channelAutoMatch = 1;
+        private Int32 m_channelAutoMatch = (int)ControlFlag.ON;
         public Int32 ChannelAutoMatch
         {
             get { return m_channelAutoMatch; }

@@ -331,13 +331,13 @@ namespace WLAN.Meter.Controls
                 case TesterType.WT200:
                     cboxVsaPort.DataContext = WLANTesterTheme.GetItemsFromEnumType(typeof(WT_PORT_ENUM),1, 4);
                     cboxVsgPort.DataContext = WLANTesterTheme.GetItemsFromEnumType(typeof(WT_PORT_ENUM), 1, 4);
-                    if (m_vsaParameters.RFPort > 3)
+                    if (m_vsaParameters.RFPort > (int)WT_PORT_ENUM.WT_PORT_RF2)
                     {
-                        m_vsaParameters.RFPort = 1;
+                        m_vsaParameters.RFPort = (int)WT_PORT_ENUM.WT_PORT_OFF;
                     }
-                    if (m_vsgParameters.RFPort > 3)
+                    if (m_vsgParameters.RFPort > (int)WT_PORT_ENUM.WT_PORT_RF2)
                     {
-                        m_vsgParameters.RFPort = 1;
+                        m_vsgParameters.RFPort = (int)WT_PORT_ENUM.WT_PORT_OFF;
                     }
                     imgRF3.Opacity = 0.4d;
                     imgRF4.Opacity = 0.4d;

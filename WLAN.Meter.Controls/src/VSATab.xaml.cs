@@ -584,9 +584,9 @@ namespace WLAN.Meter.Controls
                             this.cboxchnl.SelectedItem = ((List<ComboBoxItemFromEnum>)this.cboxchnl.DataContext).Find((item) => { return item.Value == int.MinValue; });
                         }
                     }
-                    else if (SoftWareSetting.SoftWareRunSetting.RunSetting.ExternalSetting.ChannelAutoMatch == 1)
+                    else if (SoftWareSetting.SoftWareRunSetting.RunSetting.ExternalSetting.ChannelAutoMatch == (int)ControlFlag.ON)
                     {
-                        if (SoftWareSetting.SoftWareRunSetting.RunSetting.ExternalSetting.ChannelChangedSource != 0)
+                        if (SoftWareSetting.SoftWareRunSetting.RunSetting.ExternalSetting.ChannelChangedSource != (int)ChannelChangedSource.VSA)
                         {
                             this.cboxchnl.SelectedItem = ((List<ComboBoxItemFromEnum>)this.cboxchnl.DataContext).Find((item) => { return item.Value == this.m_parameters.Channel; });
                             if (this.cboxchnl.SelectedItem == null)
@@ -610,8 +610,8 @@ namespace WLAN.Meter.Controls
 
                     // This uses the same rule as the Channel branch: the generator follows only
                     // changes made on this panel, and never in slave mode.
-                    if (SoftWareSetting.SoftWareRunSetting.RunSetting.ExternalSetting.ChannelAutoMatch == 1
-                     && SoftWareSetting.SoftWareRunSetting.RunSetting.ExternalSetting.ChannelChangedSource == 0
+                    if (SoftWareSetting.SoftWareRunSetting.RunSetting.ExternalSetting.ChannelAutoMatch == (int)ControlFlag.ON
+                     && SoftWareSetting.SoftWareRunSetting.RunSetting.ExternalSetting.ChannelChangedSource == (int)ChannelChangedSource.VSA
                      && m_device.RunMode != RunMode.Slave)
                     {
                         SoftWareSetting.SoftWareRunSetting.RunSetting.VsgParameters.StandIndex = this.m_parameters.StandIndex;
@@ -623,8 +623,8 @@ namespace WLAN.Meter.Controls
                 {
                     this.cboxBW.SelectedItem = ((List<ComboBoxItemFromEnum>)this.cboxBW.DataContext).Find((item) => { return item.Value == this.m_parameters.Bandwidth; });
 
-                    if (SoftWareSetting.SoftWareRunSetting.RunSetting.ExternalSetting.ChannelAutoMatch == 1
-                      && SoftWareSetting.SoftWareRunSetting.RunSetting.ExternalSetting.ChannelChangedSource == 0
+                    if (SoftWareSetting.SoftWareRunSetting.RunSetting.ExternalSetting.ChannelAutoMatch == (int)ControlFlag.ON
+                      && SoftWareSetting.SoftWareRunSetting.RunSetting.ExternalSetting.ChannelChangedSource == (int)ChannelChangedSource.VSA
                       && m_device.RunMode != RunMode.Slave)
                     {
                         SoftWareSetting.SoftWareRunSetting.RunSetting.VsgParameters.StandIndex = this.m_parameters.StandIndex;
@@ -963,7 +963,7 @@ namespace WLAN.Meter.Controls
         /// </summary>
         private void MarkChangeSource()
         {
-            SoftWareSetting.SoftWareRunSetting.RunSetting.ExternalSetting.ChannelChangedSource = 0;
+            SoftWareSetting.SoftWareRunSetting.RunSetting.ExternalSetting.ChannelChangedSource = (int)ChannelChangedSource.VSA;
         }
 
         #region IExeInforControl Members

@@ -483,7 +483,7 @@ namespace WLAN.Meter.Controls
                     // With ChannelAutoMatch at 1, VSG and VSA settings are linked. The direction
                     // depends on ChannelChangedSource, which MarkChangeSource sets to VSG when the
                     // user touches a combo here.
-                    if (SoftWareSetting.SoftWareRunSetting.RunSetting.ExternalSetting.ChannelAutoMatch == 1)
+                    if (SoftWareSetting.SoftWareRunSetting.RunSetting.ExternalSetting.ChannelAutoMatch == (int)ControlFlag.ON)
                     {
                         var source = SoftWareSetting.SoftWareRunSetting.RunSetting.ExternalSetting.ChannelChangedSource;
                         // The change came from outside this tab, so the combo follows Channel. A
@@ -522,7 +522,7 @@ namespace WLAN.Meter.Controls
                     this.cboxStd.SelectedItem =
                         ((List<ComboBoxItemFromEnum>) this.cboxStd.DataContext).Find(
                             item => item.Value == m_parameters.StandIndex);
-                    if (SoftWareSetting.SoftWareRunSetting.RunSetting.ExternalSetting.ChannelAutoMatch == 1 &&
+                    if (SoftWareSetting.SoftWareRunSetting.RunSetting.ExternalSetting.ChannelAutoMatch == (int)ControlFlag.ON &&
                         SoftWareSetting.SoftWareRunSetting.RunSetting.ExternalSetting.ChannelChangedSource == (int) ChannelChangedSource.VSG)
                     {
                         if (((ComboBoxItemFromEnum)cboxStd.SelectedItem).Value != (int)Standard.ContinuousWaves)
@@ -538,7 +538,7 @@ namespace WLAN.Meter.Controls
                     this.cboxBW.SelectedItem =
                         ((List<ComboBoxItemFromEnum>) this.cboxBW.DataContext).Find(
                             item => item.Value == m_parameters.Bandwidth);
-                    if (SoftWareSetting.SoftWareRunSetting.RunSetting.ExternalSetting.ChannelAutoMatch == 1 &&
+                    if (SoftWareSetting.SoftWareRunSetting.RunSetting.ExternalSetting.ChannelAutoMatch == (int)ControlFlag.ON &&
                         SoftWareSetting.SoftWareRunSetting.RunSetting.ExternalSetting.ChannelChangedSource == (int) ChannelChangedSource.VSG)
                     {
                         if (((ComboBoxItemFromEnum)cboxStd.SelectedItem).Value != (int)Standard.ContinuousWaves)
