@@ -25,9 +25,8 @@ namespace WLAN.Meter.Controls
         private const int InputLength = 3;
         public NumberPad()
         {
-            // Same limit as InputLength. The range check in OnTextChanged fires only when this
-            // length is reached.
-            this.MaxLength = 3;
+            // The range check in OnTextChanged fires only when this length is reached.
+            this.MaxLength = InputLength;
             this.BorderThickness = new Thickness(0);
             this.HorizontalContentAlignment = HorizontalAlignment.Center;
         }

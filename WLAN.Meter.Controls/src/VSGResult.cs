@@ -138,8 +138,8 @@ namespace WLAN.Meter.Controls
                 this.m_frameType = WT_DEMOD_ENUM.WT_DEMOD_UNKNOW;
                 if (result.frm != IntPtr.Zero)
                 {
-                    // The frame type is an int read at byte offset 81920 from frm.
-                    this.m_frameType = (WT_DEMOD_ENUM)Marshal.PtrToStructure(result.frm + 81920, typeof(int));
+                    // The frame type is the int that follows the frame data in frm.
+                    this.m_frameType = (WT_DEMOD_ENUM)Marshal.PtrToStructure(result.frm + StructuresDefinition.FrameDataLength, typeof(int));
                     switch (this.m_frameType)
                     {
                         case WT_DEMOD_ENUM.WT_DEMOD_11AG:

@@ -8,7 +8,7 @@ namespace WLAN.Meter.DeviceManager
     public enum RunMode
     {
         /// <summary>
-        /// StatusQuerier compares the device's run mode against 0, so Normal must keep this value.
+        /// 0, so a device whose run mode was never set is in Normal mode.
         /// </summary>
         Normal=0,
         Demo=1,

@@ -112,7 +112,7 @@ namespace WLAN.Meter.DeviceManager
                     }
                     //When the state Change, disconnect the tester
                     //First Check: mode is not slave
-                    else if ( m_device.RunMode == 0 &&  localInfo != m_localInfo)
+                    else if ( m_device.RunMode == RunMode.Normal &&  localInfo != m_localInfo)
                     {
                         LogProcess.WriteLogging(Logging.LoggingType.Error, string.Format(Resource1.ForceDisconnectFormatText, m_device.TesterIPAddress, localInfo));
                         StopByAccident = true;

@@ -343,11 +343,11 @@ namespace WLAN.Meter.UnManagment
 
             //! unit string
             //!
-            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 80 + 1)] public string unit;
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = IQV_TXT_LEN + 1)] public string unit;
 
             //! descriptive string
             //!
-            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 80 + 1)] public string desc;
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = IQV_TXT_LEN + 1)] public string desc;
 
             public double reserved_00; //!< future use
             public double reserved_01;
