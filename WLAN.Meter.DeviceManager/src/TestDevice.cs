@@ -1275,7 +1275,7 @@ namespace WLAN.Meter.DeviceManager
             // actually applied back into the caller's parameter object.
             this.m_lastVsaParam = newParameters;
             this.m_testerStruct.rx.ampl = newParameters.InputPowerLevel;
-            this.m_testerStruct.rx.rf_enabled = 1;
+            this.m_testerStruct.rx.rf_enabled = (int)IQV_RF_ENABLE_ENUM.IQV_RF_ENABLED;
             this.m_testerStruct.rx.rf_port = newParameters.RFPort;
             // extgain is the negated attenuation: ExternalAtt 10 gives extgain -10. ReadHandlData
             // negates it back.
@@ -1290,14 +1290,14 @@ namespace WLAN.Meter.DeviceManager
             // TestDevice.
             switch (newParameters.StandIndex)
             {
-                case 0:
+                case (int)Standard.IEEE802_11_a_g_OFDM:
                     TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_11AG;
                     break;
-                case 1:
+                case (int)Standard.IEEE802_11_b_g_DSSS:
                     TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_11B;
                     break;
-                case 2:
-                    if (newParameters.Bandwidth == 40)
+                case (int)Standard.IEEE802_11_n:
+                    if (newParameters.Bandwidth == (int)RFBandWidth.Signal40M)
                     {
                         TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_11N_40M;
                     }
@@ -1306,7 +1306,7 @@ namespace WLAN.Meter.DeviceManager
                         TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_11N_20M;
                     }
                     break;
-                case 3:
+                case (int)Standard.IEEE802_11_ac:
                     switch (newParameters.Bandwidth)
                     {
                         case (int)RFBandWidth.Signal20M:
@@ -1323,7 +1323,7 @@ namespace WLAN.Meter.DeviceManager
                             break;
                     }
                     break;
-                case 4:
+                case (int)Standard.Bluetooth:
                     TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_Bluetooth;
                     this.m_testerStruct.frequencyOffsetHz = newParameters.FreqOffsetHz;
                     break;
@@ -1547,7 +1547,7 @@ namespace WLAN.Meter.DeviceManager
         public bool ModifyVSGParameters(VSGParameters newParameters, bool tryNow = true)
         {
             this.m_testerStruct.tx.freq = newParameters.Channel * 1e6;
-            this.m_testerStruct.tx.rf_enabled = 1;
+            this.m_testerStruct.tx.rf_enabled = (int)IQV_RF_ENABLE_ENUM.IQV_RF_ENABLED;
             this.m_testerStruct.tx.rf_port = newParameters.RFPort;
             this.m_testerStruct.tx.ampl = newParameters.Power + newParameters.ExternalAtt;//newParameters.ExternalAtt 总为0
             if (m_dataRateChangeAble)
@@ -1563,14 +1563,14 @@ namespace WLAN.Meter.DeviceManager
             {
                 switch (newParameters.StandIndex)
                 {
-                    case 0:
+                    case (int)Standard.IEEE802_11_a_g_OFDM:
                         TesterManager.VSGExternalParameter.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_11AG;
                         break;
-                    case 1:
+                    case (int)Standard.IEEE802_11_b_g_DSSS:
                         TesterManager.VSGExternalParameter.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_11B;
                         break;
-                    case 2:
-                        if (newParameters.Bandwidth == 40)
+                    case (int)Standard.IEEE802_11_n:
+                        if (newParameters.Bandwidth == (int)RFBandWidth.Signal40M)
                         {
                             TesterManager.VSGExternalParameter.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_11N_40M;
                         }
@@ -1579,7 +1579,7 @@ namespace WLAN.Meter.DeviceManager
                             TesterManager.VSGExternalParameter.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_11N_20M;
                         }
                         break;
-                    case 3:
+                    case (int)Standard.IEEE802_11_ac:
                         switch (newParameters.Bandwidth)
                         {
                             case (int)RFBandWidth.Signal20M:
@@ -1596,7 +1596,7 @@ namespace WLAN.Meter.DeviceManager
                                 break;
                         }
                         break;
-                    case 4:
+                    case (int)Standard.Bluetooth:
                         TesterManager.VSGExternalParameter.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_Bluetooth;
                         break;
                     default:
@@ -1788,7 +1788,7 @@ namespace WLAN.Meter.DeviceManager
                 }
             }
             this.m_testerStruct.rx.freq = newParameters.Channel * 1e6;
-            this.m_testerStruct.rx.rf_enabled = 1;
+            this.m_testerStruct.rx.rf_enabled = (int)IQV_RF_ENABLE_ENUM.IQV_RF_ENABLED;
             this.m_testerStruct.rx.rf_port = newParameters.RFPort;
             m_testerStruct.frequencyOffsetHz = 0;
 
@@ -1798,14 +1798,14 @@ namespace WLAN.Meter.DeviceManager
             TesterManager.AnalyzeParam.ExtAnalyzeParameters.extgain = -newParameters.ExternalAtt;
             switch (newParameters.StandIndex)
             {
-                case 0:
+                case (int)Standard.IEEE802_11_a_g_OFDM:
                     TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_11AG;
                     break;
-                case 1:
+                case (int)Standard.IEEE802_11_b_g_DSSS:
                     TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_11B;
                     break;
-                case 2:
-                    if (newParameters.Bandwidth == 40)
+                case (int)Standard.IEEE802_11_n:
+                    if (newParameters.Bandwidth == (int)RFBandWidth.Signal40M)
                     {
                         TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_11N_40M;
                     }
@@ -1814,7 +1814,7 @@ namespace WLAN.Meter.DeviceManager
                         TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_11N_20M;
                     }
                     break;
-                case 3:
+                case (int)Standard.IEEE802_11_ac:
                     switch (newParameters.Bandwidth)
                     {
                         case (int)RFBandWidth.Signal20M:
@@ -1831,7 +1831,7 @@ namespace WLAN.Meter.DeviceManager
                             break;
                     }
                     break;
-                case 4:
+                case (int)Standard.Bluetooth:
                     TesterManager.AnalyzeParam.ExtAnalyzeParameters.Standard = (byte)WT_DEMOD_ENUM.WT_DEMOD_Bluetooth;
                     this.m_testerStruct.frequencyOffsetHz = newParameters.FreqOffsetHz;
                     break;
@@ -1841,8 +1841,8 @@ namespace WLAN.Meter.DeviceManager
             }
             if (freeRun)
             {
-                // freeRun forces trigger type 0 whatever TriggerSource says.
-                m_testerStruct.adc.sampling_trig_type = 0;
+                // freeRun forces FreeRun whatever TriggerSource says.
+                m_testerStruct.adc.sampling_trig_type = (int)TriggerSource.FreeRun;
             }
             else
             {
