@@ -79,6 +79,10 @@ namespace WLAN.Meter.Tests
             Assert.Equal(40, vsa.Bandwidth);
             vsa.StandIndex = (int)Standard.Bluetooth;
             Assert.Equal(20, vsa.Bandwidth);
+
+            var vsg = new VSGParameters() { Bandwidth = 160 };
+            vsg.StandIndex = (int)Standard.IEEE802_11_n;
+            Assert.Equal(20, vsg.Bandwidth);
         }
 
         [Fact]

@@ -169,9 +169,9 @@ namespace WLAN.Meter.Common
                             m_signalBandwidth = 20;
                             break;
                         case Standard.IEEE802_11_n:
-                            // 802.11n keeps 20 or 40 but drops 80 to 20. Standards not listed keep
-                            // the current bandwidth.
-                            if (m_signalBandwidth == 80)
+                            // 802.11n keeps 20 or 40 but drops 80 and 160 to 20. Standards not
+                            // listed keep the current bandwidth.
+                            if (m_signalBandwidth >= (int)RFBandWidth.Signal80M)
                                 m_signalBandwidth = 20;
                             break;
                     }
