@@ -166,13 +166,13 @@ namespace WLAN.Meter.Common
                         case Standard.Bluetooth:
                         case Standard.ContinuousWaves:
                             // These standards always force 20.
-                            m_signalBandwidth = 20;
+                            m_signalBandwidth = (int)RFBandWidth.Signal20M;
                             break;
                         case Standard.IEEE802_11_n:
                             // 802.11n keeps 20 or 40 but drops 80 and 160 to 20. Standards not
                             // listed keep the current bandwidth.
                             if (m_signalBandwidth >= (int)RFBandWidth.Signal80M)
-                                m_signalBandwidth = 20;
+                                m_signalBandwidth = (int)RFBandWidth.Signal20M;
                             break;
                     }
                     RaisePropertyChangedEvent("StandIndex");

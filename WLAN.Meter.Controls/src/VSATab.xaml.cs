@@ -445,10 +445,10 @@ namespace WLAN.Meter.Controls
                     }
                     else if (sender == this.cboxCapturMode)
                     {
-                        // Capture mode value 0 means single capture and any other value means
+                        // CaptureMode.Single means single capture and any other value means
                         // continuous. The reverse mapping is in the IsSingleCapturing branch and
                         // in BindFromParameter.
-                        this.m_parameters.IsSingleCapturing = enumItem.Value == 0 ? true : false;
+                        this.m_parameters.IsSingleCapturing = enumItem.Value == (int)WLAN.Meter.Common.CaptureMode.Single;
                     }
                     else if (sender == this.cboxAutoMatchChannel)
                     {
@@ -570,7 +570,7 @@ namespace WLAN.Meter.Controls
                 }
                 else if (e.PropertyName == "IsSingleCapturing")
                 {
-                    this.cboxCapturMode.SelectedItem = ((List<ComboBoxItemFromEnum>)this.cboxCapturMode.DataContext).Find((item) => { return item.Value == (this.m_parameters.IsSingleCapturing ? 0 : 1); });
+                    this.cboxCapturMode.SelectedItem = ((List<ComboBoxItemFromEnum>)this.cboxCapturMode.DataContext).Find((item) => { return item.Value == (this.m_parameters.IsSingleCapturing ? (int)WLAN.Meter.Common.CaptureMode.Single : (int)WLAN.Meter.Common.CaptureMode.Continuous); });
                 }
                 else if (e.PropertyName == "Channel")
                 {
@@ -801,7 +801,7 @@ namespace WLAN.Meter.Controls
 
             this.cboxCapturMode.SelectedItem = ((List<ComboBoxItemFromEnum>)this.cboxCapturMode.DataContext).Find((item) =>
             {
-                return item.Value == (this.m_parameters.IsSingleCapturing ? 0 : 1);
+                return item.Value == (this.m_parameters.IsSingleCapturing ? (int)WLAN.Meter.Common.CaptureMode.Single : (int)WLAN.Meter.Common.CaptureMode.Continuous);
             }
         );
 
