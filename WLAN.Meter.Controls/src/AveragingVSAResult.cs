@@ -64,7 +64,7 @@ namespace WLAN.Meter.Controls
                     m_currentIndex = 0;
                     m_oneLoopDone = false;
                     m_avgTimes = value;
-                    if (value == 1)
+                    if (value == (int)AvgTimes.AvgDisable)
                     {
                         m_avgEnable = false;
                         m_avgedTimes = 1;

@@ -499,8 +499,8 @@ namespace WLAN.Meter.DeviceManager
             // Uses the owner's handle, not the one StartTx was given.
             result = APIWrapper.WT_get_tx_state(m_ownerDevice.m_testerHandl, ref status);
             // accuracy error.
-            if (result == 14 ||
-                result == 13)
+            if (result == (int)WT_ERR_ENUM.WT_ERR_FreqError ||
+                result == (int)WT_ERR_ENUM.WT_ERR_TxInaccuracy)
             {
                 // Progress is reported only when Complete changes, so repeated polls with the same
                 // outcome send nothing. Other nonzero codes leave Complete unchanged.
