@@ -3227,14 +3227,14 @@ namespace WLAN.Meter.DeviceManager
             {
                 // The reply is decoded as GB2312, which the .NET Framework provides.
                 string txt = Encoding.GetEncoding("GB2312").GetString(replyBuffer).Replace("\0", "");
-                if (txt.Contains("BUSY:"))
+                if (txt.Contains(ResultParamters.WT_TICK_RESULT_BUSY))
                 {
                     // The part after "BUSY:" is taken with length result - 5, so a reply length of
                     // 17 gives 12 characters.
-                    currentIPInfo = txt.Substring("BUSY:".Length, result - "BUSY:".Length);
+                    currentIPInfo = txt.Substring(ResultParamters.WT_TICK_RESULT_BUSY.Length, result - ResultParamters.WT_TICK_RESULT_BUSY.Length);
                     connectAble = true;
                 }
-                else if (txt.Contains("IDLE:"))
+                else if (txt.Contains(ResultParamters.WT_TICK_RESULT_IDLE))
                 {
                     currentIPInfo = string.Empty;
                     connectAble = true;
