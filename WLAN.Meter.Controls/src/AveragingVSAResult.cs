@@ -150,7 +150,7 @@ namespace WLAN.Meter.Controls
             }
 
             AveragebleInfo average = new AveragebleInfo();
-            int evmValidCount = 0;
+            int validCount = 0;
             int pilotValidCount = 0;
                                     
             #region EVM
@@ -161,7 +161,7 @@ namespace WLAN.Meter.Controls
                 {
                     if (m_resultArray[i].EVM.EvmValid)
                     {
-                        evmValidCount++;
+                        validCount++;
                         average.EVM.EvmValid = true;
 
                         average.EVM.EVM_All_Peak_percent += m_resultArray[i].EVM.EVM_All_Peak_percent;
@@ -190,10 +190,10 @@ namespace WLAN.Meter.Controls
                 }
                 if (average.EVM.EvmValid)
                 {
-                    average.EVM.EVM_All_Peak_percent /= evmValidCount;
-                    average.EVM.EVM_All_RMS_percent /= evmValidCount;
-                    average.EVM.EVM_Data_Peak_percent /= evmValidCount;
-                    average.EVM.EVM_Data_RMS_percent /= evmValidCount;
+                    average.EVM.EVM_All_Peak_percent /= validCount;
+                    average.EVM.EVM_All_RMS_percent /= validCount;
+                    average.EVM.EVM_Data_Peak_percent /= validCount;
+                    average.EVM.EVM_Data_RMS_percent /= validCount;
                   
                     if (average.EVM.PilotsValid)
                     {
@@ -206,8 +206,8 @@ namespace WLAN.Meter.Controls
                         average.EVM.EVM_Pilots_RMS_dB = average.EVM.EVM_Pilots_RMS_percent > 0 ? (20 * Math.Log10(average.EVM.EVM_Pilots_RMS_percent / 100)) : 0; ;
                     }
                     
-                    average.EVM.Gain_Imbalance = 20 * Math.Log10(average.EVM.Gain_Imbalance / evmValidCount);
-                    average.EVM.Quad_Error /= evmValidCount;
+                    average.EVM.Gain_Imbalance = 20 * Math.Log10(average.EVM.Gain_Imbalance / validCount);
+                    average.EVM.Quad_Error /= validCount;
 
                     average.EVM.EVM_All_Peak_dB = average.EVM.EVM_All_Peak_percent > 0 ? (20 * Math.Log10(average.EVM.EVM_All_Peak_percent / 100)) : 0;
                     average.EVM.EVM_All_RMS_dB = average.EVM.EVM_All_RMS_percent > 0 ? (20 * Math.Log10(average.EVM.EVM_All_RMS_percent / 100)) : 0;
@@ -220,14 +220,14 @@ namespace WLAN.Meter.Controls
 
             #region PowerInfo
             // The counter is shared by all blocks and must be reset before each one.
-            evmValidCount = 0;
+            validCount = 0;
             if (latestValue.Power.FramePowerValid)
             {
                 for (int i = 0; i < m_avgedTimes; i++)
                 {
                     if (m_resultArray[i].Power.FramePowerValid)
                     {
-                        evmValidCount++;
+                        validCount++;
                         average.Power.FramePowerValid = true;
                         average.Power.Power_Frame_Peak_mw += m_resultArray[i].Power.Power_Frame_Peak_mw;
                         average.Power.Power_Frame_RMS_mw += m_resultArray[i].Power.Power_Frame_RMS_mw;
@@ -238,8 +238,8 @@ namespace WLAN.Meter.Controls
                 {
                     // Power is averaged in milliwatts and then converted. 1 mW and 100 mW average
                     // to 50.5 mW, which is 17.03 dBm, not the 10 dBm mean of the dBm values.
-                    average.Power.Power_Frame_Peak_mw /= evmValidCount;
-                    average.Power.Power_Frame_RMS_mw /= evmValidCount;
+                    average.Power.Power_Frame_Peak_mw /= validCount;
+                    average.Power.Power_Frame_RMS_mw /= validCount;
 
                     average.Power.Power_Frame_Peak_dBm = average.Power.Power_Frame_Peak_mw > 0 ? 10 * Math.Log10(average.Power.Power_Frame_Peak_mw) : 0; ;
                     average.Power.Power_Frame_RMS_dBm = average.Power.Power_Frame_RMS_mw > 0 ? 10 * Math.Log10(average.Power.Power_Frame_RMS_mw) : 0;
@@ -249,14 +249,14 @@ namespace WLAN.Meter.Controls
 
             #region FrequencyError
 
-            evmValidCount = 0;
+            validCount = 0;
             if (latestValue.FreqError.FeqValid)
             {
                 for (int i = 0; i < m_avgedTimes; i++)
                 {
                     if (m_resultArray[i].FreqError.FeqValid)
                     {
-                        evmValidCount++;
+                        validCount++;
                         average.FreqError.FeqValid = true;
                         average.FreqError.CarrierFrqOffsetPpm += m_resultArray[i].FreqError.CarrierFrqOffsetPpm;
                         average.FreqError.CarrierFrqOffsetHz += m_resultArray[i].FreqError.CarrierFrqOffsetHz;
@@ -266,9 +266,9 @@ namespace WLAN.Meter.Controls
                 }
                 if (average.FreqError.FeqValid)
                 {
-                    average.FreqError.CarrierFrqOffsetPpm /= evmValidCount;
-                    average.FreqError.CarrierFrqOffsetHz /= evmValidCount;
-                    average.FreqError.DACFrqOffset /= evmValidCount;
+                    average.FreqError.CarrierFrqOffsetPpm /= validCount;
+                    average.FreqError.CarrierFrqOffsetHz /= validCount;
+                    average.FreqError.DACFrqOffset /= validCount;
                 }
             }
            

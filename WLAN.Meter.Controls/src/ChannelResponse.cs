@@ -132,7 +132,8 @@ namespace WLAN.Meter.Controls
             csv.Append(GetStringFromPoints(m_specialDataSource));
             // Counts only non-empty series, so the written indexes run 0, 1 with no gaps.
             UInt16 i = 0;
-            // Ends with its own newline, so it is a single field, which the loader reads as a section label.
+            // Ends with its own newline, so it is a single field, which the loader reads as a
+            // section label.
             csv.Append("AmplitudePoints" + Environment.NewLine);
             foreach (var data in m_ampDataList)
             {

@@ -8,7 +8,6 @@ using System.Windows.Media;
 using System.Windows.Input;
 using WLAN.Meter.UnManagment;
 using System.IO;
-using System.Globalization;
 using WLAN.Meter.DynamicDataDisplay;
 using WLAN.Meter.DynamicDataDisplay.PointMarkers;
 using WLAN.Meter.LocalResource;
@@ -123,7 +122,7 @@ namespace WLAN.Meter.Controls
                 {
                     for (int j = 0; j < m_dataPointLists[i].Count; j++)
                     {
-                        strBuilder.Append(string.Format(CultureInfo.InvariantCulture, "{0},{1}{2}", i, m_dataPointLists[i][j], Environment.NewLine));
+                        strBuilder.Append(string.Format("{0},{1}{2}", i, m_dataPointLists[i][j], Environment.NewLine));
                     }
                 }
             }
@@ -158,9 +157,9 @@ namespace WLAN.Meter.Controls
                     {
                         numbers = Lines[i].Split(',');
 
-                        index = int.Parse(numbers[0], CultureInfo.InvariantCulture);
-                        X = double.Parse(numbers[1], CultureInfo.InvariantCulture);
-                        Y = double.Parse(numbers[2], CultureInfo.InvariantCulture);
+                        index = int.Parse(numbers[0]);
+                        X = double.Parse(numbers[1]);
+                        Y = double.Parse(numbers[2]);
 
                         m_dataPointLists[index].Add(new Point(X, Y));
                     }

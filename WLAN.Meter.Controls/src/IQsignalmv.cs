@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.IO;
 using System;
-using System.Globalization;
 using WLAN.Meter.Logging;
 using WLAN.Meter.LocalResource;
 
@@ -92,7 +91,7 @@ namespace WLAN.Meter.Controls
             {
                 // The loader reads this line by its position as the last line of the file, not by
                 // its label.
-                iqString.Append(string.Format(CultureInfo.InvariantCulture, "Refrence,{0},{1}", m_referenceVerticalValues[0],
+                iqString.Append(string.Format("Refrence,{0},{1}", m_referenceVerticalValues[0],
                     m_referenceVerticalValues[1]));
             }
             else
@@ -153,8 +152,8 @@ namespace WLAN.Meter.Controls
                                 if (splitString[1] != string.Empty 
                                     && splitString[2] != string.Empty)
                                 {
-                                    xvalue = Double.Parse(splitString[1], CultureInfo.InvariantCulture);
-                                    yvalue = Double.Parse(splitString[2], CultureInfo.InvariantCulture);
+                                    xvalue = Double.Parse(splitString[1]);
+                                    yvalue = Double.Parse(splitString[2]);
 
                                     this.m_referenceVerticalValues = new double[] { xvalue, yvalue };
                                     this.plotter.AxisGrid.VerticalMaskValue = this.m_referenceVerticalValues;

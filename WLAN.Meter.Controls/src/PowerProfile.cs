@@ -281,7 +281,9 @@ namespace WLAN.Meter.Controls
             m_needShowReference = !m_needShowReference;
 
             if (m_mainBorad != null)
+            {
                 ProcessReferenceValue();
+            }
             e.Handled = true;
         }
         #endregion
