@@ -111,8 +111,8 @@ namespace WT160Manager
 
         private void OperatingCanExcute(object target, CanExecuteRoutedEventArgs e)
         {
-            // The commands are enabled only while TesterIP is non-empty.
-            e.CanExecute = QueriedDeviceInfo.ChangeableInfo.TesterIP != string.Empty;
+            // The commands are enabled only while the shown tester's TesterIP is non-empty.
+            e.CanExecute = QueriedInfo.ChangeableInfo.TesterIP != string.Empty;
         }
 
         private void UpgradeExcute(object target, ExecutedRoutedEventArgs e)
