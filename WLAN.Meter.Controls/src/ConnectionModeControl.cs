@@ -22,9 +22,9 @@ namespace WLAN.Meter.Controls
         }
 
         /// <summary>
-        /// Unknown keeps the current template. Unknown is the default value, and the
-        /// changed callback does not run for a default value, so this runs only once the mode
-        /// differs from Unknown.
+        /// Unknown clears the template, as the control starts with none. Unknown is the default
+        /// value, and the changed callback does not run for a default value, so this runs only
+        /// once the mode differs from Unknown.
         /// </summary>
         private static void OnConnectionModeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -39,6 +39,7 @@ namespace WLAN.Meter.Controls
                     thisCtrl.Template = WLANTesterTheme.GetControlTemplate("UsbConnectionTemplate");
                     break;
                 case Common.ConnectionMode.Unknown:
+                    thisCtrl.ClearValue(TemplateProperty);
                     break;
                 case Common.ConnectionMode.PCIConnection:
                     thisCtrl.Template = WLANTesterTheme.GetControlTemplate("PCIConnectionTemplate");
