@@ -1007,7 +1007,8 @@ namespace WLAN.Meter.Controls
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
             // Loaded can fire again when the control re-enters the visual tree. The guard keeps
-            // the dictionary from being re-added, which would throw on duplicate keys.
+            // the dictionary from being re-added, which would throw on duplicate keys; a reload
+            // only turns back on the display data that Unloaded turned off.
             if (!m_loaded)
             {
                 // The board lists must exist before the bindings, DisplayTitle and the template
@@ -1022,6 +1023,10 @@ namespace WLAN.Meter.Controls
                 m_autoParameters = SoftWareSetting.SoftWareRunSetting.AutoRangeSetting;
                 m_totalResults.Add("");
                 m_loaded = true;
+            }
+            else
+            {
+                AddDeviceEvent();
             }
         }
 
